@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Easing;
 using CodeStage.AntiCheat.Storage;
 using CC;
-using MiniJSON;
 
 public class ActionCard : FontMgr
 {

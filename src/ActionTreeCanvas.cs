@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using CC;
 using System.Collections.Generic;
-using Easing;
+using static Easing;
 using System;
 using UnityEngine.UI;
 

@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using CodeStage.AntiCheat.ObscuredTypes;
 using CC;
-using DG.Tweening;
-using GUIAnimator;
-using SimpleJSON;
 
 public partial class GC : MonoBehaviour
 {

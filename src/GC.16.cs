@@ -6,9 +6,6 @@ using System.Collections.Generic;
 using System;
 using System.Reflection;
 using System.Linq;
-using GUIAnimator;
-using BestHTTP;
-using BestHTTP.JSON;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public partial class GC : MonoBehaviour

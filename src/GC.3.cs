@@ -7,7 +7,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using DarkTonic.MasterAudio;
 
 public partial class GC : MonoBehaviour
 {

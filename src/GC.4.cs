@@ -1,5 +1,4 @@
 using UnityEngine;
-using BitBenderGames;
 using System.Collections.Generic;
 using System;
 using UnityEngine.Networking;

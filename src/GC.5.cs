@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine;
-using Com.LuisPedroFonseca.ProCamera2D;
 using System.Linq;
-using BigIntExtension;
 
 using CC;
 using CodeStage.AntiCheat.ObscuredTypes;

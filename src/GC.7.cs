@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GUIAnimator;
 using CC;
 using UnityEngine.EventSystems;
 using CodeStage.AntiCheat.ObscuredTypes;

@@ -1,14 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BayatGames.Inventory;
 using CC;
 using CodeStage.AntiCheat.ObscuredTypes;
-using CustomUI;
-using DG.Tweening;
-using FrameWork;
-using ObjectList.VirtualScroll;
-using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Networking;

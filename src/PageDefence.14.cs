@@ -4,9 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
-using DG.Tweening;
-using GameDataEditor;
-using defineNames;
 using CC;
 
 public partial class pageDefence : UIMgr

@@ -1,14 +1,9 @@
 using CC;
 using CodeStage.AntiCheat.ObscuredTypes;
-using DarkTonic.MasterAudio;
-using I2.Loc;
-using MEC;
-using Steamworks;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 public partial class pageTitle : UIMgr
 {

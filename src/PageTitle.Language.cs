@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using CC;
-using CC.CFW;
-using SimpleJSON;
 
 public partial class pageTitle : UIMgr
 {

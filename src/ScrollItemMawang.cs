@@ -1,5 +1,4 @@
 using CC;
-using DG.Tweening;
 
 using UnityEngine;
 using UnityEngine.EventSystems;

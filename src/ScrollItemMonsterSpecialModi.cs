@@ -7,8 +7,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 using CC;
-using Spine.Unity;
-using Spine;
 
 
 /// <summary>

@@ -6,8 +6,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 using CC;
-using Spine.Unity;
-using Spine;
 
 
 /// <summary>

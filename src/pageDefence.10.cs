@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using CC;
 using UnityEngine.UI;
-using CG.Twitter;
 
 /// <summary>
 /// 기본적인 배치나 기물 선택 등의 UI 함수 모음

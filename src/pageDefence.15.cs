@@ -5,10 +5,7 @@ using UnityEngine.Purchasing;
 using System.Collections;
 using System.Collections.Generic;
 
-using CC = CommonConst;
-using GUIAnimator;
 using CodeStage.AntiCheat.ObscuredTypes;
-using ActionKit;
 
 
 public partial class pageDefence : UIMgr {

@@ -2,11 +2,9 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using SimpleJSON;
 using System.Security.Cryptography;
 using System.Net.Mail;
 using System.Linq;
-using Dorteria.Server;
 using CC;
 
 public partial class pageDefence : UIMgr

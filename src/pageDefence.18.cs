@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using CC;
-using GUIAnimator;
 
 public partial class pageDefence {
 

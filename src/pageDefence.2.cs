@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Text;
 using CC;
 using CodeStage.AntiCheat.ObscuredTypes;
-using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 

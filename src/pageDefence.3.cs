@@ -4,14 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.Text;
-using ExitGames.Client.Photon;
 
-using CC = CommonEnum;
-using WebJson;
-using Spine.Unity;
-using DG.Tweening;
-using FX;
-using GUIAnimator;
 
 public partial class pageDefence : UIMgr {
     /// <summary>

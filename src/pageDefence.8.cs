@@ -1,12 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Advertisements;
 using CC;
-using Combine;
-using Easing;
-using SECRET;
-using STORE;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Monster;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
-using LitJson;
-using DG.Tweening;
 
 public partial class pageDefence : UIMgr {
     //inspector hide

@@ -1,9 +1,7 @@
-using Assets.Scripts.Server;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Utils;
 using System.Linq;
 
 public class pageOption : UIPage

@@ -2,11 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using DarkTonic.MasterAudio;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Spine.Unity;
-using Spine;
-using Easing = DanielLochner.Assets.SimpleScrollSnap.Easing;
 using UnityEngine.EventSystems;
 
 public partial class pageTitle : UIMgr
