@@ -116,8 +116,8 @@ public class ActionTreeCanvas : MonoBehaviour {
                 List<PlayerAreaData> cHavelist = new List<PlayerAreaData>();
                 for(int i = 0; i < list.Count; i++)
                 {
-                    // Empty cells, the exit and shrines are never destroyed.
-                    if (list[i].eRoomID == RoomKey.eNone || list[i].eRoomID == RoomKey.eExit) 
+                    // Empty cells, the dark road and shrines are never destroyed.
+                    if (list[i].eRoomID == RoomKey.eNone || list[i].eRoomID == RoomKey.eDarkRoad) 
                     {
                         continue;
                     }

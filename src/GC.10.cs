@@ -64,7 +64,7 @@ public partial class GC : MonoBehaviour
 			List<CC.PlayerHeroUpgradeData> tempList = new List<CC.PlayerHeroUpgradeData>(current.dictHeroUpgrade.Values);
 			for (int i = 0; i < tempList.Count; i++)
 			{
-				CC.HeroUpgradeCmd eCmd = GC.BData.GetHeroUpgradeData(tempList[i].eKey).eCmd;
+				CC.HeroUpgradeCmd eCmd = BData.GetHeroUpgradeData(tempList[i].eKey).eCmd;
 				List<CC.HeroUpgradeKey> tempList2;
 				if (dictPlayerHeroUpgradeByCmd.ContainsKey(eCmd))
 				{
@@ -90,7 +90,7 @@ public partial class GC : MonoBehaviour
 		fMWEvadeRate += GC.GetRelicValue01(CC.RelicKey.eAsceticToken2);
 		bMWGainHatePerManaConsume = GC.CheckRelic(CC.RelicKey.eAsceticToken3);
 		fFacilityChargeBonus = GC.GetRelicValueDiminish(CC.RelicKey.eFireOrb);
-		fShrineChargeBonus = (double)(1f + GC.GetIncreaseMultiply(GC.BData.GetHeroUpgradeCardValue2(CC.HeroUpgradeKey.eHUInstallShrineAndChargingSpdUp), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUInstallShrineAndChargingSpdUp)));
+		fShrineChargeBonus = (double)(1f + GC.GetIncreaseMultiply(BData.GetHeroUpgradeCardValue2(CC.HeroUpgradeKey.eHUInstallShrineAndChargingSpdUp), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUInstallShrineAndChargingSpdUp)));
 		// Crowds slows entry charging and raises notoriety with the same factor. Example: a factor
 		// of 2 gives charge ×0.5 and notoriety ×2.
 		fEnterChargeBonus = 1f / (1f + (float)GC.GetCustomDifficultFactor1(CC.CustomDifficultKey.eCrowds) * 0.5f);
@@ -201,7 +201,7 @@ public partial class GC : MonoBehaviour
 		{
 			// Stacked copies compound instead of adding. Example: fValue 0.1 with 3 copies gives 1
 			// − 0.9³ = 0.271.
-			fMWTakeDmgOnPower = 1f - Mathf.Pow(1f - GC.BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUReduceMWHP).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUReduceMWHP));
+			fMWTakeDmgOnPower = 1f - Mathf.Pow(1f - BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUReduceMWHP).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUReduceMWHP));
 		}
 		fManaRegenBonus = 1f + GC.GetWorldValue(CC.WorldKey.eManaRegenDouble);
 		if (GC.CheckGoddess(CC.GoddessType.eGoddessManaRegenAmount))
@@ -342,10 +342,10 @@ public partial class GC : MonoBehaviour
 		fMonsterAddHasteChanceOnAttackBurn = GC.GetRelicValue01(CC.RelicKey.eBurnGiveHasteByAttack);
 		nMonsterAddHasteOnAttackBurn = GC.GetRelicValue02ToInt(CC.RelicKey.eBurnGiveHasteByAttack);
 		nMonsterUnforgivingOnDealStun = GC.GetRelicValue01ToInt(CC.RelicKey.eStunAddUnforgiving);
-		nPowerCostInc = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)((int)(GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUPowerCostInc) * GC.BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUPowerCostInc).fValue) + GC.GetGoddessValue01ToInt(CC.GoddessType.eGoddessPowerCostInc));
+		nPowerCostInc = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)((int)(GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUPowerCostInc) * BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUPowerCostInc).fValue) + GC.GetGoddessValue01ToInt(CC.GoddessType.eGoddessPowerCostInc));
 		nPowerCostRed = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)GC.GetRelicValue01ToInt(CC.RelicKey.eReduceAllPowerCost);
-		fHeroTrapIgnore = 1f - Mathf.Pow(1f - GC.BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroTrapIgnore).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroTrapIgnore));
-		fMonsterAttackMiss = 1f - Mathf.Pow(1f - GC.BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUMonAttackMiss).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUMonAttackMiss));
+		fHeroTrapIgnore = 1f - Mathf.Pow(1f - BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroTrapIgnore).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroTrapIgnore));
+		fMonsterAttackMiss = 1f - Mathf.Pow(1f - BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUMonAttackMiss).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUMonAttackMiss));
 		fTrapDmgToPoison = 0f;
 		fGainSporeChanceOnTrapEnter = 0f;
 		fTrapBonusDmgRate = (1f + GC.GetRelicValue01(CC.RelicKey.eRose)) * (1f + GC.GetFloat(CC.ValueKey.eTrapDamageRate)) * (1f + GC.GetMWBeyondValue(CC.BeyondTSKey.eTSTrapDamage));
@@ -354,7 +354,7 @@ public partial class GC : MonoBehaviour
 		fTrapBSCPBuffRate = GC.GetRelicValue01(CC.RelicKey.eDarkCube);
 		fTrapBonusDmgRateToHero = 1.0;
 		fTrapBonusDmgRateToHero *= (1f + GC.GetRelicValue01(CC.RelicKey.eCrudeCube)) * (1f + GC.GetRelicValue01(CC.RelicKey.eUpgradeCube)) * (1f + GC.GetRelicValue01(CC.RelicKey.eShiningCube)) * (1f + GC.GetRelicValue01(CC.RelicKey.eDarkCube));
-		fTrapBonusDmgRateToHero *= GC.GetReduceMultiply(GC.BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroDamageDownByTrap1), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroDamageDownByTrap1)) * GC.GetReduceMultiply(GC.BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroDamageDownByTrap2), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroDamageDownByTrap2));
+		fTrapBonusDmgRateToHero *= GC.GetReduceMultiply(BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroDamageDownByTrap1), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroDamageDownByTrap1)) * GC.GetReduceMultiply(BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroDamageDownByTrap2), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroDamageDownByTrap2));
 		fUnitBonusHP = GC.GetFloat(CC.ValueKey.eMonsterHP);
 		fUnitBonusHPRate = (1f + GC.GetFloat(CC.ValueKey.eMonsterHPRate)) * (1f + GC.GetRelicValue02(CC.RelicKey.eTutelarGene)) * (1f + GC.GetRelicValue01(CC.RelicKey.eApple));
 		fUnitBonusHPRate *= (1f - GC.GetWorldValue(CC.WorldKey.eReduceUnitHP)) * (1f + GC.GetWorldValue(CC.WorldKey.eBonusMonHP));
@@ -389,7 +389,7 @@ public partial class GC : MonoBehaviour
 		fMawangRdcDmg *= (1f - GC.GetRelicValue01(CC.RelicKey.eRdcDmgToMW)) * (1f - GC.GetRelicValue01(CC.RelicKey.eAsceticToken4));
 		fMonsterRdcDmg *= (1f - GC.GetRelicValue01(CC.RelicKey.eRdcDmgAllMonster)) * (1f - GC.GetRelicValue02(CC.RelicKey.eFullMoonNecklace));
 		fMonsterGiveRdcDmg = 1.0;
-		fMonsterGiveRdcDmg *= GC.GetReduceMultiply(GC.BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUMWMonAtkDown1), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUMWMonAtkDown1)) * GC.GetReduceMultiply(GC.BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUMWMonAtkDown2), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUMWMonAtkDown2));
+		fMonsterGiveRdcDmg *= GC.GetReduceMultiply(BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUMWMonAtkDown1), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUMWMonAtkDown1)) * GC.GetReduceMultiply(BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUMWMonAtkDown2), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUMWMonAtkDown2));
 		fUnitBonusDef = GC.GetFloat(CC.ValueKey.eMonsterDEF);
 		fUnitBonusDefRate = (1f + GC.GetFloat(CC.ValueKey.eMonsterDEFRate)) * (1f + GC.GetRelicValue02(CC.RelicKey.eTutelarGene)) * (1f + GC.GetRelicValue01(CC.RelicKey.eGrape));
 		fUnitBonusSpd = 1f;
@@ -397,7 +397,7 @@ public partial class GC : MonoBehaviour
 		fShockStunChance = GC.GetRelicValue01(CC.RelicKey.eShockAddStun);
 		fHeroReduceSpd = 1f;
 		fHeroBonusSpd = 1f;
-		fHeroBonusSpd *= (GC.CheckDifficult(31) ? 1.2f : 1f) * (GC.CheckDifficult(27) ? GC.GetDifficultValue(27) : 1f) * Mathf.Pow(1f + GC.BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroActionSpdInc1).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroActionSpdInc1)) * Mathf.Pow(1f + GC.BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroActionSpdInc2).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroActionSpdInc2)) * (1f - GC.GetWorldValue(CC.WorldKey.eReduceUnitSpd)) * (1f - GC.GetWorldValue(CC.WorldKey.eReduceHeroSpd)) * (1f - GC.GetRelicValue01(CC.RelicKey.eSwampMonsterCurse)) * (1f - GC.GetRelicValue01(CC.RelicKey.eWallSwampMonster)) * (1 + (int)GC.GetCustomDifficultFactor1(CC.CustomDifficultKey.eQuickly));
+		fHeroBonusSpd *= (GC.CheckDifficult(31) ? 1.2f : 1f) * (GC.CheckDifficult(27) ? GC.GetDifficultValue(27) : 1f) * Mathf.Pow(1f + BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroActionSpdInc1).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroActionSpdInc1)) * Mathf.Pow(1f + BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroActionSpdInc2).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroActionSpdInc2)) * (1f - GC.GetWorldValue(CC.WorldKey.eReduceUnitSpd)) * (1f - GC.GetWorldValue(CC.WorldKey.eReduceHeroSpd)) * (1f - GC.GetRelicValue01(CC.RelicKey.eSwampMonsterCurse)) * (1f - GC.GetRelicValue01(CC.RelicKey.eWallSwampMonster)) * (1 + (int)GC.GetCustomDifficultFactor1(CC.CustomDifficultKey.eQuickly));
 		fRechargeManaSpd = 1f;
 		fMonGiantBonusAtk = 1f;
 		fPoisonHeroDamage = 1f;
@@ -409,16 +409,16 @@ public partial class GC : MonoBehaviour
 		fMonsterIncPen += GC.GetGoddessValue01(CC.GoddessType.eGoddessPenetrate);
 		fHeroIncPen = 0f;
 		fHeroIncPen += (GC.CheckDifficult(21) ? 0.3f : 0f) + (GC.CheckDifficult(31) ? 0.4f : 0f) + (float)GC.GetCustomDifficultFactor2(CC.CustomDifficultKey.eElite) + GC.GetGoddessValue01(CC.GoddessType.eHeroBattleAbility);
-		fCounterAttackChance = 1.0 - GC.GetReduceMultiply(GC.BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroCounterAttackRate), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroCounterAttackRate));
+		fCounterAttackChance = 1.0 - GC.GetReduceMultiply(BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroCounterAttackRate), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroCounterAttackRate));
 		fCounterAttackChance2 = GC.GetGoddessValue01(CC.GoddessType.eHeroCounterattackRate);
-		fRoomEnterBuffArmor1 = GC.GetIncreaseMultiply(GC.BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroGetArmorAtEnter1), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroGetArmorAtEnter1));
-		fRoomEnterBuffArmor2 = GC.GetIncreaseMultiply(GC.BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroGetArmorAtEnter2), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroGetArmorAtEnter2));
-		fRoomEnterBuffArmor3 = GC.GetIncreaseMultiply(GC.BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroGetArmorAtEnter3), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroGetArmorAtEnter3));
-		fHeroReduceDmg = Mathf.Pow(1f - GC.BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroDamageDown1).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroDamageDown1));
-		fHeroReduceDmg2 = Mathf.Pow(1f - GC.BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroDamageDown2).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroDamageDown2));
-		fHeroReduceDmg3 = Mathf.Pow(1f - GC.BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroDamageDown3).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroDamageDown3));
-		fHeroReduceDmgFromMW = GC.GetReduceMultiply(GC.BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroDamageDownByMW1), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroDamageDownByMW1)) * GC.GetReduceMultiply(GC.BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroDamageDownByMW2), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroDamageDownByMW2));
-		fMonsterIncreaseDmg = (1.0 + GC.GetIncreaseMultiply(GC.BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUMWMonDamageUp1), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUMWMonDamageUp1))) * (1.0 + GC.GetIncreaseMultiply(GC.BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUMWMonDamageUp2), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUMWMonDamageUp2)));
+		fRoomEnterBuffArmor1 = GC.GetIncreaseMultiply(BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroGetArmorAtEnter1), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroGetArmorAtEnter1));
+		fRoomEnterBuffArmor2 = GC.GetIncreaseMultiply(BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroGetArmorAtEnter2), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroGetArmorAtEnter2));
+		fRoomEnterBuffArmor3 = GC.GetIncreaseMultiply(BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroGetArmorAtEnter3), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroGetArmorAtEnter3));
+		fHeroReduceDmg = Mathf.Pow(1f - BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroDamageDown1).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroDamageDown1));
+		fHeroReduceDmg2 = Mathf.Pow(1f - BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroDamageDown2).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroDamageDown2));
+		fHeroReduceDmg3 = Mathf.Pow(1f - BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroDamageDown3).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroDamageDown3));
+		fHeroReduceDmgFromMW = GC.GetReduceMultiply(BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroDamageDownByMW1), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroDamageDownByMW1)) * GC.GetReduceMultiply(BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroDamageDownByMW2), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroDamageDownByMW2));
+		fMonsterIncreaseDmg = (1.0 + GC.GetIncreaseMultiply(BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUMWMonDamageUp1), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUMWMonDamageUp1))) * (1.0 + GC.GetIncreaseMultiply(BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUMWMonDamageUp2), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUMWMonDamageUp2)));
 		nHeroBonusAttackCount = 0;
 		if (GC.CheckGoddess(CC.GoddessType.eGoddessHeroAttackCount))
 		{
@@ -545,11 +545,11 @@ public partial class GC : MonoBehaviour
 			}
 			// A room missing from dictRoomKind has already applied its bonus in the switch above,
 			// but it is not counted in arrRoomCount and does not set the altar or prison flags.
-			if (!GC.BData.dictRoomKind.ContainsKey(blues[i2].eRoomID))
+			if (!BData.dictRoomKind.ContainsKey(blues[i2].eRoomID))
 			{
 				continue;
 			}
-			CC.RoomData roomData = GC.BData.GetRoom(blues[i2].eRoomID);
+			CC.RoomData roomData = BData.GetRoom(blues[i2].eRoomID);
 			switch (roomData.eRoomType)
 			{
 			case CC.RoomType.eFight:
@@ -605,9 +605,9 @@ public partial class GC : MonoBehaviour
 			GC.fSoulCollectChance *= 1f - GC.GetRelicValue02(CC.RelicKey.eSoulPot);
 		}
 		GC.RefreshAbsentRoom();
-		if (hadAltar != GC.bHaveAlter && GC.pageDefence.obj != null)
+		if (hadAltar != GC.bHaveAlter && pageDefence.obj != null)
 		{
-			GC.pageDefence.obj.SettingActionMiniMap();
+			pageDefence.obj.SettingActionMiniMap();
 		}
 		// Example: 4 base prisoners, 6 room capacity and 2 rebirth slots give 12. With no prison
 		// room the total stays 0 and no bonuses are added.
@@ -705,13 +705,13 @@ public partial class GC : MonoBehaviour
 		fGainRageOnUndead = GC.GetRelicValue01(CC.RelicKey.eUndeadIncAtk);
 		fBonusRoomExpFromStore = GC.GetRelicValue01(CC.RelicKey.eUnknowRelic5);
 		fReduceLoseHPFromEvent = GC.GetRelicValue01(CC.RelicKey.eTreasureMap);
-		fMonsterBuffAddMissChance = 1.0 - GC.GetReduceMultiply(GC.BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUMonBuffMissRate1), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUMonBuffMissRate1)) * GC.GetReduceMultiply(GC.BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUMonBuffMissRate2), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUMonBuffMissRate2));
-		fHeroDebuffAddMissChance = 1.0 - GC.GetReduceMultiply(GC.BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroDebuffPenRateUp1), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroDebuffPenRateUp1)) * GC.GetReduceMultiply(GC.BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroDebuffPenRateUp2), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroDebuffPenRateUp2));
+		fMonsterBuffAddMissChance = 1.0 - GC.GetReduceMultiply(BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUMonBuffMissRate1), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUMonBuffMissRate1)) * GC.GetReduceMultiply(BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUMonBuffMissRate2), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUMonBuffMissRate2));
+		fHeroDebuffAddMissChance = 1.0 - GC.GetReduceMultiply(BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroDebuffPenRateUp1), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroDebuffPenRateUp1)) * GC.GetReduceMultiply(BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroDebuffPenRateUp2), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroDebuffPenRateUp2));
 		double upgradeCompound = GC.CompoundInterest(1.0, 1.0, current.dictHeroUpgrade.Count);
-		double battleAbilityBonus = (1.0 + GC.GetIncreaseMultiply(GC.BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroBattleAbilityUp1), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroBattleAbilityUp1))) * (1.0 + GC.GetIncreaseMultiply(GC.BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroBattleAbilityUp2), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroBattleAbilityUp2))) * (1.0 + GC.GetIncreaseMultiply(GC.BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroBattleAbilityUp3), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroBattleAbilityUp3)));
+		double battleAbilityBonus = (1.0 + GC.GetIncreaseMultiply(BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroBattleAbilityUp1), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroBattleAbilityUp1))) * (1.0 + GC.GetIncreaseMultiply(BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroBattleAbilityUp2), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroBattleAbilityUp2))) * (1.0 + GC.GetIncreaseMultiply(BData.GetHeroUpgradeCardValue1(CC.HeroUpgradeKey.eHUHeroBattleAbilityUp3), GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroBattleAbilityUp3)));
 		// HP upgrades compound toward a ceiling of ×2. Example: fValue 0.1 with 2 copies gives 2 −
 		// 0.81 = 1.19. Difficulty 28 reads nRefDay here, while the attack formula reads nDay.
-		fHeroBonusHP *= battleAbilityBonus * ((GC.CheckDifficult(35) ? upgradeCompound : 1.0) * (double)(GC.CheckDifficult(31) ? 3 : 1) * (double)(GC.CheckDifficult(21) ? 2.4f : 1f) * (double)(GC.CheckDifficult(28) ? Mathf.Pow(1.1f, (int)GC.nRefDay * 0.01f + 1f) : 1f) * (double)(2f - Mathf.Pow(1f - GC.BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroHPUp1).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroHPUp1)) * Mathf.Pow(1f - GC.BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroHPUp2).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroHPUp2)) * Mathf.Pow(1f - GC.BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroHPUp3).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroHPUp3))) * (double)(1f - (GC.isBookRead(CC.BookKey.eChemiBioWeapon1) ? GC.GetBookReadValue(CC.BookKey.eChemiBioWeapon1) : 0f)) * (double)(1f - (GC.isBookRead(CC.BookKey.eChemiBioWeapon3) ? GC.GetBookReadValue(CC.BookKey.eChemiBioWeapon3) : 0f)) * (double)(1f - GC.GetWorldValue(CC.WorldKey.eReduceUnitHP)) * (double)(1f + (GC.CheckDifficult(11) ? GC.GetDifficultValue(11) : 0f)) * (double)(1f + (GC.CheckDifficult(29) ? (float)current.dictHeroUpgrade.Count * GC.GetDifficultValue(29) : 0f)) * (double)(1f - GC.GetWorldValue(CC.WorldKey.eReduceHeroHP))) * (1.0 + GC.GetCustomDifficultFactor2(CC.CustomDifficultKey.eElite)) * (1.0 + (double)GC.GetGoddessValue01(CC.GoddessType.eHeroBattleAbility));
+		fHeroBonusHP *= battleAbilityBonus * ((GC.CheckDifficult(35) ? upgradeCompound : 1.0) * (double)(GC.CheckDifficult(31) ? 3 : 1) * (double)(GC.CheckDifficult(21) ? 2.4f : 1f) * (double)(GC.CheckDifficult(28) ? Mathf.Pow(1.1f, (int)GC.nRefDay * 0.01f + 1f) : 1f) * (double)(2f - Mathf.Pow(1f - BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroHPUp1).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroHPUp1)) * Mathf.Pow(1f - BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroHPUp2).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroHPUp2)) * Mathf.Pow(1f - BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroHPUp3).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroHPUp3))) * (double)(1f - (GC.isBookRead(CC.BookKey.eChemiBioWeapon1) ? GC.GetBookReadValue(CC.BookKey.eChemiBioWeapon1) : 0f)) * (double)(1f - (GC.isBookRead(CC.BookKey.eChemiBioWeapon3) ? GC.GetBookReadValue(CC.BookKey.eChemiBioWeapon3) : 0f)) * (double)(1f - GC.GetWorldValue(CC.WorldKey.eReduceUnitHP)) * (double)(1f + (GC.CheckDifficult(11) ? GC.GetDifficultValue(11) : 0f)) * (double)(1f + (GC.CheckDifficult(29) ? (float)current.dictHeroUpgrade.Count * GC.GetDifficultValue(29) : 0f)) * (double)(1f - GC.GetWorldValue(CC.WorldKey.eReduceHeroHP))) * (1.0 + GC.GetCustomDifficultFactor2(CC.CustomDifficultKey.eElite)) * (1.0 + (double)GC.GetGoddessValue01(CC.GoddessType.eHeroBattleAbility));
 		if (GC.CheckGoddess(CC.GoddessType.eGoddessGiant))
 		{
 			fHeroBonusHP *= 1.0 + (double)GC.GetGoddessValue01(CC.GoddessType.eGoddessGiant);
@@ -724,7 +724,7 @@ public partial class GC : MonoBehaviour
 		{
 			fHeroBonusHP *= 1.2999999523162842;
 		}
-		fHeroBonusAtk *= battleAbilityBonus * ((GC.CheckDifficult(35) ? upgradeCompound : 1.0) * (double)(GC.CheckDifficult(31) ? 1.5f : 1f) * (double)(GC.CheckDifficult(21) ? 1.5f : 1f) * (double)(GC.CheckDifficult(28) ? Mathf.Pow(1.1f, (float)GC.nDay * 0.01f + 1f) : 1f) * (double)(2f - Mathf.Pow(1f - GC.BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroAtkUp1).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroAtkUp1)) * Mathf.Pow(1f - GC.BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroAtkUp2).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroAtkUp2)) * Mathf.Pow(1f - GC.BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroAtkUp3).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroAtkUp3))) * (double)(1f - (GC.isBookRead(CC.BookKey.eChemiBioWeapon2) ? GC.GetBookReadValue(CC.BookKey.eChemiBioWeapon2) : 0f)) * (double)(1f - (GC.isBookRead(CC.BookKey.eChemiBioWeapon4) ? GC.GetBookReadValue(CC.BookKey.eChemiBioWeapon4) : 0f)) * (double)(1f - GC.GetWorldValue(CC.WorldKey.eReduceUnitAtk)) * (double)(1f - GC.GetWorldValue(CC.WorldKey.eReduceHeroAtk))) * (1.0 + GC.GetCustomDifficultFactor2(CC.CustomDifficultKey.eElite)) * (1.0 + (double)GC.GetGoddessValue01(CC.GoddessType.eHeroBattleAbility));
+		fHeroBonusAtk *= battleAbilityBonus * ((GC.CheckDifficult(35) ? upgradeCompound : 1.0) * (double)(GC.CheckDifficult(31) ? 1.5f : 1f) * (double)(GC.CheckDifficult(21) ? 1.5f : 1f) * (double)(GC.CheckDifficult(28) ? Mathf.Pow(1.1f, (float)GC.nDay * 0.01f + 1f) : 1f) * (double)(2f - Mathf.Pow(1f - BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroAtkUp1).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroAtkUp1)) * Mathf.Pow(1f - BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroAtkUp2).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroAtkUp2)) * Mathf.Pow(1f - BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUHeroAtkUp3).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUHeroAtkUp3))) * (double)(1f - (GC.isBookRead(CC.BookKey.eChemiBioWeapon2) ? GC.GetBookReadValue(CC.BookKey.eChemiBioWeapon2) : 0f)) * (double)(1f - (GC.isBookRead(CC.BookKey.eChemiBioWeapon4) ? GC.GetBookReadValue(CC.BookKey.eChemiBioWeapon4) : 0f)) * (double)(1f - GC.GetWorldValue(CC.WorldKey.eReduceUnitAtk)) * (double)(1f - GC.GetWorldValue(CC.WorldKey.eReduceHeroAtk))) * (1.0 + GC.GetCustomDifficultFactor2(CC.CustomDifficultKey.eElite)) * (1.0 + (double)GC.GetGoddessValue01(CC.GoddessType.eHeroBattleAbility));
 		if (GC.CheckGoddess(CC.GoddessType.eGoddessAttack))
 		{
 			fHeroBonusAtk *= 1.0 + (double)GC.GetGoddessValue01(CC.GoddessType.eGoddessAttack);
@@ -785,7 +785,7 @@ public partial class GC : MonoBehaviour
 		{
 			fSpecialHeroBonusAtk *= 1f + GC.GetDifficultValue(1);
 		}
-		fUnitReduceSpd = Mathf.Pow(1f - GC.BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUMonActionSpdRed1).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUMonActionSpdRed1)) * Mathf.Pow(1f - GC.BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUMonActionSpdRed2).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUMonActionSpdRed2));
+		fUnitReduceSpd = Mathf.Pow(1f - BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUMonActionSpdRed1).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUMonActionSpdRed1)) * Mathf.Pow(1f - BData.GetHeroUpgradeData(CC.HeroUpgradeKey.eHUMonActionSpdRed2).fValue, GC.GetHeroUpgradeCount(CC.HeroUpgradeKey.eHUMonActionSpdRed2));
 		fUnitReduceSpd *= 1f - GC.GetWorldValue(CC.WorldKey.eReduceUnitSpd);
 		if (GC.CheckRelic(CC.RelicKey.eBrokenEgg))
 		{
@@ -850,10 +850,10 @@ public partial class GC : MonoBehaviour
 		{
 			// Fallen heroes are counted for every owned monster, including undeployed ones. Skills
 			// below are read only from deployed monsters, meaning uBattleAreaUID is nonzero.
-			if (GC.BData.GetUnit(hasMonsters[i4].sID).eUnitType == CC.UnitType.eHeroFallen)
+			if (BData.GetUnit(hasMonsters[i4].sID).eUnitType == CC.UnitType.eHeroFallen)
 			{
 				GC.nHaveFallenHeroCount++;
-				GC.nHaveFallenHeroGrades += GC.BData.GetUnit(hasMonsters[i4].sID).byGrade;
+				GC.nHaveFallenHeroGrades += BData.GetUnit(hasMonsters[i4].sID).byGrade;
 			}
 			keys.Clear();
 			// Only the first equipment slot contributes skills. The list is cleared and reused for
@@ -869,12 +869,12 @@ public partial class GC : MonoBehaviour
 			}
 			if (keys.Contains(CC.SkillKey.eFallenAlchemist))
 			{
-				alchemistBonus += GC.BData.GetSkill(CC.SkillKey.eFallenAlchemist).fValue01;
+				alchemistBonus += BData.GetSkill(CC.SkillKey.eFallenAlchemist).fValue01;
 			}
 			if (keys.Contains(CC.SkillKey.eFallenEliteAlchemist))
 			{
-				fTrapDmgToPoison += GC.BData.GetSkill(CC.SkillKey.eFallenEliteAlchemist).fValue01;
-				fGainSporeChanceOnTrapEnter += GC.BData.GetSkill(CC.SkillKey.eFallenEliteAlchemist).fValue02;
+				fTrapDmgToPoison += BData.GetSkill(CC.SkillKey.eFallenEliteAlchemist).fValue01;
+				fGainSporeChanceOnTrapEnter += BData.GetSkill(CC.SkillKey.eFallenEliteAlchemist).fValue02;
 			}
 			if (keys.Contains(CC.SkillKey.eThetisUpg))
 			{
@@ -882,7 +882,7 @@ public partial class GC : MonoBehaviour
 			}
 			if (keys.Contains(CC.SkillKey.eArachneUpg))
 			{
-				GC.nHeroGainWebOnDamaged = Mathf.RoundToInt(GC.BData.GetSkill(CC.SkillKey.eArachneUpg).fValue01);
+				GC.nHeroGainWebOnDamaged = Mathf.RoundToInt(BData.GetSkill(CC.SkillKey.eArachneUpg).fValue01);
 			}
 			if (keys.Contains(CC.SkillKey.eCleopatraUpg))
 			{
@@ -892,32 +892,32 @@ public partial class GC : MonoBehaviour
 			// Because of that, the stun damage multiplier is not compounded by duplicate carriers.
 			if (GC.nHeroGainStunOnAttackHero == 0 && keys.Contains(CC.SkillKey.eShivaUpg))
 			{
-				GC.nHeroGainStunOnAttackHero = Mathf.RoundToInt(GC.BData.GetSkill(CC.SkillKey.eShivaUpg).fValue01);
-				fHeroStunTakeDmg *= 1f + GC.BData.GetSkill(CC.SkillKey.eShivaUpg).fValue02;
+				GC.nHeroGainStunOnAttackHero = Mathf.RoundToInt(BData.GetSkill(CC.SkillKey.eShivaUpg).fValue01);
+				fHeroStunTakeDmg *= 1f + BData.GetSkill(CC.SkillKey.eShivaUpg).fValue02;
 			}
 			if (GC.nAddStackStiffStunEntangle == 0 && keys.Contains(CC.SkillKey.eSephirothUpg))
 			{
-				GC.nAddStackStiffStunEntangle = Mathf.RoundToInt(GC.BData.GetSkill(CC.SkillKey.eSephirothUpg).fValue01);
-				GC.fAddDmgToCC = 1f + GC.BData.GetSkill(CC.SkillKey.eSephirothUpg).fValue02;
+				GC.nAddStackStiffStunEntangle = Mathf.RoundToInt(BData.GetSkill(CC.SkillKey.eSephirothUpg).fValue01);
+				GC.fAddDmgToCC = 1f + BData.GetSkill(CC.SkillKey.eSephirothUpg).fValue02;
 			}
 			if (!GC.bConfuseIgnoreImmune && keys.Contains(CC.SkillKey.eBaphometUpg))
 			{
 				GC.bConfuseIgnoreImmune = true;
-				GC.fIncDmgPerConfuse = GC.BData.GetSkill(CC.SkillKey.eBaphometUpg).fValue01;
+				GC.fIncDmgPerConfuse = BData.GetSkill(CC.SkillKey.eBaphometUpg).fValue01;
 			}
 			if (keys.Contains(CC.SkillKey.eRedWyvernUpg))
 			{
-				GC.fBurnConsumeRateOnDamaged = GC.BData.GetSkill(CC.SkillKey.eRedWyvernUpg).fValue01;
-				GC.fConsumeBurnToDmgRate = GC.BData.GetSkill(CC.SkillKey.eRedWyvernUpg).fValue02;
+				GC.fBurnConsumeRateOnDamaged = BData.GetSkill(CC.SkillKey.eRedWyvernUpg).fValue01;
+				GC.fConsumeBurnToDmgRate = BData.GetSkill(CC.SkillKey.eRedWyvernUpg).fValue02;
 			}
 			if (keys.Contains(CC.SkillKey.eBoneDragonUpg))
 			{
-				fHeroWeakRdcAtk *= 1f - GC.BData.GetSkill(CC.SkillKey.eBoneDragonUpg).fValue01;
-				GC.fIncDmgPerVulnerable = GC.BData.GetSkill(CC.SkillKey.eBoneDragonUpg).fValue02;
+				fHeroWeakRdcAtk *= 1f - BData.GetSkill(CC.SkillKey.eBoneDragonUpg).fValue01;
+				GC.fIncDmgPerVulnerable = BData.GetSkill(CC.SkillKey.eBoneDragonUpg).fValue02;
 			}
 			if (keys.Contains(CC.SkillKey.eIgnisUpg))
 			{
-				GC.fIncRagePerHate = 1f + GC.BData.GetSkill(CC.SkillKey.eIgnisUpg).fValue01;
+				GC.fIncRagePerHate = 1f + BData.GetSkill(CC.SkillKey.eIgnisUpg).fValue01;
 			}
 			if (keys.Contains(CC.SkillKey.eDeathCrowUpg))
 			{
@@ -931,16 +931,16 @@ public partial class GC : MonoBehaviour
 			}
 			if (keys.Contains(CC.SkillKey.eDeepSeaShamanUpg))
 			{
-				GC.nHeroGainOverweightOnDamaged = Mathf.RoundToInt(GC.BData.GetSkill(CC.SkillKey.eDeepSeaShamanUpg).fValue01);
+				GC.nHeroGainOverweightOnDamaged = Mathf.RoundToInt(BData.GetSkill(CC.SkillKey.eDeepSeaShamanUpg).fValue01);
 			}
 			if (keys.Contains(CC.SkillKey.eHermesUpg))
 			{
-				GC.fShockBonusPerRecharge = GC.BData.GetSkill(CC.SkillKey.eHermesUpg).fValue01;
-				GC.fIncDmgPerLeakage = GC.BData.GetSkill(CC.SkillKey.eHermesUpg).fValue02;
+				GC.fShockBonusPerRecharge = BData.GetSkill(CC.SkillKey.eHermesUpg).fValue01;
+				GC.fIncDmgPerLeakage = BData.GetSkill(CC.SkillKey.eHermesUpg).fValue02;
 			}
 			if (keys.Contains(CC.SkillKey.eDimensionGirlUpg))
 			{
-				GC.fReduceHideChanceOnDamaged = GC.BData.GetSkill(CC.SkillKey.eDimensionGirlUpg).fValue01;
+				GC.fReduceHideChanceOnDamaged = BData.GetSkill(CC.SkillKey.eDimensionGirlUpg).fValue01;
 				GC.bFocusMakeNoMissAttack = true;
 			}
 			// These effects stack once per deployed carrier, unlike the flags above, which are set
@@ -951,7 +951,7 @@ public partial class GC : MonoBehaviour
 			}
 			if (keys.Contains(CC.SkillKey.eFallenEliteMiko))
 			{
-				GC.nCurseWeakVulnerableOnTrap += GC.BData.GetSkill(CC.SkillKey.eFallenEliteMiko).arrBuffValue[0];
+				GC.nCurseWeakVulnerableOnTrap += BData.GetSkill(CC.SkillKey.eFallenEliteMiko).arrBuffValue[0];
 			}
 			if (keys.Contains(CC.SkillKey.eDeathCrow))
 			{
@@ -995,8 +995,8 @@ public partial class GC : MonoBehaviour
 		// fValue02 0.5 with 3 carriers gives Ceil(1.5) = 2.
 		if (mikoCount > 0)
 		{
-			GC.fGainSoulChanceOnTrapKill = GC.BData.GetSkill(CC.SkillKey.eFallenEliteMiko).fValue01;
-			GC.nGainSoulOnTrapKill = Mathf.CeilToInt(GC.BData.GetSkill(CC.SkillKey.eFallenEliteMiko).fValue02 * mikoCount);
+			GC.fGainSoulChanceOnTrapKill = BData.GetSkill(CC.SkillKey.eFallenEliteMiko).fValue01;
+			GC.nGainSoulOnTrapKill = Mathf.CeilToInt(BData.GetSkill(CC.SkillKey.eFallenEliteMiko).fValue02 * mikoCount);
 		}
 	}
 }

@@ -233,7 +233,7 @@ public partial class GC : MonoBehaviour
     /// Each section is optional. The blank-line separator is added only when some text already
     /// exists, so a description without restrictions does not start with empty lines.
     /// </summary>
-    public static string GetChallengeBattleDesc(ChallengeBattleKey eKey, int nDiff, bool bViewRestric, bool bViewClear, bool bViewReward)
+    public static string GetChallengeBattleDesc(ChallengeBattleKey eKey, int nDiff, bool bViewRestric, bool bViewClear, bool bViewReward = false)
     {
         ChallengeBattleData data = BData.GetChallengeBattle(eKey);
         string strResult = string.Empty;
@@ -429,7 +429,7 @@ public partial class GC : MonoBehaviour
         return GC.CheckChallengeBattleClear(data.eKey, nDiff);
     }
 
-    public static bool CheckChallengeBattleClear(ChallengeBattleKey eKey, int nDiff)
+    public static bool CheckChallengeBattleClear(ChallengeBattleKey eKey, int nDiff = 0)
     {
         return GetChallengeBattleClearCnt(eKey, nDiff) > 0;
     }
@@ -454,7 +454,7 @@ public partial class GC : MonoBehaviour
         return 0;
     }
 
-    public static string GetChallengeReward(ChallengeBattleKey eKey, int nDiff)
+    public static string GetChallengeReward(ChallengeBattleKey eKey, int nDiff = 0)
     {
         return BData.GetChallengeBattle(eKey).listReward[nDiff];
     }

@@ -176,7 +176,7 @@ public partial class GC : MonoBehaviour
                     break;
 
                     
-                // Counts rooms that can still be upgraded. Empty slots, the front area and shrines
+                // Counts rooms that can still be upgraded. Empty slots, the dark road and shrines
                 // never count, so only real combat or trap rooms reach the threshold.
                 case EventTerms.eNeedNoneUpgradeRoom:
                     listPlayerAreaData = GetBluePrintList(true);
@@ -185,7 +185,7 @@ public partial class GC : MonoBehaviour
                     {
                         if (listPlayerAreaData[j].eRoomID == RoomKey.eNone)
                             continue;
-                        if (listPlayerAreaData[j].eRoomID == RoomKey.eFront)
+                        if (listPlayerAreaData[j].eRoomID == RoomKey.eDarkRoad)
                             continue;
                         if (BData.GetRoom(listPlayerAreaData[j].eRoomID).eRoomType == RoomType.eShrine)
                             continue;
@@ -196,7 +196,7 @@ public partial class GC : MonoBehaviour
                     if (cnt < (int)GetEventTermsValue(eTerms, strValue))
                         return false;
                     break;
-                // Counts every placed room except empty slots and the front area. Shrines are
+                // Counts every placed room except empty slots and the dark road. Shrines are
                 // included here, unlike the upgrade count above.
                 case EventTerms.eNeedRoomCount:
                     listPlayerAreaData = GetBluePrintList(true);
@@ -205,7 +205,7 @@ public partial class GC : MonoBehaviour
                     {
                         if (listPlayerAreaData[j].eRoomID == RoomKey.eNone)
                             continue;
-                        if (listPlayerAreaData[j].eRoomID == RoomKey.eFront)
+                        if (listPlayerAreaData[j].eRoomID == RoomKey.eDarkRoad)
                             continue;
                         cnt++;
                     }
@@ -388,7 +388,7 @@ public partial class GC : MonoBehaviour
 
         // Comp
         data.fChargeBonus = 1
-            + (data.eComponent == RoomComponentKey.eBoosterSeasoning ? data.fComponentValue : 0);
+            + (data.eComponent == RoomComponentKey.eSmallGenerator ? data.fComponentValue : 0);
         data.fRoomExpBonus =
             data.eComponent == RoomComponentKey.eExpandBlueprint ? data.fComponentValue : 0;
         data.fMonExpBonus =

@@ -54,8 +54,8 @@ public partial class GC : MonoBehaviour
                 List<PlayerAreaData> listRoom = GetBluePrintList(true);
                 for (int i = 0; i < listRoom.Count; i++)
                 {
-                    // Empty slots and stairs are not rooms the player built.
-                    if (listRoom[i].eRoomID == RoomKey.eNone || listRoom[i].eRoomID == RoomKey.eStairs) continue;
+                    // Empty slots and the dark road are not rooms the player built.
+                    if (listRoom[i].eRoomID == RoomKey.eNone || listRoom[i].eRoomID == RoomKey.eDarkRoad) continue;
                     nReturn++;
                 }
                 // Rooms the player began with are subtracted, and the result never goes below 0.

@@ -90,7 +90,7 @@ public partial class GC : MonoBehaviour
     {
         string l_strOut = string.Empty;
         CC.DifficultData data = BData.GetDifficultData(nLevel);
-        if(data.eType == CC.DifficultType.eEasy)
+        if(data.eType == CC.DifficultType.eNormal)
         {
             l_strOut += bDifficultName ? BData.GetStrings("UI0191") + " " : string.Empty;
             l_strOut += bDifficultNum ? nLevel.ToString("N0") + " " : string.Empty;
@@ -121,7 +121,7 @@ public partial class GC : MonoBehaviour
     }
     public static Sprite GetDifficultIcon(CC.DifficultType eType)
     {
-        if(eType == CC.DifficultType.eEasy)
+        if(eType == CC.DifficultType.eNormal)
         {
             return ResourceMgr.GetEtcSprite("level_0");
         }

@@ -433,8 +433,8 @@ public partial class GC : MonoBehaviour
 
 		listArea = GetBluePrintList(true);
 		for (int i = 0; i < listArea.Count; i++) {
-			// Empty cells and the core are not counted as starting rooms.
-			if (listArea [i].eRoomID == RoomKey.eNone || listArea [i].eRoomID == RoomKey.eCore) { continue; }
+			// Empty cells and the dark road are not counted as starting rooms.
+			if (listArea [i].eRoomID == RoomKey.eNone || listArea [i].eRoomID == RoomKey.eDarkRoad) { continue; }
 			AddInt (ValueKey.eBeginRoom, 1);
 		}
 

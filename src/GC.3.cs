@@ -43,7 +43,7 @@ public partial class GC : MonoBehaviour
             nSpawnRushMatamatiDay = 38 + 40 * ((nRefDay + 20) / 40 - 1);
 
         CC.DifficultType eClearDiff = BData.GetDifficultData(GC.nDifficult).eType;
-        bool bCanDealHero = (int)eClearDiff >= (int)CC.DifficultType.eVeteran;
+        bool bCanDealHero = (int)eClearDiff >= (int)CC.DifficultType.eHard;
 
         for ( int i = 0; i < n전체카드세로; ++i )
         {
@@ -62,9 +62,9 @@ public partial class GC : MonoBehaviour
                 eTask = CC.TaskKey.eGeneralBattle; // 첫째줄은 전투만 배치
             else if( i == n전체카드세로-3 )
             {
-                // The third-last row gets hero upgrade cards only at Hell or above outside
+                // The third-last row gets hero upgrade cards only at Ordeal or above outside
                 // primitive battle. Otherwise it stays random.
-                if(bPlayingPrimitive == false && (int)eClearDiff >= (int)CC.DifficultType.eHell )
+                if(bPlayingPrimitive == false && (int)eClearDiff >= (int)CC.DifficultType.eOrdeal )
                     eTask = CC.TaskKey.eHeroUpgrade;
             }
             else if( i == n전체카드세로-2 )
@@ -111,7 +111,7 @@ public partial class GC : MonoBehaviour
         if(CheckBuyRebirthStoreItem(CC.ValueKey.eAddFortuneteller) == false || current.eBattleMode == BattleMode.eRush)
             listCardTaskKey.Add(CC.TaskKey.eAstrologer);
 
-        // Hero upgrades are drawn at random only from Veteran up. Below that they leave the pool.
+        // Hero upgrades are drawn at random only from Hard up. Below that they leave the pool.
         if(bCanDealHero == false)
             listCardTaskKey.Add(CC.TaskKey.eHeroUpgrade);
 

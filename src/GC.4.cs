@@ -929,10 +929,10 @@ public partial class GC : MonoBehaviour
         // skill.
         if (data.uID == 0L)
             return;
-        // With fewer than three skills the roll may include skill keys, and eSkill1 to eSkill4
+        // With fewer than three skills the roll may include skill keys, and eLVSKILL1 to eLVSKILL4
         // each learn one new skill.
         CC.LevelUpKey eKey = data.listSkill.Count < 3 ? GC.eRandomLevelUpKey : GC.eRandomLevelUpKeyNoSkill;
-        if (eKey >= CC.LevelUpKey.eSkill1 && eKey <= CC.LevelUpKey.eSkill4)
+        if (eKey >= CC.LevelUpKey.eLVSKILL1 && eKey <= CC.LevelUpKey.eLVSKILL4)
             GC.LearnSkill(data);
         if (!data.dictLevelUp.ContainsKey(eKey))
             data.dictLevelUp.Add(eKey, 0);

@@ -218,19 +218,19 @@ public partial class GC : MonoBehaviour
 				CodeStage.AntiCheat.ObscuredTypes.ObscuredInt nCount = 0;
 				// Level-up keys are walked as a contiguous enum range; a new HP, attack or defence
 				// level-up key must sit inside its range or it is never counted.
-				for(LevelUpKey i = LevelUpKey.eLVHP1; i <= LevelUpKey.eLVHP3; i++)
+				for(LevelUpKey i = LevelUpKey.eLVHP1; i <= LevelUpKey.eLVHP4; i++)
 				{
 					if(dictLevelUp.TryGetValue(i, out nCount))
 						stat.fCalcHP += BData.GetLevelUp(i).fValue * nCount;
 				}
 
-				for(LevelUpKey i = LevelUpKey.eLVATK1; i <= LevelUpKey.eLVATK7; i++)
+				for(LevelUpKey i = LevelUpKey.eLVATK1; i <= LevelUpKey.eLVATK4; i++)
 				{
 					if(dictLevelUp.TryGetValue(i, out nCount))
 						stat.fCalcAtk += BData.GetLevelUp(i).fValue * nCount;
 				}
 
-				for(LevelUpKey i = LevelUpKey.eLVDEF1; i <= LevelUpKey.eLVDEF11; i++)
+				for(LevelUpKey i = LevelUpKey.eLVDEF1; i <= LevelUpKey.eLVDEF4; i++)
 				{
 					if(dictLevelUp.TryGetValue(i, out nCount))
 						stat.fCalcDef += BData.GetLevelUp(i).fValue * nCount;
@@ -248,11 +248,11 @@ public partial class GC : MonoBehaviour
 				{
 					// Attack is multiplied by 1 + shrines * value, e.g. 3 shrines at 0.05 each
 					// gives 1.15.
-					stat.fCalcAtk *= (1+(arrRoomCount[(int) RoomKey.Shrine]*GC.GetRelicValue01(RelicKey.eMawangAtkByShrineCnt)));
+					stat.fCalcAtk *= (1+(arrRoomCount[(int) RoomType.eShrine]*GC.GetRelicValue01(RelicKey.eMawangAtkByShrineCnt)));
 				}
 				if(GC.CheckRelic(RelicKey.eMawangDefByShrineCnt))
 				{
-					stat.fCalcDef *= (1+(arrRoomCount[(int) RoomKey.Shrine]*GC.GetRelicValue01(RelicKey.eMawangDefByShrineCnt)));
+					stat.fCalcDef *= (1+(arrRoomCount[(int) RoomType.eShrine]*GC.GetRelicValue01(RelicKey.eMawangDefByShrineCnt)));
 				}
 			}
 			if(bData != null)
@@ -347,9 +347,9 @@ public partial class GC : MonoBehaviour
 
 		if(nUpgrade > 0)
 		{
-			// Upgrades count only up to 10; with nUpgrade 15 and a per-upgrade value of 0.02 the
-			// factor is 10 * 0.02 = 0.2, so every stat is multiplied by 1.2.
-			float factor = System.Math.Min(10, nUpgrade) * fMonPowerUpPerUpgrade;	//최대 10강(20%)까지만 효과적용
+			// Upgrades count only up to 10; with nUpgrade 15 and a per-upgrade value of 0.04 the
+			// factor is 10 * 0.04 = 0.4, so every stat is multiplied by 1.4.
+			float factor = System.Math.Min(10, nUpgrade) * fMonPowerUpPerUpgrade;	//최대 10강(40%)까지만 효과적용
 			stat.fCalcHP *= (1 + factor);
 			stat.fCalcAtk *= (1 + factor);
 			stat.fCalcDef *= (1 + factor);

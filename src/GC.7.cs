@@ -130,7 +130,7 @@ public partial class GC : MonoBehaviour
         if (listRelic.Count == 0) return;
         RelicKey eRelic = listRelic[GC.GetRandom(0, listRelic.Count)];
         if (eRelic != RelicKey.eNone)
-            GC.pageDefence.obj.GetRelic(eRelic, bNextScene);
+            pageDefence.obj.GetRelic(eRelic, bNextScene);
     }
 
 
@@ -611,15 +611,15 @@ public partial class GC : MonoBehaviour
 
         current.dictMWStat[eID] += nValue;
 
-		if (GC.pageDefence.obj != null)
+		if (pageDefence.obj != null)
 		{
-            if (GC.pageDefence.obj.MWUnit != null)
+            if (pageDefence.obj.MWUnit != null)
 			{
-                GC.pageDefence.obj.MWUnit.GetStat();
-                GC.pageDefence.obj.MWUnit.RefreshStat();
+                pageDefence.obj.MWUnit.GetStat();
+                pageDefence.obj.MWUnit.RefreshStat();
 			}
 
-            GC.pageDefence.obj.RefreshTopBar();
+            pageDefence.obj.RefreshTopBar();
 		}
     }
 

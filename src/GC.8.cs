@@ -713,10 +713,10 @@ public partial class GC : MonoBehaviour {
         // bound is exclusive, and capped at 4. Example: grades 1 and 2 draw from [3, 5), so the
         // result is 3 or 4. With grade 4 materials the result is always 4.
         nGrade = Mathf.Min(4, GetRandom(Mathf.Max(nMaxGrade, nMinGrade + 2), nMaxGrade + 3));
-        List<UnitData> listUnit = BData.GetMonsterByGrade(0, (byte) nGrade, bCheckRelic: false);
+        List<UnitData> listUnit = BData.GetMonsterByGrade(0, (byte) nGrade);
         // Falls back to the grade 4 pool when no monster exists at the drawn grade. An empty grade
         // 4 pool would throw at the index below.
-        if (listUnit.Count == 0) listUnit = BData.GetMonsterByGrade(0, 4, bCheckRelic: false);
+        if (listUnit.Count == 0) listUnit = BData.GetMonsterByGrade(0, 4);
         UnitData dataMon = listUnit[GetRandom(0, listUnit.Count)];
         nMonID = dataMon.sID;
         listSkill.AddRange(dataMon.listStartSkill);

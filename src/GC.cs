@@ -16,16 +16,16 @@ public partial class GC : MonoBehaviour
     /// </summary>
     public static readonly long MAX_GOLD = 99999999;
 
-    public static readonly int nAPDungeonMAX = 150;
-    public static readonly int nAPEventMAX = 600;
+    public static readonly int nAPDungeonMAX = 10;
+    public static readonly int nAPEventMAX = 3;
 
     /// <summary>
-    /// Challenge difficulty values step by 100 per tier, from 200 for easy to 500 for legend.
+    /// Challenge difficulties as indices, from 0 for easy to 3 for legend.
     /// </summary>
-    public static readonly int nChallengeDiffEasy = 200;   // 도전 > 쉬움
-    public static readonly int nChallengeDiffNormal = 300; // 도전 > 보통
-    public static readonly int nChallengeDiffHard = 400;   // 도전 > 어려움
-    public static readonly int nChallengeDiffLegend = 500; // 도전 > 전설
+    public static readonly int nChallengeDiffEasy = 0;   // 도전 > 쉬움
+    public static readonly int nChallengeDiffNormal = 1; // 도전 > 보통
+    public static readonly int nChallengeDiffHard = 2;   // 도전 > 어려움
+    public static readonly int nChallengeDiffLegend = 3; // 도전 > 전설
 
     /// <summary>
     /// In the infinity castle a boss battle comes every 3 floors and the day count rises every 20
@@ -64,31 +64,30 @@ public partial class GC : MonoBehaviour
     public static readonly int RUSHMODE_BONUS_SOUL = 800;
     public static readonly int RELIC_DRAGONEGG_CHANGE_DAY = 15;
     /// <summary>
-    /// Each token tier raises the held character type cap at battle start by held count times the
-    /// tier number; with 3 tokens of tier 2, the cap rises by 6.
+    /// Hero kills by the demon lord needed for each ascetic token, counted from what the earlier
+    /// tokens left.
     /// </summary>
-    public static readonly int RELIC_ASCETICTOkEN1_MAX = 3; // [ 강인한 신념의 토큰 1/2/3 ]……보유 캐릭터 종류 상한을 전투 개시 시『토큰 보유 수×1』인원수 증가시킨다.
-    public static readonly int RELIC_ASCETICTOkEN2_MAX = 3; // [ 강인한 신념의 토큰 1/2/3 ]……보유 캐릭터 종류 상한을 전투 개시 시 『토큰 보유 수×2』인원수 증가시킨다.
-    public static readonly int RELIC_ASCETICTOkEN3_MAX = 3; // [ 강인한 신념의 토큰 1/2/3 ]……보유 캐릭터 종류 상한을 전투 개시 시 『토큰 보유 수×3』인원수 증가시킨다.
-    public static readonly int RELIC_ASCETICTOkEN4_MAX = 3; // [ 강인한 신념의 토큰 1/2/3 ]……보유 캐릭터 종류 상한을 전투 개시 시 『토큰 보유 수×4』인원수 증가시킨다.
+    public static readonly int RELIC_ASCETICTOkEN1_MAX = 100; //고행토큰-마신강림필요회수1
+    public static readonly int RELIC_ASCETICTOkEN2_MAX = 250; //고행토큰-마신강림필요회수2
+    public static readonly int RELIC_ASCETICTOkEN3_MAX = 500; //고행토큰-마신강림필요회수3
+    public static readonly int RELIC_ASCETICTOkEN4_MAX = 1000; //고행토큰-마신강림필요회수4
     /// <summary>
-    /// At battle start contracted familiars' levels rise by this percent; a level-10 familiar
-    /// becomes 12 at 20%.
+    /// Hero kills needed to evolve the incomplete gene, then the upgraded gene.
     /// </summary>
-    public static readonly int RELIC_INCOMPLETEGENE_MAX = 20; // [ 미완성의 유전자 ]……보유 계약 사역마의 레벨이 전투 개시 시 20% 증가한다.
-    public static readonly int RELIC_UPGRADEGENE_MAX = 30; // [ 진보된 유전자 ]……보유 계약 사역마의 레벨이 전투 개시 시 30% 증가한다
+    public static readonly int RELIC_INCOMPLETEGENE_MAX = 1000; //미완의유전자-마신강림필요치1 (기본용)
+    public static readonly int RELIC_UPGRADEGENE_MAX = 3000; //진화된유전자-마신강림필요치2 (진화용)
     public static readonly int RELIC_GETLOCKANGERSTATUEDAYS_MAX = 2; // [ 봉인의 분석서 ]……입수로부터 침공 시작일 2번째에 「분노의 석상」의 이벤트가 일어난다.
-    public static readonly int RELIC_KILLSTATEVULNERABLEHERO_MAX = 4; // [ 감옥 깊숙한 곳에 처박힌 그림 ]………「용사 거둬들이기」하지 않고 결계에 유입된 용사를 쓰러뜨릴 때, 위도가 4 나아간다
+    public static readonly int RELIC_KILLSTATEVULNERABLEHERO_MAX = 1000; //허약상태 용사 처치시 누적
     public static readonly int ROOM_WORLDTREE_SEEDING_NO_ENTER = 4;
     [HideInInspector]
     public static string strVersion = "beta v0.10002";
     public static DateTime dateTargetAttendTime = new DateTime(2023, 11, 20, 0, 0, 0, 0);
 
     public static readonly Vector2 vRebirthStoreSkinSize = new Vector2(200, 100);
-    public static readonly Vector2 vTortureSize = new Vector2(145, 160f);
-    public static readonly Vector2 vComposeCardSize = new Vector2(75, 100);
-    public static readonly Vector2 vBuildDeckCardSize = new Vector2(96, 128);
-    public static readonly Vector2 vLevelUpCardSize = new Vector2(0, 50);
+    public static readonly Vector2 vTortureSize = new Vector2(224.8f, 155);
+    public static readonly Vector2 vComposeCardSize = new Vector2(224.8f, 300);
+    public static readonly Vector2 vBuildDeckCardSize = new Vector2(275.4f, 300);
+    public static readonly Vector2 vLevelUpCardSize = new Vector2(224.8f, 180);
 
     public static Dictionary<ValueKey, ObscuredFloat> dictRebirthStoreFactor = new Dictionary<ValueKey, ObscuredFloat>();
     public static Dictionary<ValueKey, ObscuredInt> dictRebirthStoreTotalBuyCount = new Dictionary<ValueKey, ObscuredInt>();
@@ -116,13 +115,13 @@ public partial class GC : MonoBehaviour
 
     public static Tooltip tooltip;
     public static TooltipScroll tooltipScroll;
-    protected static int nMaxDungeonX;
-    protected static int nMaxDungeonY;
-    protected static int nMinDungeonY;
+    protected static int nMaxDungeonX = 5;
+    protected static int nMaxDungeonY = 2;
+    protected static int nMinDungeonY = -2;
     /// <summary>
     /// One count per placement category; these counts control how many rooms are laid out.
     /// </summary>
-    protected static int[] arrRoomCount = new int[3];  // 방 배치를 제어하는 부분. 방을 늘린다.
+    protected static int[] arrRoomCount = new int[4];  // 방 배치를 제어하는 부분. 방을 늘린다.
 
     /// <summary>
     /// Holds 16 save slots; current is the slot in play.
@@ -130,10 +129,10 @@ public partial class GC : MonoBehaviour
     public static SaveData[] temp = new SaveData[16];
     public static SaveData current = new SaveData();
     public static SaveOption option = new SaveOption();
-    public static TaskKey eBattleType;
+    public static TaskKey eBattleType = TaskKey.eNone;
 
     public static int nTotalPackOpen;
-    public static UIActionType eDungeonUIType;
+    public static UIActionType eDungeonUIType = UIActionType.eActionCardTree;
 
     public static List<short> listStore = new List<short>();
     public static List<ItemType> listBattleReward = new List<ItemType>();
@@ -186,8 +185,8 @@ public partial class GC : MonoBehaviour
     /// Power gained per lord compose, per monster upgrade and per room upgrade respectively.
     /// </summary>
     public static readonly float fMWPowerUpPerCompose = 120;
-    public static readonly float fMonPowerUpPerUpgrade = 155;
-    public static readonly float fRoomPowerUpPerUpgrade = 325;
+    public static readonly float fMonPowerUpPerUpgrade = 0.04f;
+    public static readonly float fRoomPowerUpPerUpgrade = 0.04f;
 
     public static float fActiveSkillChanceBonus;
     public static float fActiveSkillChanceBonusHero;
@@ -321,7 +320,7 @@ public partial class GC : MonoBehaviour
     public static float fHeroGainRegenOnEnterRoom;
     public static float fDecadencePriceIncPerFallenHero;
     public static float fDecadencePriceSale;
-    public static readonly float fComposeExpBase;
+    public static readonly float fComposeExpBase = 0.5f;
     public static float fUnitComposeExp;
     public static float fUnitComposeExpBonus;
     public static float fMWComposeExp;
@@ -439,11 +438,11 @@ public partial class GC : MonoBehaviour
     public static int nTidalwaveGiveImmune;
     public static float fTidalwaveHealLostHP;
     public static int nNatureAddForceofNature;
-    public static readonly float fFrostbiteBaseEffect;
-    public static readonly float fDazeBaseEffect;
-    public static readonly float fSlowMoveSpeedBaseEffect;
-    public static readonly float fShockBaseDamage;
-    public static readonly float fPoisonBaseDamage;
+    public static readonly float fFrostbiteBaseEffect = 0.01f;
+    public static readonly float fDazeBaseEffect = 2;
+    public static readonly float fSlowMoveSpeedBaseEffect = 0.6f;
+    public static readonly float fShockBaseDamage = 1f;
+    public static readonly float fPoisonBaseDamage = 1f;
     public static float fPoisonHeroDamage;
     public static float fPoisonMonDamage;
     public static float fShockBonusDmg;
@@ -528,19 +527,19 @@ public partial class GC : MonoBehaviour
     public static ObscuredInt nRefDay;
     public static ObscuredLong uRefSoul;
     public static ObscuredLong nRefGold;
-    public static readonly int nLvMaseog;
-    public static readonly int MAX_REBIRTH_LEVEL;
-    public static readonly int MAX_CONQUEROR_LEVEL;
-    public static readonly string[] strShortNum;
-    private static string strUpg;
-    private static string strNoUpg;
+    public static readonly int nLvMaseog = 10;
+    public static readonly int MAX_REBIRTH_LEVEL = 4999;
+    public static readonly int MAX_CONQUEROR_LEVEL = 205;
+    public static readonly string[] strShortNum = { "", "K", "M", "B", "T", "P", "E", "Z", "Y" };
+    private static string strUpg = "<color='#00ff00'>[TEXT]</color>";
+    private static string strNoUpg = "[TEXT]";
     public static ObscuredFloat fHeroHealth;
     public static ObscuredFloat fHeroAttack;
     public static ObscuredFloat fHeroSpeed;
     public static List<MWRebirthKey> listMWRebirth = new List<MWRebirthKey>();
     public static Dictionary<int, float> dictDifficultFactor = new Dictionary<int, float>();
     public static Dictionary<int, bool> dictDifficultCheck = new Dictionary<int, bool>();
-    private static Dictionary<BookKey, string> dictBookDesc;
+    private static Dictionary<BookKey, string> dictBookDesc = new Dictionary<BookKey, string>();
     private static Dictionary<string, int> ng;
     private static Dictionary<string, int> nh;
 

@@ -69,7 +69,7 @@ public partial class pageDefence : UIMgr
 		GC.eDungeonUIType = UIActionType.eBattle;
 
 		if (bSceneChange) {
-			StartCoroutine(WaitAndChangeScene(0f, "2_Defence", fFadeIn, fFadeOut));
+			StartCoroutine(WaitAndChangeScene(0f, "2_Defence", fFadeIn, fFadeOut, Color.black));
 		}
 		else {
 			SettingUI(GC.eDungeonUIType);
@@ -245,7 +245,7 @@ public partial class pageDefence : UIMgr
 		StartCoroutine(WaitAndSettingUI(fDelay + fFadeOut, eType, null, true));
 		Shutter.single.Fade(string.Empty, fDelay, fFadeIn, fFadeOut);
 	}
-	public void SetSelectItem(ItemType eType, object objItem, bool bNull = false) {
+	public void SetSelectItem(ItemType eType, object objItem = null, bool bNull = false) {
 		if (bNull) {
 			eSeleType = ItemType.eNone;
 			objSeleItem = null;
@@ -253,9 +253,9 @@ public partial class pageDefence : UIMgr
 		else {
 			eSeleType = eType;
 			objSeleItem = objItem;
-			// The casts check that objItem matches eType and throw InvalidCastException on a
-			// mismatch.
-			switch (eType) {
+			// The casts check that a given objItem matches eType and throw InvalidCastException on
+			// a mismatch.
+			switch (objItem == null ? ItemType.eNone : eType) {
 			case ItemType.eBunch:
 				objSeleItem = (BattleReward)objItem;
 				break;
@@ -540,7 +540,7 @@ public partial class pageDefence : UIMgr
 			else {
 				txtEventDesc.text = BData.GetStrings("UI0128");
 			}
-			GetActionEventItem().InitDist(string.Empty, _data[i].arrCmd, _data[i].arrSubDist);
+			GetActionEventItem().InitDist(string.Empty, _data[i].arrCmd, _data[i].arrSubDist, null, null);
 		}
 	}
 

@@ -78,9 +78,9 @@ public class PopupBook : UIPage
 
         single = this;
 
-        textTitle.text = CC.BData.GetStrings("UI0370");
+        textTitle.text = BData.GetStrings("UI0370");
         btnRead.interactable = false;
-        textRead.text = CC.BData.GetStrings("UI0371");
+        textRead.text = BData.GetStrings("UI0371");
     }
 
     public void Init(bool bRead = false)
@@ -111,7 +111,7 @@ public class PopupBook : UIPage
         List<PlayerBookData> listPlayer = new List<PlayerBookData>( GC.current.dictBook.Values );
         // Ordering follows each book's nIdx from BData rather than dictionary order, so the list
         // stays stable between refreshes.
-        listPlayer.Sort( (x, y)=> { return CC.BData.GetBook(x.eKey).nIdx.CompareTo( CC.BData.GetBook(y.eKey).nIdx ); } );
+        listPlayer.Sort( (x, y)=> { return BData.GetBook(x.eKey).nIdx.CompareTo( BData.GetBook(y.eKey).nIdx ); } );
 
         int nCnt0 = 0;  // All
         int nCnt1 = 0;  // wait
@@ -122,7 +122,7 @@ public class PopupBook : UIPage
         {
             // Books whose nMaxRead is 0 are skipped entirely, so they appear in no tab and in no
             // count.
-            if (CC.BData.GetBook(listPlayer[i].eKey).nMaxRead == 0)
+            if (BData.GetBook(listPlayer[i].eKey).nMaxRead == 0)
                 continue;
 
             // Every remaining book counts toward All and also toward exactly one of wait, ing or
@@ -151,10 +151,10 @@ public class PopupBook : UIPage
             }
         }
 
-        txtNameAll.text = CC.BData.GetStrings("ui_sort_all") + "(" + nCnt0.ToString("N0") + ")";
-        txtNameWait.text = CC.BData.GetStrings("ui_sort_wait") + "(" + nCnt1.ToString("N0") + ")";
-        txtNameIng.text = CC.BData.GetStrings("ui_sort_ing") + "(" + nCnt2.ToString("N0") + ")";
-        txtNameFinish.text = CC.BData.GetStrings("UI0086") + "(" + nCnt3.ToString("N0") + ")";
+        txtNameAll.text = BData.GetStrings("ui_sort_all") + "(" + nCnt0.ToString("N0") + ")";
+        txtNameWait.text = BData.GetStrings("ui_sort_wait") + "(" + nCnt1.ToString("N0") + ")";
+        txtNameIng.text = BData.GetStrings("ui_sort_ing") + "(" + nCnt2.ToString("N0") + ")";
+        txtNameFinish.text = BData.GetStrings("UI0086") + "(" + nCnt3.ToString("N0") + ")";
 
         // Each tab label is resized to its text width plus 30 units of padding, because the counts
         // change the length.
@@ -242,7 +242,7 @@ public class PopupBook : UIPage
         if (nResult == 2)
             StartCoroutine(ReadAni(GC.GetPlayerBook(eDetailKey).nTotalReadCnt - nDefTotalReadCnt));
         else if (nResult == 1)
-            UIMgr.SetMsg(CC.BData.GetStrings("ui_fail_read_sleep"), true, false, "SleepByBook");
+            UIMgr.SetMsg(BData.GetStrings("ui_fail_read_sleep"), true, false, "SleepByBook");
 
         // nAPDungeon is decremented whatever ReadBook returned, including the fail-with-message
         // case.
@@ -282,7 +282,7 @@ public class PopupBook : UIPage
         // A message is shown only when the book's read count rose since the detail opened;
         // otherwise the popup closes at once.
         if(GC.GetBookReadCount(eDetailKey) - nDefReadCnt > 0)
-            UIMgr.SetMsg(CC.BData.GetStrings("UI0373").Replace("[V1]", CC.BData.GetBook(eDetailKey).strName), true, false, "BookClear");
+            UIMgr.SetMsg(BData.GetStrings("UI0373").Replace("[V1]", BData.GetBook(eDetailKey).strName), true, false, "BookClear");
         else
             OnClose();
     }

@@ -466,7 +466,7 @@ public class PopupGameOver : UIPage {
         // 칭호 취득
         CC.DifficultData data = BData.GetDifficultData(GC.nDifficult);
 
-        if (data.eType == CC.DifficultType.eNormalPlus) {
+        if (data.eType == CC.DifficultType.eNormal) {
             GC.AddLog(CC.LogKey.eNormalGameOver);
         }
         else if (data.eType == CC.DifficultType.eHard) {

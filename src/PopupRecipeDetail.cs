@@ -123,7 +123,7 @@ public class PopupRecipeDetail : UIPage
 
         for (int i = 0; i < listRecipeInfo.Count; ++i)
         {
-            nextItem.Init(listRecipeInfo[i]);
+            nextItem.Init(listRecipeInfo[i], 0);
         }
         // GoToHistory passes false because it rebuilds the trail itself.
         if (bAddHistory)
@@ -142,7 +142,7 @@ public class PopupRecipeDetail : UIPage
         List<CC.RoomData> listRecipeInfo = BData.dictRecipeUsedRoom[dataRoom.eRoomKey];
         for (int i = 0; i < listRecipeInfo.Count; ++i)
         {
-            nextItem.Init(listRecipeInfo[i]);
+            nextItem.Init(listRecipeInfo[i], 0);
         }
         if (bAddHistory)
             AddHistory(dataRoom);

@@ -96,7 +96,7 @@ public class PopupSuccessionMsg : UIPage
         // Each call takes one free row; if InitItem never activates it, the next call would hand
         // back the same row.
         for (int i = 0; i < listMon.Count; i++)
-            nextSucctMon.InitItem(listMon[i]);
+            nextSucctMon.InitItem(listMon[i], i);
 
         for(int i=0;i< listRoom.Count;i++)
             nextSuccRoom.InitItem(listRoom[i]);

@@ -67,7 +67,7 @@ public class Room : MonoBehaviour
     {
         get
         {
-            if (eRoom == RoomKey.eNexus && pageDefence.obj.MWUnit != null && listMonster.Contains(pageDefence.obj.MWUnit))
+            if (eRoom == RoomKey.eDarkRoad && pageDefence.obj.MWUnit != null && listMonster.Contains(pageDefence.obj.MWUnit))
                 return listMonster.Count - 1;
 
             return listMonster.Count;
@@ -82,8 +82,8 @@ public class Room : MonoBehaviour
     bool isBroken => pageDefence.obj.fBuffTimer < fBrokenEndTime;
     bool isFightable => eType == RoomType.eFight;
 
-    float fHeroPosX => (eRoom == RoomKey.eNexus) ? 0f : 25f;
-    float fMonsterPosX => (eRoom == RoomKey.eNexus) ? -115f : -25f;
+    float fHeroPosX => (eRoom == RoomKey.eDarkRoad) ? 0f : 25f;
+    float fMonsterPosX => (eRoom == RoomKey.eDarkRoad) ? -115f : -25f;
 
     public bool isActiveType => bActiveType;
 
@@ -285,7 +285,7 @@ public class Room : MonoBehaviour
 
         isUsable = bUsable;
 
-        if(_type == RoomKey.eNexus)
+        if(_type == RoomKey.eDarkRoad)
         {
             scArea.srArea.enabled = false;
             scArea.goBuildChk.transform.localPosition = new Vector2(-60.0f, 5.0f);
@@ -367,9 +367,9 @@ public class Room : MonoBehaviour
         srBatteryGage.transform.localScale = new Vector2(fBatteryGageX, fBatteryGageY);
 
 
-        // The nexus lays units out top-down over a wider span, from 80 to -90, where other rooms
-        // go bottom-up from -45 to 40.
-        if (roomData.eRoomKey == RoomKey.eNexus)
+        // The lord's room lays units out top-down over a wider span, from 80 to -90, where other
+        // rooms go bottom-up from -45 to 40.
+        if (roomData.eRoomKey == RoomKey.eDarkRoad)
         {
             fightPosStartY = 80f;
             fightPosEndY = -90f;
@@ -511,8 +511,8 @@ public class Room : MonoBehaviour
                     else
                     {
                         // A full room sends the hero back to its current move point, except the
-                        // nexus, which has no hero limit.
-                        if (listHero.Count >= nBatchHero && eRoom != RoomKey.eNexus)
+                        // lord's room, which has no hero limit.
+                        if (listHero.Count >= nBatchHero && eRoom != RoomKey.eDarkRoad)
                         {
                             unit.fMoveTimer = 1f;
                             unit.transform.position = unit.listMovePoint[unit.nMovePointIdx];
@@ -522,7 +522,7 @@ public class Room : MonoBehaviour
                         {
                             // A hidden hero skips the fight once, paying one Hide stack, and
                             // leaves before any entry skills or room charge apply.
-                            if (unit.CheckBuff(BuffKey.eHide) && eRoom != RoomKey.eNexus)
+                            if (unit.CheckBuff(BuffKey.eHide) && eRoom != RoomKey.eDarkRoad)
                             {
                                 unit.fMoveTimer = 1f;
                                 unit.transform.position = unit.listMovePoint[unit.nMovePointIdx];
@@ -1352,8 +1352,8 @@ public class Room : MonoBehaviour
             }
         });
 
-        // The nexus fills from the opposite end, matching its reversed vertical span.
-        if (eRoom == RoomKey.eNexus)
+        // The lord's room fills from the opposite end, matching its reversed vertical span.
+        if (eRoom == RoomKey.eDarkRoad)
             listMonster.Reverse();
 
         int nIdx = 0;
@@ -1370,7 +1370,7 @@ public class Room : MonoBehaviour
             else
             {
                 fFixPosY = fightPosStartY - (fHeightGap * (nIdx + 1));
-                fRotatePosX = fMonsterPosX + (eRoom == RoomKey.eNexus ? 55 : 0); // 네버엔딩 월드 나무는 55만큼 오른쪽으로 이동
+                fRotatePosX = fMonsterPosX + (eRoom == RoomKey.eDarkRoad ? 55 : 0);
                 nIdx++;
             }
             Vector3 rotPos = GC.MapLocalPosToWorldPos(this.transform.position, new Vector3(fRotatePosX, fFixPosY, 1));

@@ -338,7 +338,7 @@ public class SaveManager : MonoBehaviour
 		GC.current.uDLRoom = 0;
 		foreach (KeyValuePair<long, PlayerAreaData> pair in GC.current.dictAreaBlueprint)
 		{
-			if (pair.Value.eRoomID == RoomKey.eDetour)
+			if (pair.Value.eRoomID == RoomKey.eDarkRoad)
 			{
 				isHaveDetour = true;
 				GC.current.uDLRoom = pair.Key;

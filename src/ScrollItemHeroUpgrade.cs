@@ -92,7 +92,7 @@ public class ScrollItemHeroUpgrade : FontMgr {
             imgNewThumb.gameObject.SetActive(false);
             // The buff icon name is strReplace with its square brackets removed.
             imgBuff.sprite = ResourceMgr.GetBuffIcon(BData.GetBuff(data.eBuffIcon).strReplace.Replace("[",string.Empty).Replace("]",string.Empty));
-            if(data.eInvokeType == CC.BuffInvoke.eNormal)
+            if(data.eInvokeType == CC.BuffInvoke.eHeroBuff)
             {
                 imgRightArrow.gameObject.SetActive(true);
                 imgLeftArrow.gameObject.SetActive(true);
@@ -203,7 +203,7 @@ public class ScrollItemHeroUpgrade : FontMgr {
             textName.text = strName;
             imgNewThumb.gameObject.SetActive(false);
             imgBuff.sprite = ResourceMgr.GetBuffIcon(BData.GetBuff(data.eBuffIcon).strReplace.Replace("[", string.Empty).Replace("]", string.Empty));
-            if (data.eInvokeType == CC.BuffInvoke.eNormal)
+            if (data.eInvokeType == CC.BuffInvoke.eHeroBuff)
             {
                 imgRightArrow.gameObject.SetActive(true);
                 imgLeftArrow.gameObject.SetActive(true);

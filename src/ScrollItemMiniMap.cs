@@ -38,8 +38,8 @@ public class ScrollItemMiniMap : MonoBehaviour
 		nX = x;
 		nY = y;
 
-		// Empty and build nodes show a fully transparent thumbnail and cannot be clicked.
-		if (eKey == TaskKey.eNone || eKey == TaskKey.eBuild)
+		// Empty and undeployed nodes show a fully transparent thumbnail and cannot be clicked.
+		if (eKey == TaskKey.eNone || eKey == TaskKey.eUnDeploy)
 		{
 			imgThumb.color = new Color(0, 0, 0, 0);
 			btn.interactable = false;

@@ -78,7 +78,7 @@ public partial class pageDefence : UIMgr
             // the UI switches to monster placement.
             case CardCmd.ePrisonerNowFallen:
                 PlayerPrisonerData dataNow = GC.GetPlayerPrisoner((long)objSeleItem);
-                OnDecadence(dataNow, isNextScene: true, noRewardPopup: true, isForceFallen: true);
+                OnDecadence(dataNow, isNow: true, bFreeDecadence: true, isAny: false);
                 NextScene();
                 SettingUI(UIActionType.eMonsterSet);
                 objSeleItem = null;
@@ -187,7 +187,7 @@ public partial class pageDefence : UIMgr
 
                 List<RectTransform> listMLvUp = new List<RectTransform>();
                 var itemMLvUp = NextShowCard;
-                itemMLvUp.InitUnitCard(CardCmd.eUnitDetail, copyMLvUp, null, isDetail: true);
+                itemMLvUp.InitUnitCard(CardCmd.eUnitDetail, copyMLvUp, null);
                 listMLvUp.Add(itemMLvUp.rtTransform);
 
                 var itemMLvUpImg = NextShowCard;
@@ -196,7 +196,7 @@ public partial class pageDefence : UIMgr
                 listMLvUp.Add(itemMLvUpImg.rtTransform);
 
                 var itemMLvUpItem1 = NextShowCard;
-                itemMLvUpItem1.InitUnitCard(CardCmd.eUnitDetail, levelUpMLvUp, null, isDetail: true);
+                itemMLvUpItem1.InitUnitCard(CardCmd.eUnitDetail, levelUpMLvUp, null);
                 StartCoroutine(CombineAnimation(listMLvUp, itemMLvUpItem1.rtTransform, true));
 
                 NextScene();
@@ -215,7 +215,7 @@ public partial class pageDefence : UIMgr
 
                 List<RectTransform> listMLvUpItem5 = new List<RectTransform>();
                 var itemMLvUpItem5 = NextShowCard;
-                itemMLvUpItem5.InitUnitCard(CardCmd.eUnitDetail, copyMLvUpItem5, null, isDetail: true);
+                itemMLvUpItem5.InitUnitCard(CardCmd.eUnitDetail, copyMLvUpItem5, null);
                 listMLvUpItem5.Add(itemMLvUpItem5.rtTransform);
 
                 var itemMLvUpImgItem5 = NextShowCard;
@@ -224,7 +224,7 @@ public partial class pageDefence : UIMgr
                 listMLvUpItem5.Add(itemMLvUpImgItem5.rtTransform);
 
                 var itemMLvUpResult5 = NextShowCard;
-                itemMLvUpResult5.InitUnitCard(CardCmd.eUnitDetail, levelUpMLvUpItem5, null, isDetail: true);
+                itemMLvUpResult5.InitUnitCard(CardCmd.eUnitDetail, levelUpMLvUpItem5, null);
                 StartCoroutine(CombineAnimation(listMLvUpItem5, itemMLvUpResult5.rtTransform, true));
 
                 NextScene();
@@ -243,7 +243,7 @@ public partial class pageDefence : UIMgr
 
                 List<RectTransform> listMLvUpItem10 = new List<RectTransform>();
                 var itemMLvUpItem10 = NextShowCard;
-                itemMLvUpItem10.InitUnitCard(CardCmd.eUnitDetail, copyMLvUpItem10, null, isDetail: true);
+                itemMLvUpItem10.InitUnitCard(CardCmd.eUnitDetail, copyMLvUpItem10, null);
                 listMLvUpItem10.Add(itemMLvUpItem10.rtTransform);
 
                 var itemMLvUpImgItem10 = NextShowCard;
@@ -252,7 +252,7 @@ public partial class pageDefence : UIMgr
                 listMLvUpItem10.Add(itemMLvUpImgItem10.rtTransform);
 
                 var itemMLvUpResult10 = NextShowCard;
-                itemMLvUpResult10.InitUnitCard(CardCmd.eUnitDetail, levelUpMLvUpItem10, null, isDetail: true);
+                itemMLvUpResult10.InitUnitCard(CardCmd.eUnitDetail, levelUpMLvUpItem10, null);
                 StartCoroutine(CombineAnimation(listMLvUpItem10, itemMLvUpResult10.rtTransform, true));
 
                 NextScene();
@@ -302,7 +302,7 @@ public partial class pageDefence : UIMgr
                 objSeleItem = null;
 
                 var itemMSelect = NextShowCard;
-                itemMSelect.InitUnitCard(CardCmd.ePlayerMonsterDetail, dataMonster, null, isDetail: true);
+                itemMSelect.InitUnitCard(CardCmd.ePlayerMonsterDetail, dataMonster, null);
                 var itemESelect = NextShowCard;
                 itemESelect.InitEquipmentCardForDic(BData.GetEquipment(dataEquip.sID));
 
@@ -669,7 +669,7 @@ public partial class pageDefence : UIMgr
         for (int i = 0; i < paging.Count; i++)
         {
             var item = GetMWComposeItem();
-            item.InitUnitCard(eCardSelectCmd, paging[i], null, false, 0, 0, 0, 0, -1f, 0.8f, isFilter: true, mgr: mgrFilterMWCompose);
+            item.InitUnitCard(eCardSelectCmd, paging[i], null, false, 0, 0, 0, 0, -1f, 0.8f, mgrFilter: mgrFilterMWCompose);
             // Marks cards already in the compose list or chosen for equipment.
             item.isClick = (listComposeMon.Contains(paging[i]) || dataEquip == paging[i]);
         }
@@ -692,7 +692,7 @@ public partial class pageDefence : UIMgr
         mgrFilterMWCompose.gameObject.SetActive(false);
 
         if (_compareCardCmd == CardCmd.eUnitDetail)
-            itemMWComposeCard.InitUnitCard(_compareCardCmd, (PlayerMonsterData)dataCompare, null, isDetail: true);
+            itemMWComposeCard.InitUnitCard(_compareCardCmd, (PlayerMonsterData)dataCompare, null);
         else if (_compareCardCmd == CardCmd.eEquipmentDetail)
             itemMWComposeCard.InitEquipmentCard(_compareCardCmd, (PlayerEquipmentData)dataCompare);
 
@@ -746,11 +746,11 @@ public partial class pageDefence : UIMgr
     public void InitTopbarPlayerCardList()
     {
         // The demon lord card goes first, followed by every player monster.
-        GetTopbarMonViewListItem().InitUnitCard(CardCmd.ePlayerMonView, GC.current.dataMW, null, isDetail: true);
+        GetTopbarMonViewListItem().InitUnitCard(CardCmd.ePlayerMonView, GC.current.dataMW, null);
 
         List<PlayerMonsterData> listPlayerMonster = GC.GetPlayerMonsterList();
         for (int i = 0; i < listPlayerMonster.Count; i++)
-            GetTopbarMonViewListItem().InitUnitCard(CardCmd.ePlayerMonView, listPlayerMonster[i], null, isDetail: true);
+            GetTopbarMonViewListItem().InitUnitCard(CardCmd.ePlayerMonView, listPlayerMonster[i], null);
 
         // Clears any selection left over from earlier lists.
         AllCardUnClick();

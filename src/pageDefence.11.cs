@@ -8,33 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.Purchasing;
 using UnityEngine.Purchasing.Security;
 
-public class pageDefence : UIMgr {
-    public RectTransform rtEquipChangeList;
-    [HideInInspector]
-    public ItemType eSeleType;
-    [HideInInspector]
-    public object objSeleItem;
-    [Header("PlayerCardList")]
-    public List<ScrollItemCard> listPlayerCardItem;
-    public GameObject goPlayerCardListSelect;
-    public SortMgr mgrSortPlayerCardList;
-    public PageMgr mgrPagingPlayerCardList;
-    public FilterMgr mgrFilterPlayerCardList;
-
-    [Header("MonsterComposeList")]
-    public List<ScrollItemCard> listMonsterComposeTargetLists;
-    public ScrollItemCard monsterComposeFirst;
-    public ScrollItemCard monsterComposeSecond;
-    public GameObject MonComIcon;
-    public RectTransform rtMonsterComposeLists;
-    public ScrollRect ScrollRectMonsterComposeLists;
-    public GameObject goMonsterComposeSelect;
-    public SortMgr mgrSortMonsterCompose;
-    public PageMgr mgrPageMonsterCompose;
-    public FilterMgr mgrFilterMonsterCompose;
-    [HideInInspector]
-    public List<PlayerMonsterData> listComposeMon;
-
+public partial class pageDefence : UIMgr {
     public void SortMonsterComposeList(bool bMovePage = false, bool bLastToolTip = false) {
         for (int i = 0; i < listMonsterComposeTargetLists.Count; i++) {
             listMonsterComposeTargetLists[i].gameObject.SetActive(false);

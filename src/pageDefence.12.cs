@@ -421,7 +421,7 @@ public partial class pageDefence : UIMgr
 		listAllData = (List<PlayerPrisonerData>)mgrSortPlayerCardList.objItems;
 
 		mgrSortPlayerCardList.Sort(listAllData);
-		var listPaging = mgrPagingPlayerCardList.Paging<PlayerPrisonerData>(listAllData);
+		var listPaging = mgrPagingPlayerCardList.Paging(listAllData);
 		// With nothing selected the UID falls back to 0, so no card matches unless a prisoner
 		// really has UID 0.
 		long nSelectIem = objSeleItem != null ? (long)objSeleItem : 0;
@@ -451,7 +451,7 @@ public partial class pageDefence : UIMgr
 		listAllData = (List<PlayerMonsterData>)mgrSortPlayerCardList.objItems;
 
 		mgrSortPlayerCardList.Sort(listAllData, SortMgr.SortType.eNone, null);
-		var listPaging = mgrPagingPlayerCardList.Paging<PlayerMonsterData>(listAllData);
+		var listPaging = mgrPagingPlayerCardList.Paging(listAllData);
 		// This fallback is -1, while the prisoner and room refreshes use 0.
 		long nSelectIem = objSeleItem != null ? (long)objSeleItem : -1;
 
@@ -488,7 +488,7 @@ public partial class pageDefence : UIMgr
 
 
 		mgrSortPlayerCardList.Sort(listAllData, null);
-		var listPaging = mgrPagingPlayerCardList.Paging<PlayerAreaData>(listAllData);
+		var listPaging = mgrPagingPlayerCardList.Paging(listAllData);
 		long nSelectIem = objSeleItem != null ? (long)objSeleItem : 0;
 
 		PlayerAreaData seletedPlayerArea = GC.GetPlayerAreaData(nSelectIem);
@@ -566,7 +566,7 @@ public partial class pageDefence : UIMgr
 		mgrSortPlayerCardList.Sort(listMonster, ItemType.ePlayerMonster, null);
 		var listFilter = mgrFilterPlayerCardList.Filter(listMonster);
 		mgrPagingPlayerCardList.RefreshPage(listFilter.Count);
-		var listPaging = mgrPagingPlayerCardList.Paging<long>(listFilter);
+		var listPaging = mgrPagingPlayerCardList.Paging(listFilter);
 
 		ScrollItemCard nCard = null;
 		PlayerMonsterData data = null;

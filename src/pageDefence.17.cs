@@ -307,7 +307,7 @@ public partial class pageDefence : UIMgr {
                 }
                 else
                 {
-                    if (unit.nowArea != null && unit.nowArea.scRoom != null && unit.nowArea.scRoom.eRoom == CC.RoomKey.eCatacomb)
+                    if (unit.nowArea != null && unit.nowArea.scRoom != null && unit.nowArea.scRoom.eRoom == CC.RoomKey.eDarkRoad)
                     {
                         unit.AddBuff(CC.BuffKey.eStiff, skillData.fValue02);
                     }

@@ -8,80 +8,6 @@ using CC;
 
 public partial class pageDefence {
 
-    /// <summary>
-    /// Pool accessor: it returns the first hidden card, or clones card 0 under the same parent when
-    /// all are shown. The list must already hold at least one card. Callers hide every card before
-    /// refilling a page.
-    /// </summary>
-    public ScrollItemDarkStore nextDarkStoreCard { get {
-			ScrollItemDarkStore card = null;
-
-			for(int i=0; i<listDarkStoreCard.Count; i++) {
-				if(!listDarkStoreCard[i].gameObject.activeSelf) {
-					card = listDarkStoreCard[i];
-					break;
-				}
-			}
-
-			if(card == null) {
-				card = Instantiate(listDarkStoreCard[0]);
-				card.transform.SetParent(listDarkStoreCard[0].transform.parent);
-				card.transform.localScale = Vector3.one;
-				card.transform.localPosition = new Vector3(0f, -150f, 0f);
-				card.transform.localRotation = listDarkStoreCard[0].transform.localRotation;
-
-				listDarkStoreCard.Add(card);
-			}
-
-			return card;
-		} }
-
-	public ScrollItemCard itemTortureMaterial { get {
-			ScrollItemCard card = null;
-
-			for(int i=0; i<listTortureMaterialCard.Count; i++) {
-				if(!listTortureMaterialCard[i].gameObject.activeSelf) {
-					card = listTortureMaterialCard[i];
-					break;
-				}
-			}
-
-			if(card == null) {
-				card = Instantiate(listTortureMaterialCard[0]);
-				card.transform.SetParent(listTortureMaterialCard[0].transform.parent);
-				card.transform.localScale = Vector3.one;
-				card.transform.localPosition = new Vector3(0f, -150f, 0f);
-				card.transform.localRotation = listTortureMaterialCard[0].transform.localRotation;
-
-				listTortureMaterialCard.Add(card);
-			}
-
-			return card;
-		} }
-
-	public ScrollItemCard itemDungeonInfoMonster { get {
-			ScrollItemCard card = null;
-
-			for(int i=0; i<listDungeonInfoMonsters.Count; i++) {
-				if(!listDungeonInfoMonsters[i].gameObject.activeSelf) {
-					card = listDungeonInfoMonsters[i];
-					break;
-				}
-			}
-
-			if(card == null) {
-				card = Instantiate(listDungeonInfoMonsters[0]);
-				card.transform.SetParent(listDungeonInfoMonsters[0].transform.parent);
-				card.transform.localScale = Vector3.one;
-				card.transform.localPosition = new Vector3(0f, -150f, 0f);
-				card.transform.localRotation = listDungeonInfoMonsters[0].transform.localRotation;
-
-				listDungeonInfoMonsters.Add(card);
-			}
-
-			return card;
-		} }
-
 	// 토쳐 (전체 요약)
 
 	public void RefreshTortureToolList() {
@@ -795,8 +721,8 @@ public partial class pageDefence {
 	}
 
 	/// <summary>
-	/// Shows a room's detail. listBatchMon must not be null. The monster workshop uses its own
-	/// card, with count-1 as the placed value. The pager shows one fewer item per page than the
+	/// Shows a room's detail. listBatchMon must not be null. The dark road uses the demon lord's
+	/// room card, with count-1 as the placed value. The pager shows one fewer item per page than the
 	/// option setting.
 	/// </summary>
 	public void ShowDungeonInfo(PlayerAreaData dataArea, List<PlayerMonsterData> listBatchMon = null, int nMaxBatchMonster = 0) {
@@ -806,7 +732,7 @@ public partial class pageDefence {
 
 		PlaySoundOneShot("popup_open");
 		goDungeonInfoDetail.SetActive(true);
-		if(dataArea.eRoomID != RoomKey.eMonsterWorkshop)
+		if(dataArea.eRoomID != RoomKey.eDarkRoad)
 		{
 			itemDungeonInfoMainArea.InitRoomCard(CardCmd.eRoomDetail, dataArea, false, 0, 0f, 1f, true, listBatchMon, BData.GetRoom(dataArea.eRoomID).eRoomType == RoomType.eFight);
 		}

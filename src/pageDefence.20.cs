@@ -47,7 +47,7 @@ public partial class pageDefence : UIMgr
 	{
         // The old cards are cleared before new ones are taken from nextBunchDetailItem, so
         // reopening a bunch does not stack cards.
-        ResetBunchDetail();
+        ResetBunchDetail(null);
         UIMgr.PlaySoundOneShot(AudioKey.click_button.ToString(), 0.15f);
         dataBattleRwd = data;
         // eBunchType records that this detail came from a battle reward, so BackBunchDetail
@@ -70,7 +70,7 @@ public partial class pageDefence : UIMgr
             for (int i = 0; i < list.Count; i++)
             {
                 ScrollItemCard item = nextBunchDetailItem;
-                item.InitUnitCard(CardCmd.eUnitDetail, list[i], isClick: false);
+                item.InitUnitCard(CardCmd.eUnitDetail, list[i], _isClick: false);
                 item.isClick = true;
             }
         }

@@ -356,7 +356,7 @@ public partial class pageDefence : UIMgr {
         else if (GC.eDungeonUIType.Equals(CC.UIActionType.eActionCardTree)) {
             actionTreeCanvas.InitActionTree();
         }
-        else {  textTopDUngeonInfoScore.text = GC.uTotalGameOverPT().ToString("N0") + "<color=orange> pt</color>"; }
+        else {  textTopDUngeonInfoScore.text = GC.uTotalGameOverPT(true,true,true,false).ToString("N0") + "<color=orange> pt</color>"; }
         // On first entry with a saved last action, resume that action. Battles, including an event
         // that was a battle, resume through the battle loader. The flag set after this makes later
         // entries take the normal path.
@@ -372,7 +372,7 @@ public partial class pageDefence : UIMgr {
         }
         else {
             SettingUI( GC.eDungeonUIType, true);
-            if (GC.current.eBattleMode == CC.BattleMode.eCasual && (GC.listSuccRoom.Count > 0 || GC.listSuccMonster.Count > 0)){
+            if (GC.current.eBattleMode == CC.BattleMode.eNormal && (GC.listSuccRoom.Count > 0 || GC.listSuccMonster.Count > 0)){
                 UIMgr.AddPage("PopupSuccession",true);
             }
             else if (GC.listRoomComponentSetData.Count > 0) { SettingUI(CC.UIActionType.eRoomComponentSet, true); }
@@ -609,7 +609,7 @@ public partial class pageDefence : UIMgr {
         RefreshTopDay();
 
 
-        if (GC.current.eBattleMode == CC.BattleMode.eCasual) {
+        if (GC.current.eBattleMode == CC.BattleMode.eNormal) {
             imgTopBarBattleMode.sprite = ResourceMgr.GetEtcSprite("top_normal");
         }
         else if (GC.current.eBattleMode == CC.BattleMode.eChallenge) {

@@ -738,7 +738,7 @@ public partial class pageDefence : UIMgr
                 UIMgr.PlaySoundOneShot(skillDataTmp.strSound);
 
             if (unit.isDead == false)
-                unit.SetAttackMotion();
+                unit.SetAttackMotion(true);
         }
 
         unit.lastDealTarget = null;

@@ -79,7 +79,7 @@ public partial class pageDefence : UIMgr
 			// This check comes last and overrides any target type set by the elite or all-in-room
 			// checks above.
 			if (unit.bFallenEliteHeavyGunner)
-				eTarget = unit.CheckBuff(CC.BuffKey.eFocus) ? CC.TargetFindType.eNearEnemies : CC.TargetFindType.eRandomEnemy;
+				eTarget = unit.CheckBuff(CC.BuffKey.eFocus) ? CC.TargetFindType.eNearEnemies : CC.TargetFindType.eRandomEnemies;
 		}
 
 		bool isNoMiss		= unit.isNoMiss;

@@ -23,7 +23,7 @@ public partial class pageDefence : UIMgr {
     /// gives slots (0,0), (1,0) and (2,0) in a single row of three, matching nCardSelectCnt.
     /// </summary>
     int[,]        nTempCardPoint = new int[,] { { 0, 0 }, { 1, 0 }, { 2, 0 } };
-    public CC.TaskKey eBattleKind = CC.TaskKey.Battle;
+    public CC.TaskKey eBattleKind = CC.TaskKey.eGeneralBattle;
     public Text textBuildSkip;
     float fCardWidth, fCardHeight;
     public Image imgTopUnderScreen;
@@ -132,9 +132,9 @@ public partial class pageDefence : UIMgr {
     public Text textDarkDealerSelect;
     public List<ScrollItemDarkStore> listDarkStoreCard;
     /// <summary>
-    /// The dark dealer action now open; None means no sub panel is shown.
+    /// The dark dealer action now open; eNone means no sub panel is shown.
     /// </summary>
-    [HideInInspector] public CC.CardCmd eNowDarkDealerAction = CC.CardCmd.None;
+    [HideInInspector] public CC.CardCmd eNowDarkDealerAction = CC.CardCmd.eNone;
     public Button btnDarkDealerSelect;
     public SortMgr mgrSortDarkDealer;
     public PageMgr mgrPageDarkDealer;
@@ -599,8 +599,6 @@ public partial class pageDefence : UIMgr {
     [HideInInspector]
     public Room     MWRoom;                         //metal Witch 첫 방.
     
-    BuffText tempBufftext;
-
     /// <summary>
     /// Time that has passed since rooms were last activated, measured in seconds by the frame
     /// timer.

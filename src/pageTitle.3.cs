@@ -56,11 +56,11 @@ public partial class pageTitle : UIMgr
         // Vertical bob between -40 and -20, one cycle every 2 / 0.4 = 5 s.
         rtBG_MW.anchoredPosition = new Vector2(0f, 10 * Mathf.Sin(fBgMwMoveTime * Mathf.PI) - 30);
 
-        // Escape is only handled while this page has focus. On the title state it asks to quit;
+        // Escape is only handled while this page has focus. On the main state it asks to quit;
         // elsewhere it steps back.
         if (Input.GetKeyDown(KeyCode.Escape) && focused == this)
         {
-            if (StateMgr.nowState != (int) State.eTitle) 
+            if (StateMgr.nowState != (int) State.eMain) 
                 OnBack(); 
             else UIMgr.GetMsg().SetYesNo("Quit", BData.GetStrings("UI0131"), false, null);
         }
@@ -564,8 +564,8 @@ public partial class pageTitle : UIMgr
         else if (state == State.eRoomBan)
         {
             RoomData roomData = (RoomData)obj;
-            // The crystal room and shrine-type rooms can never be banned.
-            if (roomData.eRoomKey == RoomKey.eCrystal || roomData.eRoomType == RoomType.eShrine) {
+            // The dark road and shrine-type rooms can never be banned.
+            if (roomData.eRoomKey == RoomKey.eDarkRoad || roomData.eRoomType == RoomType.eShrine) {
                 return false;
             }
             if (!GC.current.listLogRoom.Contains(roomData.eRoomKey)) {

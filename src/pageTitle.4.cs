@@ -138,11 +138,11 @@ public partial class pageTitle : UIMgr
         PlaySoundOneShot("Sword confirm");
 
         GC.eBattleType = TaskKey.eNone;
-        // A new game regenerates the map after a boss kill or when the option is set.
+        // A new game opens the start options after a boss kill or when the option is set.
         // OnContinuingGame checks only the option.
         GC.eDungeonUIType = GC.isBossKilled || GC.GetBool(ValueKey.eNewGameStartOption)
-            ? UIActionType.eRegenMapGen
-            : UIActionType.eResetMap;
+            ? UIActionType.eStartOption
+            : UIActionType.eActionCardTree;
         GC.eLastPower     = PowerKey.eNone;
         GC.bLoadDefence   = false;
         GC.RefreshAbsent();
@@ -212,7 +212,7 @@ public partial class pageTitle : UIMgr
         GC.RefreshRebirthStoreFactor(true);
         GC.RefreshBookDesc();
 
-        GC.eDungeonUIType = GC.GetBool(ValueKey.eNewGameStartOption) ? UIActionType.eRegenMapGen : UIActionType.eResetMap;
+        GC.eDungeonUIType = GC.GetBool(ValueKey.eNewGameStartOption) ? UIActionType.eStartOption : UIActionType.eActionCardTree;
 
         ChangeScene("2_Defence", 1f, 2f, Color.black);
     }

@@ -28,5 +28,7 @@ public enum RebirthStoreCategory
     eUnlockTorture,
     eSkin,
     eUnlockUnitSkin,
+    eDungeonExpand,
+    eUnit,
 }
 }

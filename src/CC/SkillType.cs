@@ -18,9 +18,7 @@ namespace CC
         eStart = 8,
         eDungeonVisit = 9,
         eDmgNDeal = 10,
-        /// <summary>
-        /// The last member has no trailing comma, so adding one after it needs a comma here first.
-        /// </summary>
-        eDungeonDead = 11
+        eDungeonDead = 11,
+        eNormal = 12
     }
 }

@@ -1,0 +1,22 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class DataBlueprint : ScriptableObject
+{
+    public List<Sheet> sheets = new List<Sheet>();
+
+    [System.Serializable]
+    public class Sheet
+    {
+        public string name = string.Empty;
+        public List<Param> list = new List<Param>();
+    }
+
+    [System.Serializable]
+    public class Param
+    {
+        public string Idx;
+        public string Name;
+        public string Desc;
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class DataLevelUp : ScriptableObject
+{
+    public List<Sheet> sheets = new List<Sheet>();
+
+    [System.Serializable]
+    public class Sheet
+    {
+        public string name = string.Empty;
+        public List<Param> list = new List<Param>();
+    }
+
+    [System.Serializable]
+    public class Param
+    {
+        public string Idx;
+        public float Value;
+        public int Cost;
+        public int Rate;
+    }
+}
