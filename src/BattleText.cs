@@ -58,7 +58,7 @@ public class BattleText : MonoBehaviour
             vDiffPos.y = fMoveY * fTime;
             vDiffPos.x = fMoveX * fTime;
 
-            var vRealPos = vOriPos + vDiffPos;
+            Vector3 vRealPos = vOriPos + vDiffPos;
             vRealPos.z = 0.0f;
             transform.position = vRealPos;
 

@@ -1,11 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using UnityEngine.Networking;
 using UnityEngine.Purchasing;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Detectors;
 
 public partial class GC : MonoBehaviour
 {

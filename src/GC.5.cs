@@ -289,7 +289,7 @@ public partial class GC : MonoBehaviour
     /// Creates the pack record on first purchase. Each call then saves, refreshes game data and
     /// flags the title page to recompute rebirth factors.
     /// </summary>
-    public static void BuyRebirthStore(ValueKey eKey, int nCnt)
+    public static void BuyRebirthStore(ValueKey eKey, int nCnt = 1)
     {
         PlayerRebirthStoreData data;
         if (current.dictRebirthStore.ContainsKey(eKey))

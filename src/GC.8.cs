@@ -5,7 +5,6 @@ using CC;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 
 public partial class GC : MonoBehaviour {

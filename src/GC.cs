@@ -5,9 +5,6 @@ using System.Collections.Generic;
 using CC;
 
 using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Detectors;
-using CodeStage.AntiCheat.Storage;
-using CodeStage.AntiCheat.Utils;
 
 public partial class GC : MonoBehaviour
 {

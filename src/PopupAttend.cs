@@ -1,4 +1,3 @@
-using CodeStage.AntiCheat.Storage;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

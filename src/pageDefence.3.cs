@@ -364,7 +364,7 @@ public partial class pageDefence : UIMgr {
             CC.TaskKey cehckTask = GC.GetTaskCard(GC.current.arrLastActionPoint[0,0], GC.current.arrLastActionPoint[0,1]);
             if (cehckTask == CC.TaskKey.eGeneralBattle || cehckTask == CC.TaskKey.eSpecialBattle || cehckTask == CC.TaskKey.eBossBattle ||
                 (cehckTask == CC.TaskKey.eEvent && GC.current.eLastActionEventKey == CC.EventKey.eBattle )){
-                LoadActionBattle(cehckTask,isResult:false);
+                LoadActionBattle(cehckTask);
             }
             else {
                 LoadActionCard(cehckTask);
@@ -593,7 +593,7 @@ public partial class pageDefence : UIMgr {
             if (GC.listWaitMessage.Count == 0) { yield break; }
             ScrollItemMessageBox nextBox = nextMessageBox;
             if (nextBox == null) { yield break; }
-            nextBox.Init(GC.listWaitMessage[0], isActive: true);
+            nextBox.Init(GC.listWaitMessage[0], true);
         }
     }
 

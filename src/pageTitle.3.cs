@@ -60,7 +60,7 @@ public partial class pageTitle : UIMgr
         // elsewhere it steps back.
         if (Input.GetKeyDown(KeyCode.Escape) && focused == this)
         {
-            if (StateMgr.nowState != (int) State.eMain) 
+            if (!StateMgr.nowState.Equals(State.eMain)) 
                 OnBack(); 
             else UIMgr.GetMsg().SetYesNo("Quit", BData.GetStrings("UI0131"), false, null);
         }

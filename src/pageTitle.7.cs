@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.Audio;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 
 public partial class pageTitle : UIMgr

@@ -11,6 +11,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public void RandomizeCryptoKey() { }
 
         public override string ToString() => dValue.ToString();
+        public string ToString(string format) => dValue.ToString(format);
 
         public static implicit operator ObscuredDouble(double value) => new ObscuredDouble { dValue = value };
         public static implicit operator double(ObscuredDouble value) => value.dValue;

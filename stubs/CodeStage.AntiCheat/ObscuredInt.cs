@@ -11,6 +11,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public void RandomizeCryptoKey() { }
 
         public override string ToString() => nValue.ToString();
+        public string ToString(string format) => nValue.ToString(format);
 
         public static implicit operator ObscuredInt(int value) => new ObscuredInt { nValue = value };
         public static implicit operator int(ObscuredInt value) => value.nValue;

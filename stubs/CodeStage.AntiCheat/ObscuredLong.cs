@@ -11,6 +11,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public void RandomizeCryptoKey() { }
 
         public override string ToString() => uValue.ToString();
+        public string ToString(string format) => uValue.ToString(format);
 
         public static implicit operator ObscuredLong(long value) => new ObscuredLong { uValue = value };
         public static implicit operator long(ObscuredLong value) => value.uValue;

@@ -9,6 +9,8 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         private string strValue;
 
         public override string ToString() => strValue;
+        public override bool Equals(object obj) => obj is ObscuredString other && strValue == other.strValue;
+        public override int GetHashCode() => strValue.GetHashCode();
 
         public static implicit operator ObscuredString(string value) => value == null ? null : new ObscuredString { strValue = value };
         public static implicit operator string(ObscuredString value) => value?.strValue;

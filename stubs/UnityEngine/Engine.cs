@@ -147,7 +147,7 @@ namespace UnityEngine
             for (Type t = type; t != null && !IsStub(t); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized) continue;
+                    if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     yield return f;
                 }
@@ -211,7 +211,7 @@ namespace UnityEngine
                 }
                 return list;
             }
-            if (ft.IsClass && !ft.IsAbstract && ft.GetCustomAttribute<SerializableAttribute>() != null && ft.GetConstructor(Type.EmptyTypes) != null
+            if (ft.IsClass && !ft.IsAbstract && (ft.Attributes & TypeAttributes.Serializable) != 0 && ft.GetConstructor(Type.EmptyTypes) != null
                 && !typeof(Delegate).IsAssignableFrom(ft))
                 return Activator.CreateInstance(ft);
             return null;
@@ -457,6 +457,15 @@ namespace UnityEngine
             {
                 IList copy = (IList)Activator.CreateInstance(value.GetType());
                 foreach (object item in list) copy.Add(CopyValue(item, map));
+                return copy;
+            }
+            Type type = value?.GetType();
+            if (type != null && type.IsClass && type != typeof(string) && (type.Attributes & TypeAttributes.Serializable) != 0 && !(value is Delegate))
+            {
+                object copy = Activator.CreateInstance(type, true);
+                for (Type t = type; t != null; t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if ((f.Attributes & FieldAttributes.NotSerialized) == 0) f.SetValue(copy, CopyValue(f.GetValue(value), map));
                 return copy;
             }
             return value;

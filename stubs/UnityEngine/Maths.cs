@@ -75,6 +75,10 @@ namespace UnityEngine
         {
             return Euler(Vector3.Lerp(a.eulerAngles, b.eulerAngles, t));
         }
+        public static bool operator ==(Quaternion a, Quaternion b) => a.x == b.x && a.y == b.y && a.z == b.z && a.w == b.w;
+        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
+        public override bool Equals(object o) => o is Quaternion q && this == q;
+        public override int GetHashCode() => HashCode.Combine(x, y, z, w);
     }
 
     [Serializable]
@@ -125,6 +129,7 @@ namespace UnityEngine
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
         public Vector2 size => new Vector2(width, height);
         public Vector2 center => new Vector2(x + width / 2, y + height / 2);
+        public float yMin => y;
     }
 
     [Serializable]

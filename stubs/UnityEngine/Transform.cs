@@ -80,6 +80,8 @@ namespace UnityEngine
 
         public void Translate(Vector3 translation) => localPosition += translation;
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
+        // Nothing rotates (see Quaternion), so a direction is the same in local and world space.
+        public Vector3 TransformDirection(Vector3 direction) => direction;
 
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }

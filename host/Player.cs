@@ -1,0 +1,189 @@
+// The Unity player's part: loads "0_Start", then runs one command a line (tap, key, wait, call, show, print), one frame after each.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public class Player
+{
+    /// <summary>Each scene's root objects, by game class, created in this order (BData first: SaveManager's Awake reads its tables).</summary>
+    public static readonly Dictionary<string, string[]> scenes = new Dictionary<string, string[]>
+    {
+        ["0_Start"] = new[] { "BData", "SaveManager", "Purchaser", "GPGSMgr", "pageStart" },
+        ["1_Title"] = new[] { "pageTitle" },
+        ["2_Defence"] = new[] { "pageDefence" },
+    };
+
+    /// <summary>Prefab names whose game class is named otherwise.</summary>
+    public static readonly Dictionary<string, string> prefabs = new Dictionary<string, string>
+    {
+        ["PopupOption"] = "pageOption",
+        ["PopupHeroUpgrade"] = "PopupHeroUpgarde",
+        ["PopupSuccession"] = "PopupSuccessionMsg",
+        ["PopupCongratulation"] = "popupCongratulation",
+    };
+
+    static readonly Assembly game = Assembly.Load("Game");
+    readonly TextWriter output;
+
+    public Player(TextWriter output)
+    {
+        this.output = output;
+    }
+
+    public static Type GameType(string name) => game.GetType(name) ?? throw new ArgumentException("No game class " + name);
+
+    /// <summary>A fresh start of the player: every object forgotten, PlayerPrefs reread, "0_Start" loaded.</summary>
+    public void Start()
+    {
+        Engine.Reset();
+        Engine.scenes = scenes.ToDictionary(p => p.Key, p => p.Value.Select(GameType).ToArray());
+        Engine.prefabClassNames = prefabs;
+        Type page = GameType("UIPage");
+        Engine.startsInactive = t => page.IsAssignableFrom(t);
+        Engine.LoadFirstScene("0_Start");
+        Engine.Frame();
+    }
+
+    public int Run(IEnumerable<string> lines)
+    {
+        try
+        {
+            Start();
+            foreach (string line in lines)
+            {
+                Command(line);
+                if (Engine.quitRequested) break;
+            }
+            PlayerPrefs.Save();
+            return 0;
+        }
+        catch (Exception e)
+        {
+            output.Flush();
+            Console.Error.WriteLine(e);
+            return 1;
+        }
+    }
+
+    public void Frames(float seconds)
+    {
+        for (int i = 0; i < Math.Max(1, (int)Math.Ceiling(seconds * 30 - 0.001)); i++) Engine.Frame();
+    }
+
+    public void Command(string line)
+    {
+        int hash = line.IndexOf('#');
+        string[] words = (hash >= 0 ? line.Substring(0, hash) : line).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return;
+        switch (words[0])
+        {
+            case "tap":
+                Input.SetMouse(true, true, false);
+                Engine.Frame();
+                Input.SetMouse(false, false, true);
+                break;
+            case "key":
+                Input.PressKey(Enum.Parse<KeyCode>(words[1]));
+                break;
+            case "wait":
+                Frames(float.Parse(words[1], CultureInfo.InvariantCulture));
+                return;
+            case "call":
+                Call(words[1], words.Skip(2).ToArray());
+                break;
+            case "show":
+                Show();
+                return;
+            case "print":
+                output.WriteLine(words[1] + " = " + Value(words[1]));
+                return;
+            default:
+                throw new ArgumentException("Unknown command: " + line);
+        }
+        Engine.Frame();
+    }
+
+    /// <summary>Calls a public method on the Nth active object of a game class, as a button wired in the scene does, or a static one.</summary>
+    public object Call(string target, params string[] args)
+    {
+        int dot = target.LastIndexOf('.');
+        string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+        int index = 0;
+        int sharp = typeName.IndexOf('#');
+        if (sharp >= 0)
+        {
+            index = int.Parse(typeName.Substring(sharp + 1));
+            typeName = typeName.Substring(0, sharp);
+        }
+        Type type = GameType(typeName);
+        MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+            .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length)
+            ?? throw new ArgumentException("No public method " + target + " taking " + args.Length + " arguments");
+        object instance = null;
+        if (!method.IsStatic)
+        {
+            Object[] found = Object.FindObjectsOfType<Component>().Where(type.IsInstanceOfType).ToArray();
+            if (index >= found.Length) throw new ArgumentException("No active " + typeName + " #" + index);
+            instance = found[index];
+        }
+        ParameterInfo[] parameters = method.GetParameters();
+        object[] values = new object[parameters.Length];
+        for (int i = 0; i < parameters.Length; i++)
+            values[i] = i < args.Length ? Convert(args[i], parameters[i].ParameterType) : parameters[i].DefaultValue;
+        try
+        {
+            return method.Invoke(instance, values);
+        }
+        catch (TargetInvocationException e)
+        {
+            ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            throw;
+        }
+    }
+
+    static object Convert(string arg, Type type)
+    {
+        if (type.IsEnum) return Enum.Parse(type, arg);
+        if (type == typeof(string)) return arg;
+        return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>The path of every active GameObject that holds a Text with text, and the text.</summary>
+    public List<string> Screen()
+    {
+        List<string> lines = new List<string>();
+        foreach (UnityEngine.UI.Text text in Object.FindObjectsOfType<UnityEngine.UI.Text>())
+            if (!string.IsNullOrEmpty(text.text)) lines.Add(PathOf(text.transform) + ": " + text.text.Replace("\n", " / "));
+        return lines;
+    }
+
+    void Show()
+    {
+        foreach (string line in Screen()) output.WriteLine(line);
+    }
+
+    static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+
+    /// <summary>A static value followed through its members, e.g. GC.current.nDay.</summary>
+    public static object Value(string path)
+    {
+        string[] parts = path.Split('.');
+        object value = null;
+        Type type = GameType(parts[0]);
+        for (int i = 1; i < parts.Length; i++)
+        {
+            BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | (value == null ? BindingFlags.Static : BindingFlags.Instance);
+            MemberInfo member = type.GetMember(parts[i], flags).FirstOrDefault() ?? throw new ArgumentException("No member " + parts[i] + " on " + type.Name);
+            value = member is FieldInfo f ? f.GetValue(value) : ((PropertyInfo)member).GetValue(value);
+            if (value == null) return "null";
+            type = value.GetType();
+        }
+        return value;
+    }
+}
