@@ -16,7 +16,7 @@ public class Player
     {
         ["0_Start"] = new[] { "BData", "SaveManager", "Purchaser", "GPGSMgr", "pageStart" },
         ["1_Title"] = new[] { "pageTitle" },
-        ["2_Defence"] = new[] { "pageDefence" },
+        ["2_Defence"] = new[] { "Shutter", "pageDefence" },
     };
 
     /// <summary>Prefab names whose game class is named otherwise.</summary>
@@ -26,6 +26,7 @@ public class Player
         ["PopupHeroUpgrade"] = "PopupHeroUpgarde",
         ["PopupSuccession"] = "PopupSuccessionMsg",
         ["PopupCongratulation"] = "popupCongratulation",
+        ["HeroUnit"] = "Hero",
     };
 
     static readonly Assembly game = Assembly.Load("Game");

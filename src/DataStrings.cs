@@ -15,11 +15,11 @@ public class DataStrings : ScriptableObject
     [System.Serializable]
     public class Param
     {
+        public string ID;
         public string Kor;
         public string Jpn;
         public string Eng;
         public string zhCN;
         public string zhTW;
-        public string ID;
     }
 }

@@ -262,7 +262,7 @@ public partial class pageDefence : UIMgr
                 if (objSeleItem == null)
                     return;
 
-                GC.CreateNewPlayerPrisoner((MonsterKey)objSeleItem);
+                GC.CreateNewPlayerPrisoner((short)objSeleItem);
                 PlaySoundOneShot("get_reward", 0.15f);
 
                 // Taking the midget dragon as a prisoner uses up the dragon hunter mark relic.

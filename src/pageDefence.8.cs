@@ -16,7 +16,7 @@ public partial class pageDefence : UIMgr
 	public void SettingUI(CC.UIActionType eType, bool bSound = true, string strFixText = "")
 	{
 		this.grTopbar.enabled = true;
-		base.AllUIViewOff();
+		AllUIViewOff();
 		GC.eDungeonUIType = eType;
 		// A negative gold or soul total, or a day counter that differs from its reference copy,
 		// each call GC.SetVIP(true) before any panel is shown; these checks run on every phase
@@ -173,7 +173,7 @@ public partial class pageDefence : UIMgr
 				this.InitEquipmentSale();
 			};
 			this.goUIEquipmentSale.SetActive(true);
-			base.SetTopDesc(true, BData.GetStrings("ui_sale_equipment_desc"));
+			SetTopDesc(true, BData.GetStrings("ui_sale_equipment_desc"));
 			this.mgrPageEquipmentSale.Init(list3.Count, action, list3, false, true, -1);
 			this.mgrSortEquipmentSale.Init(this.mgrSortEquipmentSale.listMonsterSortStan, SortMgr.SortType.eNone, "EquipmentSale", action, list3, false, true);
 			break;
@@ -214,7 +214,7 @@ public partial class pageDefence : UIMgr
 		case CC.UIActionType.eMonsterSale:
 		{
 			this.goUIMonsterSale.SetActive(true);
-			base.SetTopDesc(true, BData.GetStrings("UI0331"));
+			SetTopDesc(true, BData.GetStrings("UI0331"));
 			this.listSaleMonsterUID.Clear();
 			action = delegate()
 			{
@@ -230,7 +230,7 @@ public partial class pageDefence : UIMgr
 		{
 			this.goBattleZoom.SetActive(true);
 			this.goRoomUpgradeConfirm.SetActive(false);
-			base.SetTopDesc(true, BData.GetStrings("UI0051"));
+			SetTopDesc(true, BData.GetStrings("UI0051"));
 			this.textRoomUpgradeBack.text = strFixText;
 			List<Room> list5 = new List<Room>(this.dictRoom.Values);
 			for (int m = 0; m < list5.Count; m++)
@@ -259,7 +259,7 @@ public partial class pageDefence : UIMgr
 			break;
 		}
 		case CC.UIActionType.eHeroUpgrade:
-			base.SetTopDesc(true, BData.GetStrings("UI0306"));
+			SetTopDesc(true, BData.GetStrings("UI0306"));
 			this.goUIHeroUpgrade.SetActive(true);
 			break;
 		case CC.UIActionType.eRoomExchange:
@@ -323,7 +323,7 @@ public partial class pageDefence : UIMgr
 			break;
 		case CC.UIActionType.eQuest:
 			this.goUIQuest.SetActive(true);
-			base.SetMenuTitle(true, "UI0106");
+			SetMenuTitle(true, "UI0106");
 			break;
 		case CC.UIActionType.eBattleResult:
 			this.goUIBattleResult.SetActive(true);
@@ -357,7 +357,7 @@ public partial class pageDefence : UIMgr
 			{
 				text = "battle04";
 			}
-			base.SetDay(true, true);
+			SetDay(true, true);
 			if (this.MWUnit != null)
 			{
 				if (this.MWUnit.isBeyondAniPlay)
@@ -372,7 +372,7 @@ public partial class pageDefence : UIMgr
 			this.goWorldSelectForDEV.SetActive(false);
 			text = "intro";
 			this.goDay.SetActive(true);
-			base.RefreshTopDay();
+			RefreshTopDay();
 			// The world banner needs a nonzero difficulty, day 20 or later and a current world,
 			// and it is hidden again whenever any of these fails. The banner starts at zero width
 			// and below its rest position, and its timer restarts at 0.
@@ -506,11 +506,11 @@ public partial class pageDefence : UIMgr
 				this.ShowTutorial(CC.TutorialKinds.eMonsterSet);
 				PlayerPrefs.SetInt("TutorialMonsterSet", 1);
 			}
-			base.SetTopDesc(true, BData.GetStrings("UI0039"));
+			SetTopDesc(true, BData.GetStrings("UI0039"));
 			break;
 		}
 		case CC.UIActionType.eActionDealer:
-			base.SetTopDesc(true, BData.GetStrings("UI0180"));
+			SetTopDesc(true, BData.GetStrings("UI0180"));
 			text = "dealer";
 			this.goUIDealerStore.SetActive(true);
 			if (GC.current.eBattleMode == CC.BattleMode.eRush)

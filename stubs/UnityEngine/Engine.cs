@@ -47,14 +47,22 @@ namespace UnityEngine
         }
 
         // ---- host API ----
-        /// <summary>Forgets every object, coroutine and pending load, and rereads PlayerPrefs (a fresh start of the player).</summary>
+        /// <summary>Forgets every object (they then equal null), coroutine and pending load, and rereads PlayerPrefs (a fresh start of the player).</summary>
         public static void Reset()
         {
+            foreach (GameObject go in roots) Forget(go);
             roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
             prefabs.Clear(); pendingScene = null; pendingOperation = null; quitRequested = false; openedUrls.Clear();
             Time.Reset();
             Input.Clear();
             PlayerPrefs.Reload();
+        }
+
+        static void Forget(GameObject go)
+        {
+            foreach (Transform child in go.transform.children) Forget(child.gameObject);
+            foreach (Component c in go.components) c.destroyed = true;
+            go.destroyed = true;
         }
 
         public static void LoadFirstScene(string name)
