@@ -27,6 +27,18 @@ public class Player
         ["PopupSuccession"] = "PopupSuccessionMsg",
         ["PopupCongratulation"] = "popupCongratulation",
         ["HeroUnit"] = "Hero",
+        ["Enter"] = "Area", ["C01"] = "Area", ["C02"] = "Area", ["C03"] = "Area", ["R01"] = "Area", ["R02"] = "Area", ["R03"] = "Area",
+        ["L01"] = "Area", ["L02"] = "Area", ["L03"] = "Area",
+    };
+
+    /// <summary>List and array fields that the scene fills with more than the one template element.</summary>
+    public static readonly Dictionary<string, int> fieldLengths = new Dictionary<string, int>
+    {
+        ["pageTitle.textDiffDescLeft"] = 8,
+        ["pageTitle.textDiffDescRight"] = 8,
+        ["PopupDifficult.textDiffDescLeft"] = 8,
+        ["PopupDifficult.textDiffDescRight"] = 8,
+        ["pageTitle.ImagelanguageList"] = 5,
     };
 
     static readonly Assembly game = Assembly.Load("Game");
@@ -45,6 +57,7 @@ public class Player
         Engine.Reset();
         Engine.scenes = scenes.ToDictionary(p => p.Key, p => p.Value.Select(GameType).ToArray());
         Engine.prefabClassNames = prefabs;
+        Engine.fieldLengths = fieldLengths;
         Type page = GameType("UIPage");
         Engine.startsInactive = t => page.IsAssignableFrom(t);
         Engine.LoadFirstScene("0_Start");
@@ -79,8 +92,7 @@ public class Player
 
     public void Command(string line)
     {
-        int hash = line.IndexOf('#');
-        string[] words = (hash >= 0 ? line.Substring(0, hash) : line).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries).TakeWhile(w => !w.StartsWith("#")).ToArray();
         if (words.Length == 0) return;
         switch (words[0])
         {

@@ -21,6 +21,8 @@ namespace UnityEngine
         public static Dictionary<string, string> prefabClassNames = new Dictionary<string, string>();
         /// <summary>Which component types start inactive when the inspector's part creates them as a field's child.</summary>
         public static Func<Type, bool> startsInactive = t => false;
+        /// <summary>How many elements the scene gives a list or array field ("Class.field"); one (the template) where not named.</summary>
+        public static Dictionary<string, int> fieldLengths = new Dictionary<string, int>();
         public const int fieldDepth = 3;
 
         internal static readonly List<GameObject> roots = new List<GameObject>();
@@ -134,7 +136,7 @@ namespace UnityEngine
         {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && go.GetComponent(t) == null) AddComponentTree(go, t, depth);
+                    if (t != null && go.Find(t) == null) AddComponentTree(go, t, depth);
             if (type == typeof(Transform) || type == typeof(RectTransform)) return go.transform;
             Component c = (Component)Activator.CreateInstance(type, true);
             c.go = go;
@@ -148,7 +150,7 @@ namespace UnityEngine
             return c;
         }
 
-        static bool IsStub(Type t) => t.Assembly == typeof(Engine).Assembly;
+        internal static bool IsStub(Type t) => t.Assembly == typeof(Engine).Assembly;
 
         static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
@@ -171,26 +173,21 @@ namespace UnityEngine
                 if (f.GetCustomAttribute<HideInInspector>() != null) continue;
                 Type ft = f.FieldType;
                 object value = f.GetValue(target);
-                if (value == null) value = NewFieldValue(owner, f.Name, ft, depth);
+                if (value == null) value = NewFieldValue(owner, f, depth);
                 else if (value is IList list && list.Count == 0)
                 {
                     Type element = ft.IsArray ? ft.GetElementType() : ft.IsGenericType ? ft.GetGenericArguments()[0] : null;
                     if (element != null && IsSceneObjectType(element) && owner != null)
-                    {
-                        object item = NewSceneObject(owner, f.Name, element, depth);
-                        if (item != null)
-                        {
-                            if (ft.IsArray) { Array a = Array.CreateInstance(element, 1); a.SetValue(item, 0); value = a; }
-                            else list.Add(item);
-                        }
-                    }
+                        value = NewSceneObjects(owner, f, element, depth);
                 }
                 if (value != null) f.SetValue(target, value);
             }
         }
 
-        static object NewFieldValue(Component owner, string name, Type ft, int depth)
+        static object NewFieldValue(Component owner, FieldInfo f, int depth)
         {
+            Type ft = f.FieldType;
+            string name = f.Name;
             if (ft == typeof(string)) return "";
             if (IsSceneObjectType(ft)) return owner == null ? null : NewSceneObject(owner, name, ft, depth);
             if (typeof(ScriptableObject).IsAssignableFrom(ft)) return LoadAsset(ft);
@@ -201,28 +198,31 @@ namespace UnityEngine
                 placeholder.name = name;
                 return placeholder;
             }
-            if (ft.IsArray)
+            if (ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
             {
-                Type element = ft.GetElementType();
-                Array a = Array.CreateInstance(element, IsSceneObjectType(element) && owner != null ? 1 : 0);
-                if (a.Length == 1) a.SetValue(NewSceneObject(owner, name, element, depth), 0);
-                return a;
-            }
-            if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                IList list = (IList)Activator.CreateInstance(ft);
-                Type element = ft.GetGenericArguments()[0];
-                if (IsSceneObjectType(element) && owner != null)
-                {
-                    object item = NewSceneObject(owner, name, element, depth);
-                    if (item != null) list.Add(item);
-                }
-                return list;
+                Type element = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+                if (IsSceneObjectType(element) && owner != null) return NewSceneObjects(owner, f, element, depth);
+                return ft.IsArray ? Array.CreateInstance(element, 0) : Activator.CreateInstance(ft);
             }
             if (ft.IsClass && !ft.IsAbstract && (ft.Attributes & TypeAttributes.Serializable) != 0 && ft.GetConstructor(Type.EmptyTypes) != null
                 && !typeof(Delegate).IsAssignableFrom(ft))
                 return Activator.CreateInstance(ft);
             return null;
+        }
+
+        static object NewSceneObjects(Component owner, FieldInfo f, Type element, int depth)
+        {
+            if (!fieldLengths.TryGetValue(f.DeclaringType.Name + "." + f.Name, out int count)) count = 1;
+            List<object> items = new List<object>();
+            for (int i = 0; i < count; i++)
+            {
+                object item = NewSceneObject(owner, f.Name, element, depth);
+                if (item != null) items.Add(item);
+            }
+            IList result = f.FieldType.IsArray ? Array.CreateInstance(element, items.Count) : (IList)Activator.CreateInstance(f.FieldType);
+            for (int i = 0; i < items.Count; i++)
+                if (result is Array a) a.SetValue(items[i], i); else result.Add(items[i]);
+            return result;
         }
 
         static object NewSceneObject(Component owner, string name, Type type, int depth)
@@ -234,12 +234,12 @@ namespace UnityEngine
                 foreach (GameObject root in roots)
                     if (root != owner.gameObject && !root.destroyed)
                     {
-                        Component existing = root.GetComponent(type);
+                        Component existing = root.Find(type);
                         if (existing != null) return existing;
                     }
                 if (depth >= fieldDepth) return null;
             }
-            GameObject child = new GameObject(name, owner.gameObject.isPrefab);
+            GameObject child = new GameObject(name, owner.gameObject.isPrefab) { generated = true };
             if (!owner.gameObject.isPrefab) roots.Remove(child);
             child.transform.parentTransform = owner.transform;
             owner.transform.children.Add(child.transform);
@@ -409,6 +409,7 @@ namespace UnityEngine
             GameObject clone = new GameObject(source.name, false);
             clone.active = source.active;
             clone.tag = source.tag;
+            clone.generated = source.generated;
             map[source] = clone;
             Transform st = source.transform, ct = clone.transform;
             map[st] = ct;
@@ -485,7 +486,7 @@ namespace UnityEngine
             if (prefabs.TryGetValue(path, out GameObject prefab)) return prefab;
             string name = path.Substring(path.LastIndexOf('/') + 1);
             string className = prefabClassNames.TryGetValue(name, out string other) ? other : name;
-            prefab = new GameObject(name, true);
+            prefab = new GameObject(name, true) { generated = true };
             Type type = FindGameType(className);
             if (type != null) AddComponentTree(prefab, type, 0);
             prefabs[path] = prefab;

@@ -10,6 +10,7 @@ namespace UnityEngine
         internal bool active = true;
         internal bool dontDestroyOnLoad;
         internal bool isPrefab;
+        internal bool generated;
         readonly Transform tr;
 
         public GameObject() : this("New Game Object") { }
@@ -47,7 +48,18 @@ namespace UnityEngine
         public Component AddComponent(Type type) => Engine.AddComponent(this, type);
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        /// <summary>
+        /// On an object that the inspector's part made (scenes and prefabs are not written), a missing Unity component is
+        /// added when asked for, as the scene would have held it.
+        /// </summary>
         public Component GetComponent(Type type)
+        {
+            Component c = Find(type);
+            if (c == null && generated && Engine.IsStub(type) && !type.IsAbstract && typeof(Component).IsAssignableFrom(type))
+                c = AddComponent(type);
+            return c;
+        }
+        internal Component Find(Type type)
         {
             foreach (Component c in components)
                 if (!c.destroyed && type.IsInstanceOfType(c)) return c;

@@ -47,6 +47,7 @@ namespace UnityEngine
             Engine.RefreshActive(go);
         }
 
+        /// <summary>On an object that the inspector's part made, a missing child is made when asked for, as the scene would have held it.</summary>
         public Transform Find(string path)
         {
             Transform t = this;
@@ -55,6 +56,12 @@ namespace UnityEngine
                 Transform next = null;
                 foreach (Transform child in t.children)
                     if (child.name == part) { next = child; break; }
+                if (next == null && go.generated)
+                {
+                    GameObject child = new GameObject(part, go.isPrefab) { generated = true };
+                    child.transform.SetParent(t, false);
+                    next = child.transform;
+                }
                 if (next == null) return null;
                 t = next;
             }
