@@ -39,6 +39,43 @@ public class Player
         ["PopupDifficult.textDiffDescLeft"] = 8,
         ["PopupDifficult.textDiffDescRight"] = 8,
         ["pageTitle.ImagelanguageList"] = 5,
+        ["pageTitle.listBeyondCategory_1"] = 3, ["pageTitle.listBeyondCategory_2"] = 3, ["pageTitle.listBeyondCategory_3"] = 3, ["pageTitle.listBeyondCategory_4"] = 3,
+        ["pageDefence.listSkillCngItem"] = 5,
+        ["PopupAttend.listItem"] = 14,
+        ["PopupDic.btList"] = 9,
+        ["PopupDic.goTabs"] = 9,
+        ["PopupRebirthStore.listCategoryImg"] = 3,
+        ["PopupRebirthStore.listDetailCateImg"] = 4,
+        ["PopupBattleInfo.listMWPowerItem"] = 4,
+        ["PopupBattleInfo.listMWPowerDesc"] = 4,
+    };
+
+    /// <summary>Children, by game class, that each element of a list field holds in the scene.</summary>
+    public static readonly Dictionary<string, string[]> fieldChildren = new Dictionary<string, string[]>
+    {
+        ["pageDefence.listCardSelectItem"] = new[] { "ScrollItemCard", "ActionCard" },
+        ["BanContentItem.goItemIcon"] = new[] { "DicItem" },
+    };
+
+    /// <summary>Objects beneath a scene's root, by path, and the Unity or game classes they hold.</summary>
+    public static readonly Dictionary<string, string[]> sceneObjects = new Dictionary<string, string[]>
+    {
+        ["pageDefence/ChangeCard/imgFront"] = new string[0],
+        ["pageDefence/ChangeCard/BG/imgBlur"] = new string[0],
+        ["pageDefence/ChangeCard/imgImage/Glow"] = new[] { "ParticleSystem", "Image", "Particles", "UISortLayer" },
+        ["pageDefence/ChangeCard/imgImage/Glow/Spark"] = new[] { "ParticleSystem" },
+    };
+
+    /// <summary>Prefabs' own field values: the map pieces' road directions on screen (Left, Right, Up, Down; a hero leaves an entrance by its first).</summary>
+    public static readonly Dictionary<string, Dictionary<string, object>> prefabFields = new Dictionary<string, Dictionary<string, object>>
+    {
+        ["Enter"] = Roads("L"), ["C01"] = Roads("LRD"), ["C02"] = Roads("LRUD"), ["C03"] = Roads("LRU"),
+        ["R01"] = Roads("LD"), ["R02"] = Roads("LUD"), ["R03"] = Roads("LU"), ["L01"] = Roads("RD"), ["L02"] = Roads("RUD"), ["L03"] = Roads("RU"),
+    };
+
+    static Dictionary<string, object> Roads(string dirs) => new Dictionary<string, object>
+    {
+        ["listWayPointDir"] = dirs.Select(d => new Vector2(d == 'L' ? -1 : d == 'R' ? 1 : 0, d == 'U' ? 1 : d == 'D' ? -1 : 0)).ToList(),
     };
 
     static readonly Assembly game = Assembly.Load("Game");
@@ -49,6 +86,8 @@ public class Player
         this.output = output;
     }
 
+    static Type AnyType(string name) => typeof(Object).Assembly.GetType("UnityEngine." + name) ?? typeof(Object).Assembly.GetType("UnityEngine.UI." + name) ?? GameType(name);
+
     public static Type GameType(string name) => game.GetType(name) ?? throw new ArgumentException("No game class " + name);
 
     /// <summary>A fresh start of the player: every object forgotten, PlayerPrefs reread, "0_Start" loaded.</summary>
@@ -58,6 +97,9 @@ public class Player
         Engine.scenes = scenes.ToDictionary(p => p.Key, p => p.Value.Select(GameType).ToArray());
         Engine.prefabClassNames = prefabs;
         Engine.fieldLengths = fieldLengths;
+        Engine.prefabFields = prefabFields;
+        Engine.fieldChildren = fieldChildren.ToDictionary(p => p.Key, p => p.Value.Select(GameType).ToArray());
+        Engine.sceneObjects = sceneObjects.ToDictionary(p => p.Key, p => p.Value.Select(AnyType).ToArray());
         Type page = GameType("UIPage");
         Engine.startsInactive = t => page.IsAssignableFrom(t);
         Engine.LoadFirstScene("0_Start");

@@ -89,9 +89,9 @@ public partial class GC : MonoBehaviour
         }
     }
     /// <summary>
-    /// The earned total plus the uConsMaseog total.
+    /// The earned total less the uConsMaseog total.
     /// </summary>
-    public static long uMaseog { get { return uMaxMaseog + uConsMaseog; } }
+    public static long uMaseog { get { return uMaxMaseog - uConsMaseog; } }
     public static long uConsMaseog
     {
         // Counts every purchase of every key in the eMaseog packs at that pack's cost, e.g. 3 buys

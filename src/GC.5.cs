@@ -11,9 +11,9 @@ using CodeStage.AntiCheat.ObscuredTypes;
 public partial class GC : MonoBehaviour
 {
     /// <summary>
-    /// Widens the dungeon by one column. The blueprint entry with eRoomID eNone is not counted as a
-    /// room. It is moved so it stays one column past the new one. Example: rooms reach x=4, so the
-    /// new column is x=5 and that entry moves to x=6.
+    /// Widens the dungeon by one column. The dark road is not counted as a room. It is moved so it
+    /// stays one column past the new one. Example: rooms reach x=4, so the new column is x=5 and
+    /// the dark road moves to x=6.
     /// </summary>
     public static void PlayerDungeonExpand()
     {
@@ -27,7 +27,7 @@ public partial class GC : MonoBehaviour
         List<PlayerAreaData> listBluePrint = GetBluePrintList(true);
         for (int i = 0; i < listBluePrint.Count; ++i)
         {
-            if (listBluePrint[i].eRoomID == RoomKey.eNone)
+            if (listBluePrint[i].eRoomID == RoomKey.eDarkRoad)
             {
                 mainIdx = listBluePrint[i].uID;
                 continue;
@@ -50,12 +50,12 @@ public partial class GC : MonoBehaviour
             SetAreaBlueprint(maxX + 1, listY[i]);
 
         PlayerAreaData data = GetPlayerAreaData(mainIdx);
-        // maxX + 2 keeps the eNone entry beyond the column just added at maxX + 1.
+        // maxX + 2 keeps the dark road beyond the column just added at maxX + 1.
         data.nGridX = maxX + 2;
         current.dictAreaBlueprint[mainIdx] = data;
 
         if (pageDefence.obj != null)
-            pageDefence.obj.RefreshDungeon();
+            pageDefence.obj.RefreshDungeon(true);
     }
 
     /// <summary>
@@ -76,7 +76,7 @@ public partial class GC : MonoBehaviour
         List<PlayerAreaData> listBluePrint = GetBluePrintList(true);
         for (int i = 0; i < listBluePrint.Count; ++i)
         {
-            if (listBluePrint[i].eRoomID == RoomKey.eNone)
+            if (listBluePrint[i].eRoomID == RoomKey.eDarkRoad)
             {
                 mainIdx = listBluePrint[i].uID;
                 continue;
@@ -107,7 +107,7 @@ public partial class GC : MonoBehaviour
             SetAreaBlueprint(listX[i], limitY + nSize);
 
         if (pageDefence.obj != null)
-            pageDefence.obj.RefreshDungeon();
+            pageDefence.obj.RefreshDungeon(true);
     }
 
     /// <summary>

@@ -165,8 +165,8 @@ public partial class GC : MonoBehaviour
     public static ObscuredInt nHaveFallenHeroGrades;      // 인간의 공통사항 : 보유한 영웅의 등급의 합.
     public static ObscuredInt nBatchFallenHeroCount;      // 인간의 공통사항 : 지난 전투에서 토벌된 영웅의 수
 
-    public static float fMonNeedExpBonus;
-    public static float fRoomNeedExpBonus;
+    public static float fMonNeedExpBonus = 1;
+    public static float fRoomNeedExpBonus = 1;
 
     public static ObscuredInt nMaxSoulBonus;
     public static float fMaxSoulBonusRate;
@@ -549,7 +549,7 @@ public partial class GC : MonoBehaviour
     }
 
     /// <summary>
-    /// Highest grid X among blueprint areas that hold a room; empty cells (eNone) are skipped.
+    /// Highest grid X among blueprint areas, empty cells included; the dark road is skipped.
     /// Starts at 0, so an empty blueprint, or one with only negative X, yields 0.
     /// </summary>
     private static int nNowMaxDungeonX
@@ -560,7 +560,7 @@ public partial class GC : MonoBehaviour
             List<PlayerAreaData> listArea = GetBluePrintList(true);
             for (int i = 0; i < listArea.Count; i++)
             {
-                if (listArea[i].eRoomID == RoomKey.eNone)
+                if (listArea[i].eRoomID == RoomKey.eDarkRoad)
                     continue;
 
                 if (nMax < listArea[i].nGridX)
@@ -571,7 +571,7 @@ public partial class GC : MonoBehaviour
     }
 
     /// <summary>
-    /// Highest grid Y among occupied blueprint areas, with the same rules: eNone cells ignored, 0
+    /// Highest grid Y among blueprint areas, with the same rules: the dark road ignored, 0
     /// when nothing exceeds it.
     /// </summary>
     public static int nNowMaxDungeonY
@@ -582,7 +582,7 @@ public partial class GC : MonoBehaviour
             List<PlayerAreaData> listArea = GetBluePrintList(true);
             for (int i = 0; i < listArea.Count; i++)
             {
-                if (listArea[i].eRoomID == RoomKey.eNone)
+                if (listArea[i].eRoomID == RoomKey.eDarkRoad)
                     continue;
 
                 if (nMax < listArea[i].nGridY)
@@ -593,7 +593,7 @@ public partial class GC : MonoBehaviour
     }
 
     /// <summary>
-    /// Lowest grid Y among occupied blueprint areas. Starting from 0 means the result is never
+    /// Lowest grid Y among blueprint areas but the dark road. Starting from 0 means the result is never
     /// above 0: with all rooms at Y 2 or higher it still returns 0.
     /// </summary>
     public static int nNowMinDungeonY
@@ -604,7 +604,7 @@ public partial class GC : MonoBehaviour
             List<PlayerAreaData> listArea = GetBluePrintList(true);
             for (int i = 0; i < listArea.Count; i++)
             {
-                if (listArea[i].eRoomID == RoomKey.eNone)
+                if (listArea[i].eRoomID == RoomKey.eDarkRoad)
                     continue;
 
                 if (nMin > listArea[i].nGridY)
@@ -630,7 +630,7 @@ public partial class GC : MonoBehaviour
 
     public static bool isVIP
     {
-        get { return false; }
+        get { return ObscuredPrefs.GetBool("VIP"); }
     }
 
     public static bool isFacVIP

@@ -328,8 +328,6 @@ public class PopupDevelopSetting : UIPage
                         if (pickRoom.bAlter)
                             RushmodeTestSetter.SettedAlter = settedRoom;
 
-                        // settedRoom is null when SetAreaBlueprintSafe creates a new area, so this
-                        // relies on the cell already existing in the blueprint.
                         settedRoom.nNewExp = monsterExp_inRushTest;
                         GC.AutoLevelUpRoom(settedRoom);
                     }

@@ -95,11 +95,11 @@ public class PopupMsg : UIPage
         {
             case "UseNextDifficult":
                 {
+                    UIMgr.RemoveTop(true);
                     if (PopupGameOver.single != null)
                     {
                         PopupGameOver.single.Rebirth();
                     }
-                    UIMgr.RemoveTop(true);
                 }
                 break;
             case "RealRoomChange":
@@ -399,7 +399,7 @@ public class PopupMsg : UIPage
     {
         switch (strCmd)
         {
-            // Closing behaves like Yes and still calls Rebirth, but removes the popup first.
+            // Closing behaves like Yes and still calls Rebirth.
             case "UseNextDifficult":
                 {
                     UIMgr.RemoveTop(true);

@@ -53,7 +53,7 @@ public class PopupRebirthStore : UIPage
 	public List<ScrollItemRebirthStore> listDetailCards;
 
 	[Header("Select Card")]
-	private ValueKey eSelectUnlock;
+	private ValueKey eSelectUnlock = ValueKey.eNone;
 	public GameObject goUnlockCardSelect;
 	public Text textSelectCardTitle;
 	public List<ScrollItemRebirthStore> listSelectCard;
@@ -261,7 +261,7 @@ public class PopupRebirthStore : UIPage
 
 		ResetDetailCategory();
 
-		// The shown balance is kept in nDefMaseog and only raised by the pending amounts after
+		// The shown balance is kept in nDefMaseog and only moved by the pending amounts after
 		// each purchase completes.
 		nDefMaseog = GC.uMaseog;
 		textMaseog.text = nDefMaseog.ToString("N0");
@@ -546,7 +546,7 @@ public class PopupRebirthStore : UIPage
 				return;
 			}
 			
-			// Held until the unlock card is saved, then added to the displayed balance in
+			// Held until the unlock card is saved, then taken from the displayed balance in
 			// SaveUnlockCard; SelectCategory clears it back to 0.
 			uBuyMaseog = data.nCost;
 			// Records the purchase with mode 0 before the card is chosen; SaveUnlockCard later
@@ -795,7 +795,7 @@ public class PopupRebirthStore : UIPage
 		GC.UnlockRebirthStoreItem(eSelectItem, eSelectUnlock, true, true);
 
 		goUnlockCardSelect.SetActive(false);
-		nDefMaseog += uBuyMaseog;
+		nDefMaseog -= uBuyMaseog;
 		uBuyMaseog = 0;
 
 		RefreshList(false, false);

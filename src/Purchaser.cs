@@ -168,6 +168,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
         DontDestroyOnLoad(this.gameObject);
 
         InitTapTapPrice();
+        TryInitialize();
     }
 
     public void InitTapTapPrice()
@@ -310,7 +311,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
 
     public bool IsInitialized()
     {
-        return true;
+        return m_StoreController != null && m_StoreExtensionProvider != null;
     }
 
     public void BuyProductByShopID(CC.ShopID eID)

@@ -39,7 +39,7 @@ public static class RushmodeTestSetter
 
         if (tempArea == null)
         {
-            GC.SetAreaBlueprint(x, y, key);
+            tempArea = GC.current.dictAreaBlueprint[GC.SetAreaBlueprint(x, y, key)];
         }
         else
         {

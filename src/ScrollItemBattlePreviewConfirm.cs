@@ -97,7 +97,7 @@ public class ScrollItemBattlePreviewConfirm : FontMgr
 					pageTitle.obj.OnEdit(pageTitle.State.eItemBanOption);
 					break;
 				case "MWBeyond":
-					pageTitle.obj.OnEdit(pageTitle.State.eItemBanOption);
+					pageTitle.obj.OnEdit(pageTitle.State.eMWBeyond);
 					break;
 				case "EventBan":
 					pageTitle.obj.OnEdit(pageTitle.State.eItemBanOption);

@@ -1298,9 +1298,11 @@ public class ScrollItemCard : FontMgr
 		else if (eCardCmd == CC.CardCmd.eMonModiMaterial)
 		{
 			short sUnitID = dataPlayerMonster.sID;
+			if (pageDefence.obj.itemSpecialMonsterModi.listMaterialItem.Exists(x => x.uSelectID == dataPlayerMonster.uID))
+				return;
 			for (int i = 0; i < pageDefence.obj.itemSpecialMonsterModi.listMaterialItem.Count; i++)
 			{
-				if (pageDefence.obj.itemSpecialMonsterModi.listMaterialItem[i].sUnitID == sUnitID)
+				if (pageDefence.obj.itemSpecialMonsterModi.listMaterialItem[i].sUnitID == sUnitID && pageDefence.obj.itemSpecialMonsterModi.listMaterialItem[i].uSelectID == 0)
 				{
 					pageDefence.obj.itemSpecialMonsterModi.listMaterialItem[i].uSelectID = dataPlayerMonster.uID;
 					break;

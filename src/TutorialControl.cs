@@ -44,6 +44,7 @@ public class TutorialControl : FontMgr
     /// </summary>
     public void ShowTutorial(TutorialKinds tutorialKind)
     {
+        nowTutorialKind = tutorialKind;
         if (goTutorialButton != null)
         {
             goTutorialButton.SetActive(true);

@@ -571,7 +571,7 @@ public partial class pageDefence {
 						   bool isAny=true) {
 
 		if(!isNow && GC.uRefSoul < GC.GetDecadencePrice(data.sID, data.fMentalPer)) {
-			UIMgr.SetMsg("ui_scarce_soul");
+			UIMgr.SetMsg(BData.GetStrings("ui_scarce_soul"));
 			return;
 		}
 

@@ -804,9 +804,25 @@ public partial class pageDefence : UIMgr
 
         yield break;
     }
+    UIActionType eDungeonViewBack;
+
+    /// <summary>
+    /// Opens the dungeon view, where a tapped room shows its detail, or goes back to the panels it
+    /// covered.
+    /// </summary>
     public void OnClickDungeonView()
     {
         PlaySoundOneShot("popup_open", 0.15f);
+        if (GC.eDungeonUIType == UIActionType.eShowDungeonInfo)
+        {
+            GC.eDungeonUIType = eDungeonViewBack;
+            goTopbar.SetActive(true);
+            RollbackUI();
+            return;
+        }
+        eDungeonViewBack = GC.eDungeonUIType;
+        BackupUI(true);
+        SettingUI(UIActionType.eShowDungeonInfo);
     }
     public void ShowMonsterList()
     {

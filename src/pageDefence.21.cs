@@ -127,6 +127,18 @@ public partial class pageDefence : UIMgr
         trToggleAutoAtk.localPosition = v3AutoAtk;
     }
 
+    /// <summary>
+    /// The auto attack switch; it stays off until the auto power item is bought.
+    /// </summary>
+    public void OnToggleAutoAtk()
+    {
+        GC.option.isAutoMWAtk = !bMWAutoAtk;
+        bMWAutoAtk = GC.option.isAutoMWAtk;
+        toggleAutoAtkStateChange();
+        RefreshPowerAuto(eLastClickPower);
+        SaveManager.OptionDataSave();
+    }
+
     public void AllCardUnClick()
     {
         List<ScrollItemCard> listCard = new List<ScrollItemCard>();
@@ -248,19 +260,43 @@ public partial class pageDefence : UIMgr
             tutorialImageList.Add(ResourceMgr.GetEtcSprite("prisonertuto02"));
         }
 
-        TextTutorial.text = tutorialTextList[0];
-        imgTutorial.gameObject.SetActive(tutorialImageList.Count > 0);
-        if (tutorialImageList.Count > 0)
+        ShowTutorialPage(0);
+    }
+
+    public void CloseTutorial()
+    {
+        goTutorial.SetActive(false);
+    }
+
+    public void OnClickTutorialNextButton()
+    {
+        ShowTutorialPage(tutorialTextListPos + 1);
+    }
+
+    public void OnClickTutorialBackButton()
+    {
+        ShowTutorialPage(tutorialTextListPos - 1);
+    }
+
+    /// <summary>
+    /// Stepping before the first page or past the last one closes the tutorial.
+    /// </summary>
+    void ShowTutorialPage(int nPos)
+    {
+        if (nPos < 0 || nPos >= tutorialTextList.Count)
         {
-            imgTutorial.sprite = tutorialImageList[0];
-            TextTutorial.alignment = TextAnchor.UpperLeft;
+            CloseTutorial();
+            return;
         }
-        else
-        {
-            TextTutorial.alignment = TextAnchor.UpperCenter;
-        }
-        goTutoNextButton.SetActive(tutorialTextList.Count > 1);
-        goTutoBackButton.SetActive(false);
+        tutorialTextListPos = nPos;
+        TextTutorial.text = tutorialTextList[nPos];
+        bool bImage = tutorialImageList.Count > nPos;
+        imgTutorial.gameObject.SetActive(bImage);
+        if (bImage)
+            imgTutorial.sprite = tutorialImageList[nPos];
+        TextTutorial.alignment = bImage ? TextAnchor.UpperLeft : TextAnchor.UpperCenter;
+        goTutoBackButton.SetActive(nPos > 0);
+        goTutoNextButton.SetActive(nPos < tutorialTextList.Count - 1);
     }
 
     /// <summary>
@@ -291,6 +327,23 @@ public partial class pageDefence : UIMgr
         goMiniMapRushBG.SetActive(GC.current.eBattleMode == BattleMode.eRush);
         miniMapPos = nH > 1 ? Mathf.Clamp01((float)Mathf.Max(nNowY, 0) / (nH - 1)) : 0f;
         srMiniMap.verticalNormalizedPosition = miniMapPos;
+    }
+
+    /// <summary>
+    /// Opens the mini-map of the whole tree over the current panels, or goes back to them.
+    /// </summary>
+    public void OnClickMiniMap()
+    {
+        PlaySoundOneShot("popup_open", 0.15f);
+        if (GC.eDungeonUIType == UIActionType.eMiniMap)
+        {
+            GC.eDungeonUIType = eDungeonViewBack;
+            RollbackUI();
+            return;
+        }
+        eDungeonViewBack = GC.eDungeonUIType;
+        BackupUI(true);
+        SettingUI(UIActionType.eMiniMap);
     }
     #endregion
 
@@ -514,6 +567,13 @@ public partial class pageDefence : UIMgr
         GC.current.eLastActionEventKey = EventKey.eNone;
         GC.current.eLastActionStoreItem = ActionStoreKey.eNone;
         GC.current.objBunchItems = null;
+
+        // A won boss battle ends the tree: EndBossBattle draws the next world's tree and reloads.
+        if (eBattleKind == TaskKey.eBossBattle)
+        {
+            SettingUI(UIActionType.eEndBossBattle);
+            return;
+        }
 
         SettingUI(UIActionType.eActionCardTree);
         actionTreeCanvas.InitActionTree();

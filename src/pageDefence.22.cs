@@ -644,17 +644,46 @@ public partial class pageDefence : UIMgr
         }
     }
 
+    List<RelicKey> GetBattleRewardRelics(ScrollItemBattleReward item)
+    {
+        return item.eType == ItemType.eRelicOne ? new List<RelicKey> { (RelicKey)item.obj } : (List<RelicKey>)item.obj;
+    }
+
     public void SelectBattleRewardRelic(ScrollItemBattleReward item)
     {
         eSelectBattleResultRelicKey = item;
         for (int i = 0; i < itemBattleResultDecideCard.Count; i++)
             itemBattleResultDecideCard[i].gameObject.SetActive(false);
 
-        List<RelicKey> listRelic = item.eType == ItemType.eRelicOne ? new List<RelicKey> { (RelicKey)item.obj } : (List<RelicKey>)item.obj;
+        List<RelicKey> listRelic = GetBattleRewardRelics(item);
         for (int i = 0; i < listRelic.Count && i < itemBattleResultDecideCard.Count; i++)
             itemBattleResultDecideCard[i].InitRelicCard(CardCmd.eRelicDetail, listRelic[i], true);
 
         goBattleResultDecide.SetActive(true);
+    }
+
+    /// <summary>
+    /// Takes the relics of the reward chosen on the result screen; the last reward taken moves on.
+    /// </summary>
+    public void GetBattleRewardRelic()
+    {
+        ScrollItemBattleReward item = eSelectBattleResultRelicKey;
+        if (item == null)
+            return;
+
+        foreach (RelicKey eKey in GetBattleRewardRelics(item))
+            GetRelic(eKey, false);
+        BackBattleRewardRelic();
+        item.gameObject.SetActive(false);
+        GC.listBattleReward.Remove(item.eType);
+        if (GC.listBattleReward.Count == 0)
+            NextScene(true);
+    }
+
+    public void BackBattleRewardRelic()
+    {
+        eSelectBattleResultRelicKey = null;
+        goBattleResultDecide.SetActive(false);
     }
 
     public void GetRelic(RelicKey eKey, bool bNextScene = true)
@@ -693,6 +722,39 @@ public partial class pageDefence : UIMgr
     {
         dataChoiceMon = bClick ? data : null;
         btnChoiceConfirm.interactable = dataChoiceMon != null;
+    }
+
+    /// <summary>
+    /// The picked result takes its material's place; the other material is used up.
+    /// </summary>
+    public void ConfirmChoiceMonCompose()
+    {
+        if (dataChoiceMon == null)
+            return;
+
+        goUIChoiceMonCompose.SetActive(false);
+        GC.SetPlayerMonsterData(dataChoiceMon);
+        foreach (PlayerMonsterData data in listChoiceMaterial)
+        {
+            if (data.uID != dataChoiceMon.uID)
+                GC.RemovePlayerMonster(data.uID, false, false);
+        }
+        GC.AddLong(ValueKey.eMonsterCompose, 1);
+        GC.current.listMonCompose.Add(dataChoiceMon.uID);
+        GC.current.bFinishMonsterCompose = true;
+        ShowCombineMonsters(listChoiceMaterial, dataChoiceMon);
+        SetMessageBox(ItemType.eUnit, BData.GetUnit(dataChoiceMon.sID).strName, "change");
+
+        listComposeMon.Clear();
+        SetTopDesc(false, string.Empty);
+        RefreshBatchMonster();
+        eNowSceneTypeSub = SceneType.eNone;
+        WaitAndSettingUIUnder(0f, 0.5f, 2.5f, 1f, false, UIActionType.eMonsterSet);
+    }
+
+    public void BackChoiceMonCompose()
+    {
+        goUIChoiceMonCompose.SetActive(false);
     }
     #endregion
 }

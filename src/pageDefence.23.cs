@@ -85,6 +85,40 @@ public partial class pageDefence : UIMgr
     }
 
     /// <summary>
+    /// Puts the room at the head of the build queue on the chosen area: on an empty one, over the
+    /// room there, or (bUpgrade) as an upgrade of the same room. A new fight room is then filled in
+    /// the monster placement.
+    /// </summary>
+    public void BuildRoom(bool bUpgrade)
+    {
+        if (uBuildAreaUID == 0 || GC.listDungeonSetData.Count == 0)
+            return;
+
+        PlayerAreaData dataRoom = GC.listDungeonSetData[0];
+        GC.listDungeonSetData.RemoveAt(0);
+        if (bUpgrade && dataDungeonUpg != null)
+            GC.UpgradePlayerAreaRoom(dataDungeonUpg);
+        else
+            GC.CreateNewPlayerRoom(uBuildAreaUID, dataRoom);
+        GC.AddItemLog(ItemType.eRoom, dataRoom.eRoomID);
+        if (BData.GetRoom(dataRoom.eRoomID).eRoomType == RoomType.eFight)
+            GC.bDungeonSetToMonSet = true;
+
+        uBuildAreaUID = 0;
+        SettingLeftCard(ItemType.eRoom, null);
+        SettingRightCard(ItemType.eRoom, null);
+        PlaySoundOneShot("build", 0.15f);
+        RefreshDungeon(false);
+        SaveData();
+        WaitAndActionEnter(1f, "NextScene");
+    }
+
+    public void SkipBuild()
+    {
+        SetYesOrNo("SkipBuild", BData.GetStrings("ui_skip_build"), false, true);
+    }
+
+    /// <summary>
     /// Leaves the room at the head of the build queue unbuilt and moves on.
     /// </summary>
     public void RealSkipBuild()
@@ -145,6 +179,7 @@ public partial class pageDefence : UIMgr
             return;
 
         dataDungeonUpg = dataArea;
+        eCardSelectCmd = CardCmd.eRoomUpgradeItem;
         SetSelectItem(ItemType.eUID, uAreaUID);
         foreach (KeyValuePair<long, Room> pair in dictRoom)
             pair.Value.scArea.srBuildChk.color = pair.Key == uAreaUID ? clBuildChkOn : clBuildChkOff;
@@ -184,6 +219,12 @@ public partial class pageDefence : UIMgr
 
         dictSelectRoomExchange[uAreaUID] = GC.GetPlayerAreaData(uAreaUID);
         RefreshRoomExchange();
+    }
+
+    public void SaveExchangeRoom()
+    {
+        if (dictSelectRoomExchange.Count == 2)
+            SetYesOrNo("RealRoomChange", BData.GetStrings("ui_room_exchange_confirm"), false, true);
     }
 
     public void RealDungeonRoomChn()
@@ -435,6 +476,27 @@ public partial class pageDefence : UIMgr
         listSaleEquipmentUID.Remove(data);
         RefreshEquipmentSaleButton();
     }
+
+    public void ConfirmMonsterSale()
+    {
+        if (GC.MonsterSale(listSaleMonsterUID) == 0)
+            return;
+        PlaySoundOneShot("gold");
+        listSaleMonsterUID.Clear();
+        RefreshBatchMonster();
+        SaveData();
+        BackActionStore();
+    }
+
+    public void ConfirmEquipmentSale()
+    {
+        if (GC.EquipmentSale(listSaleEquipmentUID) == 0)
+            return;
+        PlaySoundOneShot("gold");
+        listSaleEquipmentUID.Clear();
+        SaveData();
+        BackActionStore();
+    }
     #endregion
 
     #region SpecialModi
@@ -529,6 +591,45 @@ public partial class pageDefence : UIMgr
             item.InitUnitCard(CardCmd.eMonModiMaterial, listMon[i], null, false, 0, 0, 0, 0, -1f, 0.8f);
             item.isClick = listSeleID.Contains(listMon[i].uID);
         }
+    }
+
+    public void InitSpecialModiMonsterMake()
+    {
+        if (objSeleItem == null)
+            return;
+        if (GC.nRefGold < GC.GetStorePrice(ActionStoreKey.eMonModi))
+        {
+            SetMsg(BData.GetStrings("UI0028"), true);
+            return;
+        }
+
+        txtSpecialMonsterModiStart.text = BData.GetStrings("UI0190");
+        textSpecialMonsterModiBack.text = BData.GetStrings("UI0203");
+
+        sSpecialMonsterModiMain = ((PlayerMonsterData)objSeleItem).sID;
+        itemSpecialMonsterModi.InitItem(BData.GetUnit(sSpecialMonsterModiMain), rtTopBoard, null, true);
+        SettingUI(UIActionType.eMonsterSpeicalModi);
+        PlaySoundOneShot("popup_open", 0.15f);
+        RefreshSpecialMonsterModiMaterial();
+    }
+
+    public void StartSpecialMonsterModi()
+    {
+        List<PlayerMonsterData> listSeleMonster = new List<PlayerMonsterData>();
+        for (int i = 0; i < itemSpecialMonsterModi.listMaterialItem.Count; i++)
+        {
+            ScrollItemMonsterSpecialModiItem itemMaterial = itemSpecialMonsterModi.listMaterialItem[i];
+            if (itemMaterial.gameObject.activeSelf && GC.GetPlayerMonster(itemMaterial.uSelectID) != null)
+                listSeleMonster.Add(GC.GetPlayerMonster(itemMaterial.uSelectID));
+        }
+
+        if (BData.GetUnit(sSpecialMonsterModiMain).listRecipe.Count > listSeleMonster.Count)
+        {
+            SetMsg(BData.GetStrings("UI0189"), true);
+            return;
+        }
+
+        GC.MakeSpecialModiMonster(sSpecialMonsterModiMain, listSeleMonster);
     }
     #endregion
 

@@ -28,6 +28,8 @@ public partial class pageDefence : UIMgr{
             if (listEventItem[i].gameObject.activeSelf)
                 listEventItem[i].btnDist.interactable = false;
         }
+        if (eNowSceneTypeMain == CC.SceneType.eStartOption)
+            GC.SetBool(CC.ValueKey.eNewGameStartOption, false);
         //次シーン予約
         aryNextEventKeys = _eSubDist;
         // The array must have at least one key, or indexing throws.

@@ -19,6 +19,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static double GetDouble(string key) => double.Parse(PlayerPrefs.GetString(key, "0"), CultureInfo.InvariantCulture);
 
         public static void SetBool(string key, bool value) => PlayerPrefs.SetInt(key, value ? 1 : 0);
+        public static bool GetBool(string key, bool defaultValue = false) => PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) != 0;
 
         public static void SetString(string key, string value) => PlayerPrefs.SetString(key, value);
         public static string GetString(string key) => PlayerPrefs.GetString(key);

@@ -1,6 +1,7 @@
-// Stands in for the game's Google Play Games / TapTap wrapper: a local sign-in, achievements and leaderboards logged, a cloud save kept in a file, a store that takes no payment.
+// Stands in for the game's Google Play Games / TapTap wrapper: a local sign-in, achievements and leaderboards logged, a cloud save kept in a file, purchases handed to the billing stand-in.
 using System.IO;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using CC;
 
 public class GPGSMgr : MonoBehaviour
@@ -63,5 +64,5 @@ public class GPGSMgr : MonoBehaviour
             PopupCloudData.obj.SetState(PopupCloudData.State.eCloudLoadFailed);
     }
 
-    public void BuyProductID(string strName, string strGoogleID, string strID, int nPrice) => Debug.Log("GPGSMgr.BuyProductID " + strID + ": not paid");
+    public void BuyProductID(string strName, string strGoogleID, string strID, int nPrice) => StoreController.current.InitiatePurchase(StoreController.current.products.WithID(strID));
 }

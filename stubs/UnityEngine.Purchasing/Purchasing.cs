@@ -120,11 +120,14 @@ namespace UnityEngine.Purchasing
 
         public T GetExtension<T>() where T : IStoreExtension => default(T);
 
+        internal static readonly HashSet<string> paidReceipts = new HashSet<string>();
+
         // For tests only (nothing in the game or host calls it): the store reports the product paid and the listener processes it.
         public static PurchaseProcessingResult CompletePurchase(string id)
         {
             Product product = current.products.WithID(id);
-            product.receipt = "test";
+            product.receipt = "paid:" + id + ":" + paidReceipts.Count;
+            paidReceipts.Add(product.receipt);
             return current.listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
         }
     }

@@ -1,4 +1,4 @@
-// Stands in for Unity IAP's receipt validation (UnityEngine.Purchasing.Security) and its generated key classes: no receipt ever validates.
+// Stands in for Unity IAP's receipt validation (UnityEngine.Purchasing.Security) and its generated key classes: only a receipt that StoreController.CompletePurchase issued validates.
 using System;
 
 namespace UnityEngine.Purchasing.Security
@@ -26,6 +26,7 @@ namespace UnityEngine.Purchasing.Security
     {
         public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, string appBundleId) { }
 
-        public IPurchaseReceipt[] Validate(string unityIAPReceipt) => throw new IAPSecurityException();
+        public IPurchaseReceipt[] Validate(string unityIAPReceipt)
+            => unityIAPReceipt != null && StoreController.paidReceipts.Contains(unityIAPReceipt) ? new IPurchaseReceipt[0] : throw new IAPSecurityException();
     }
 }

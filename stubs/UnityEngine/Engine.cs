@@ -23,6 +23,12 @@ namespace UnityEngine
         public static Func<Type, bool> startsInactive = t => false;
         /// <summary>How many elements the scene gives a list or array field ("Class.field"); one (the template) where not named.</summary>
         public static Dictionary<string, int> fieldLengths = new Dictionary<string, int>();
+        /// <summary>Field values that a prefab's own component holds, by prefab name and field name.</summary>
+        public static Dictionary<string, Dictionary<string, object>> prefabFields = new Dictionary<string, Dictionary<string, object>>();
+        /// <summary>Children, by component type, that each element of a list or array field ("Class.field") holds in the scene; an empty field of the element's own of that type refers to its child.</summary>
+        public static Dictionary<string, Type[]> fieldChildren = new Dictionary<string, Type[]>();
+        /// <summary>Objects that a scene's root holds beneath it ("Root/child/…") and their components.</summary>
+        public static Dictionary<string, Type[]> sceneObjects = new Dictionary<string, Type[]>();
         public const int fieldDepth = 3;
 
         internal static readonly List<GameObject> roots = new List<GameObject>();
@@ -112,8 +118,28 @@ namespace UnityEngine
             Time.timeSinceLevelLoad = 0;
             BeginBatch();
             foreach (Type t in types)
-                AddComponentTree(new GameObject(t.Name), t, 0);
+            {
+                GameObject root = new GameObject(t.Name);
+                AddComponentTree(root, t, 0);
+                foreach (KeyValuePair<string, Type[]> p in sceneObjects)
+                {
+                    if (!p.Key.StartsWith(root.name + "/")) continue;
+                    GameObject child = SceneChild(root.transform, p.Key.Substring(root.name.Length + 1));
+                    foreach (Type c in p.Value) AddComponentTree(child, c, 1);
+                }
+            }
             EndBatch();
+        }
+
+        static GameObject SceneChild(Transform t, string path)
+        {
+            foreach (string part in path.Split('/'))
+            {
+                Transform next = t.children.Find(c => c.name == part) ?? new GameObject(part) { generated = true }.transform;
+                next.SetParent(t, false);
+                t = next;
+            }
+            return t.gameObject;
         }
 
         internal static void RequestScene(string name, AsyncOperation op)
@@ -204,7 +230,7 @@ namespace UnityEngine
                 if (IsSceneObjectType(element) && owner != null) return NewSceneObjects(owner, f, element, depth);
                 return ft.IsArray ? Array.CreateInstance(element, 0) : Activator.CreateInstance(ft);
             }
-            if (ft.IsClass && !ft.IsAbstract && (ft.Attributes & TypeAttributes.Serializable) != 0 && ft.GetConstructor(Type.EmptyTypes) != null
+            if (ft.IsClass && !ft.IsAbstract && ft != typeof(object) && (ft.Attributes & TypeAttributes.Serializable) != 0 && ft.GetConstructor(Type.EmptyTypes) != null
                 && !typeof(Delegate).IsAssignableFrom(ft))
                 return Activator.CreateInstance(ft);
             return null;
@@ -212,12 +238,20 @@ namespace UnityEngine
 
         static object NewSceneObjects(Component owner, FieldInfo f, Type element, int depth)
         {
-            if (!fieldLengths.TryGetValue(f.DeclaringType.Name + "." + f.Name, out int count)) count = 1;
+            string key = f.DeclaringType.Name + "." + f.Name;
+            if (!fieldLengths.TryGetValue(key, out int count)) count = 1;
+            fieldChildren.TryGetValue(key, out Type[] children);
             List<object> items = new List<object>();
             for (int i = 0; i < count; i++)
             {
                 object item = NewSceneObject(owner, f.Name, element, depth);
-                if (item != null) items.Add(item);
+                if (item == null) continue;
+                items.Add(item);
+                foreach (Type child in children ?? Type.EmptyTypes)
+                {
+                    object held = NewSceneObject(item is GameObject go ? go.transform : (Component)item, child.Name, child, depth);
+                    if (item is Component) SerializedFields(element).FirstOrDefault(c => c.FieldType == child && c.GetValue(item) == null)?.SetValue(item, held);
+                }
             }
             IList result = f.FieldType.IsArray ? Array.CreateInstance(element, items.Count) : (IList)Activator.CreateInstance(f.FieldType);
             for (int i = 0; i < items.Count; i++)
@@ -488,7 +522,12 @@ namespace UnityEngine
             string className = prefabClassNames.TryGetValue(name, out string other) ? other : name;
             prefab = new GameObject(name, true) { generated = true };
             Type type = FindGameType(className);
-            if (type != null) AddComponentTree(prefab, type, 0);
+            if (type != null)
+            {
+                Component c = AddComponentTree(prefab, type, 0);
+                if (prefabFields.TryGetValue(name, out Dictionary<string, object> values))
+                    foreach (KeyValuePair<string, object> v in values) type.GetField(v.Key).SetValue(c, v.Value);
+            }
             prefabs[path] = prefab;
             return prefab;
         }

@@ -96,7 +96,7 @@ namespace UnityEngine
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static int targetFrameRate { get; set; } = 30;
-        public static string persistentDataPath => Path.GetFullPath(Environment.GetEnvironmentVariable("GAME_DATA_DIR") ?? "save");
+        public static string persistentDataPath => Directory.CreateDirectory(Path.GetFullPath(Environment.GetEnvironmentVariable("GAME_DATA_DIR") ?? "save")).FullName;
         public static void OpenURL(string url)
         {
             Engine.openedUrls.Add(url);

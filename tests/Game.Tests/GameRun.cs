@@ -15,8 +15,12 @@ public class GameRun
     public readonly StringWriter output = new StringWriter();
     public readonly Player player;
 
+    /// <summary>A start of the game on the folder (a fresh one if none): the run and options in memory are new, as in a new process.</summary>
     public GameRun(string dir = null)
     {
+        GC.current = new CC.SaveData();
+        GC.option = new CC.SaveOption();
+        GC.dictRebirthStoreTotalBuyCount.Clear();
         this.dir = dir ?? Directory.CreateTempSubdirectory("game").FullName;
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", this.dir);
         player = new Player(output);
@@ -51,6 +55,10 @@ public class GameRun
         "wait 3",
     };
 
-    /// <summary>Restarts the player on the same save folder.</summary>
-    public GameRun Restart() => Title(dir);
+    /// <summary>Quits (PlayerPrefs written, as quitting does) and starts again on the same save folder.</summary>
+    public GameRun Restart()
+    {
+        UnityEngine.PlayerPrefs.Save();
+        return Title(dir);
+    }
 }

@@ -1,0 +1,62 @@
+using System;
+using System.Linq;
+using CC;
+using Xunit;
+
+public class BattleTests
+{
+    static pageDefence Page => pageDefence.obj;
+
+    /// <summary>With a fixed random key, the first day's battle card tapped.</summary>
+    static GameRun Raid(GameRun run)
+    {
+        GC.SetInt(ValueKey.eRandomKey, 1000);
+        DefenceTests.Tap(run, TaskKey.eGeneralBattle, 0);
+        return run.Do("wait 3");
+    }
+
+    /// <summary>Frames until the battle is over (at most five minutes); whether bSeen held at some point.</summary>
+    static bool Fight(GameRun run, Func<bool> bSeen)
+    {
+        bool bResult = false;
+        for (int i = 0; i < 1500 && GC.eDungeonUIType == UIActionType.eBattle; i++)
+        {
+            run.Do("wait 0.2");
+            bResult |= bSeen();
+        }
+        return bResult;
+    }
+
+    [Fact]
+    public void HeroesRaidTheRoomsAreHitByTheTrapFightTheMonstersAndLose()
+    {
+        GameRun run = GameRun.NewGame();
+        GC.CreateNewPlayerRoom(6, GC.GetNewPlayerRoom(RoomKey.eArrow, -1, 0));
+        Page.RefreshDungeon();
+        Raid(run);
+        Assert.Equal(UIActionType.eBattle, GC.eDungeonUIType);
+        Assert.NotEmpty(Page.listAllHero);
+        Assert.Contains("pageDefence/textDay: D+1", run.Screen);
+
+        Assert.True(Fight(run, () => Page.listAllHero.Any(x => x.nowArea == Page.dictArea[6] && x.fCurrentHP < x.fFixMaxHP)));
+        Assert.Equal(UIActionType.eBattleResult, GC.eDungeonUIType);
+        Assert.Empty(Page.listAllHero);
+        Assert.NotEmpty(Page.listKill);
+        Assert.True(GC.current.fMWHPRate > 0.9f);
+    }
+
+    [Fact]
+    public void HeroesPastAnEmptyDungeonReachTheDarkRoadAndHurtTheDemonLord()
+    {
+        GameRun run = Raid(GameRun.NewGame().Do("call pageDefence.PlayerMonsterReBatch", "call PopupMsg.ClickYes"));
+        Assert.All(GC.GetPlayerMonsterList(true), x => Assert.Equal(0L, x.uBattleAreaUID));
+        run.Do("wait 20");
+        Assert.Contains(Page.listAllHero, x => x.nowArea == Page.MWRoom.scArea);
+        Assert.True(Page.MWUnit.fCurrentHP < Page.MWUnit.fFixMaxHP);
+        Assert.DoesNotContain("pageDefence/textMawangHP: 400/400", run.Screen);
+
+        Fight(run, () => true);
+        Assert.Equal(UIActionType.eBattleResult, GC.eDungeonUIType);
+        Assert.InRange(GC.current.fMWHPRate, 0.01f, 0.99f);
+    }
+}

@@ -1,0 +1,37 @@
+using CC;
+using Xunit;
+
+public class DataTests
+{
+    [Fact]
+    public void TheSheetAssetsLoadIntoTheTablesTheJobsLookUp()
+    {
+        new GameRun();
+        Assert.True(BData.bLoaded);
+        Assert.Equal("Tap to start", BData.GetStrings("UI0036"));
+        Assert.Equal(SkillKey.eSlime, BData.GetUnit(2).listStartSkill[0]);
+        Assert.Equal(2, BData.GetSkill(SkillKey.eSlime).nGrade);
+        Assert.True(BData.IsBuff(BuffKey.eAttack));
+        Assert.Equal(RoomType.eFight, BData.GetRoom(RoomKey.eDarkRoad).eRoomType);
+        Assert.Equal(1, BData.GetRelic(RelicKey.eWetPurse).byGrade);
+        Assert.Equal(EventKey.eMonsterGateUse, BData.GetEvent(EventKey.eMonsterGate).arrSubDist01[0]);
+        Assert.Equal(new[] { 10, 10, 20, 30 }, BData.GetQuest(QuestType.eSurvivalDays).listReward);
+        Assert.Equal(DifficultType.eNormal, BData.GetDifficultData(1).eType);
+        Assert.Equal(10, BData.GetWorld(WorldKey.eSaleGold).nChance);
+    }
+
+    [Fact]
+    public void TheDemonLordsShopAndBattleTablesHoldTheirRows()
+    {
+        new GameRun();
+        Assert.Equal(PowerKey.eWhip, BData.GetMawang(MawangKey.eMWTest).listPower[0]);
+        Assert.Equal(1001, BData.GetUnitSkinData(UnitSkinKey.eLilithWake).sUnitIdx);
+        Assert.True(BData.GetSkinPrice(UnitSkinKey.eLilithWake) > 0);
+        Assert.Equal(10, BData.GetRebirthStorePackData(ValueKey.eRebirthPack1).nCost);
+        Assert.Equal(new[] { 1, 9, 17, 25 }, BData.GetChallengeBattle(ChallengeBattleKey.eMetronome).listDifficult);
+        Assert.Equal(TaskType.eNormal, BData.GetAction(TaskKey.eGeneralBattle).eType);
+        Assert.Equal(10020, BData.GetBossBattleData(0).sBossID);
+        Assert.Equal(10f, BData.GetEquipment(1).fHP);
+        Assert.Equal(BookKey.eMWImperial1, BData.GetBook(BookKey.eMWImperial2).ePreRead);
+    }
+}
