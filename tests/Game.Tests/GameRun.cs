@@ -21,6 +21,7 @@ public class GameRun
         GC.current = new CC.SaveData();
         GC.option = new CC.SaveOption();
         GC.dictRebirthStoreTotalBuyCount.Clear();
+        SaveManager.cloudData = null;
         this.dir = dir ?? Directory.CreateTempSubdirectory("game").FullName;
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", this.dir);
         player = new Player(output);

@@ -83,7 +83,6 @@ public class MetaTests
     [Fact]
     public void CloudSaveThenLoadOnALaterRunReplacesTheLocalRunAndReloadsTheTitle()
     {
-        SaveManager.cloudData = null;
         GameRun run = GameRun.NewGame().Restart().Do("call pageTitle.OnShowCloudData", "wait 1", "call PopupCloudData.Preload", "wait 1");
         Assert.Contains("PopupCloudData(Clone)/textCloudData: UI0275", run.Screen);
         run.Do("call PopupCloudData.CloudSave", "wait 1");
@@ -268,7 +267,6 @@ public class MetaTests
     [InlineData(0, 50L, "102")]
     public void CloudLoadRefusesACopyOlderThanTheDevice(int nLv, long uExp, string strCode)
     {
-        SaveManager.cloudData = null;
         GameRun run = GameRun.Title().Do("call pageTitle.OnShowCloudData", "wait 1", "call PopupCloudData.Preload", "wait 1", "call PopupCloudData.CloudSave");
         SaveData device = GC.current;
         GC.nUserRebirthLv = nLv;
