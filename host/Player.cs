@@ -34,10 +34,10 @@ public class Player
     /// <summary>List and array fields that the scene fills with more than the one template element.</summary>
     public static readonly Dictionary<string, int> fieldLengths = new Dictionary<string, int>
     {
-        ["pageTitle.textDiffDescLeft"] = 8,
-        ["pageTitle.textDiffDescRight"] = 8,
-        ["PopupDifficult.textDiffDescLeft"] = 8,
-        ["PopupDifficult.textDiffDescRight"] = 8,
+        ["pageTitle.textDiffDescLeft"] = 10,
+        ["pageTitle.textDiffDescRight"] = 10,
+        ["PopupDifficult.textDiffDescLeft"] = 10,
+        ["PopupDifficult.textDiffDescRight"] = 10,
         ["pageTitle.ImagelanguageList"] = 5,
         ["pageTitle.listBeyondCategory_1"] = 3, ["pageTitle.listBeyondCategory_2"] = 3, ["pageTitle.listBeyondCategory_3"] = 3, ["pageTitle.listBeyondCategory_4"] = 3,
         ["pageDefence.listSkillCngItem"] = 5,

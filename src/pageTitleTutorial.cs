@@ -896,11 +896,11 @@ public partial class pageTitle : UIMgr
         goDiffSelectRight.SetActive(nTempDifficultIdx < listDiffData.Count - 1);
         // 우측 버튼은 나중 단계까지 해금되었는지에 따라 활성화 체크
         bool bBtnActive = false;
+        if (GC.current.listClearDifficultType.Count > 0) // 빈 디비에서는 액세스 방지
         {
-            // The last element is taken as the highest cleared type, -1 while none is cleared, so
-            // a new player has the first type open up to its last level; nothing here sorts
+            // The last element is taken as the highest cleared type; nothing here sorts
             // listClearDifficultType.
-            int lastClearedType = GC.current.listClearDifficultType.Count > 0 ? (int)GC.current.listClearDifficultType[GC.current.listClearDifficultType.Count - 1] : -1;
+            CC.DifficultType lastClearedType = GC.current.listClearDifficultType[GC.current.listClearDifficultType.Count - 1];
             CC.DifficultData dData = BData.GetDifficultData(nTempDiff);
             // Compares the enum values as ints. With the last cleared type at 2, a selected level
             // of type 0, 1 or 2 passes here; type 3 goes to the next check and anything from 4 up
@@ -919,7 +919,8 @@ public partial class pageTitle : UIMgr
         }
         btnDiffSelectRight.interactable = nTempDifficultIdx < listDiffData.Count && bBtnActive;
         // Reads the interactable value set on the line above, so these two lines must stay in this
-        // order.
+        // order. When listClearDifficultType is empty, bBtnActive stays false, the right button is
+        // never interactable and the lock always shows.
         goDiffSelectLock.SetActive(nTempDifficultIdx < listDiffData.Count && !btnDiffSelectRight.interactable);
     }
     /// <summary>

@@ -57,20 +57,6 @@ public class BootTests
     }
 
     [Fact]
-    public void OptionsAreSavedOnCloseAndLoadedAtTheNextStart()
-    {
-        GameRun run = GameRun.Title().Do("call pageTitle.OnOption");
-        Object.FindObjectOfType<pageOption>().sliderMusic.value = 0.25f;
-        run.Do("call pageOption.ChangeBgmSoundVolume", "call pageOption.toggledGentlemanMode", "call pageOption.toggledSleepMode", "call pageOption.ChangeOnePage", "key Escape");
-        Assert.Equal(0.25f, UIMgr.musicAudioSource.volume);
-        run = run.Restart();
-        Assert.Equal(0.25f, GC.option.fBgmVolume);
-        Assert.True(GC.option.bGentleman);
-        Assert.False(GC.option.bSleepMode);
-        Assert.Equal(15, GC.option.nOnPageCount);
-    }
-
-    [Fact]
     public void SceneChangeFadesOutLoadsTheSceneFadesInAndCloses()
     {
         GameRun run = GameRun.Title();

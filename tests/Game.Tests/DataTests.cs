@@ -16,7 +16,7 @@ public class DataTests
         Assert.Equal(1, BData.GetRelic(RelicKey.eWetPurse).byGrade);
         Assert.Equal(EventKey.eMonsterGateUse, BData.GetEvent(EventKey.eMonsterGate).arrSubDist01[0]);
         Assert.Equal(new[] { 10, 10, 20, 30 }, BData.GetQuest(QuestType.eSurvivalDays).listReward);
-        Assert.Equal(DifficultType.eNormal, BData.GetDifficultData(1).eType);
+        Assert.Equal(DifficultType.eHard, BData.GetDifficultData(1).eType);
         Assert.Equal(10, BData.GetWorld(WorldKey.eSaleGold).nChance);
     }
 

@@ -164,7 +164,7 @@ public class MetaTests
     }
 
     [Fact]
-    public void OptionsApplyAtOnceAndAreSavedOnClose()
+    public void OptionsApplyAtOnceAreSavedOnCloseAndLoadedAtTheNextStart()
     {
         GameRun run = GameRun.Title().Do("call pageTitle.OnOption", "wait 1");
         pageOption page = Active<pageOption>().Single();

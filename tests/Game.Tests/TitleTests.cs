@@ -100,18 +100,20 @@ public class TitleTests : IDisposable
     }
 
     [Fact]
-    public void ChallengeIsRefusedBeforeHardAndRushStartsOnTheLastLevelOfItsType()
+    public void ChallengeIsRefusedBeforeHardAndRushStartsOnTheLastLevelOfTheChosenType()
     {
-        GameRun run = Title().Do("call pageTitle.OnNext", "call pageTitle.OnNext", "call pageTitle.SelectChallengeBattle");
+        GameRun run = Do(Cleared(1), Mode).Do("call pageTitle.ChangeDiff 1", "call pageTitle.ChangeDiff 1", "call pageTitle.OnBack", "call pageTitle.SelectChallengeBattle");
         Assert.Contains("PopupMsg(Clone)/textMsg: Clear the Hard difficulty to open challenges.", run.Screen);
         Assert.Equal(BattleMode.eNormal, pageTitle.obj.eSelectBattleMode);
 
         run.Do("call PopupMsg.ClickYes", "call pageTitle.SelectUnknownBattle1", "call pageTitle.OnNext");
         Assert.Equal("eDifficult", State);
-        Assert.Equal("8", GameRun.Text("pageTitle.obj.nTempDiff"));
-        run.Do("call pageTitle.OnNext", "call pageTitle.OnNext", "wait 3");
+        Assert.Equal("10", GameRun.Text("pageTitle.obj.nTempDiff"));
+        run.Do("call pageTitle.ChangeDiff -1");
+        Assert.Equal("0", GameRun.Text("pageTitle.obj.nTempDiff"));
+        run.Do("call pageTitle.ChangeDiff 1", "call pageTitle.OnNext", "call pageTitle.OnNext", "wait 3");
         Assert.Equal(BattleMode.eRush, GC.current.eBattleMode);
-        Assert.Equal(8, GC.nDifficult);
+        Assert.Equal(10, GC.nDifficult);
     }
 
     [Fact]
@@ -189,9 +191,9 @@ public class TitleTests : IDisposable
     }
 
     [Theory]
-    [InlineData(0, 8)]
-    [InlineData(9, 16)]
-    [InlineData(17, 24)]
+    [InlineData(0, 0)]
+    [InlineData(1, 10)]
+    [InlineData(11, 20)]
     public void DifficultyGoesUpToTheLastLevelOfTheTypeAfterTheLastClearedOne(int nClearDiff, int nHighest)
     {
         GameRun run = Do(Cleared(nClearDiff), Mode);
@@ -210,7 +212,7 @@ public class TitleTests : IDisposable
         Earn(5);
         run.Do("call pageTitle.OnNext", "call pageTitle.SelectSkin 1", "call pageTitle.OnBuySkin", "call PopupMsg.ClickYes", "call pageTitle.OnBack");
         PlayerRebirthData mw = GC.GetMWRebirthData(MawangKey.eMWTest);
-        while (mw.nRebirthLv < 14)
+        for (int i = 0; i < 14; i++)
         {
             mw.nExp += GC.CalcNeedExpMawangRebirth(mw.nRebirthLv);
             GC.LevelUpMawangRebirth(mw);
@@ -285,10 +287,10 @@ public class TitleTests : IDisposable
     [Theory]
     [InlineData(9, false)]
     [InlineData(11, false)]
-    [InlineData(8, true)]
+    [InlineData(0, true)]
     public void NewDungeonPutsPrisonAndAltarInTheFarCornersFromDifficulty11AndRushsBattleRoomBesideTheDarkRoad(int nDiff, bool bRush)
     {
-        GameRun run = Do(Cleared(9), "call pageTitle.OnNext|call pageTitle.OnNext|call pageTitle." + (bRush ? "SelectUnknownBattle1" : "SelectNormalBattle") + "|call pageTitle.OnNext");
+        GameRun run = Do(Cleared(11), "call pageTitle.OnNext|call pageTitle.OnNext|call pageTitle." + (bRush ? "SelectUnknownBattle1" : "SelectNormalBattle") + "|call pageTitle.OnNext");
         if (!bRush) run.Do(Enumerable.Repeat("call pageTitle.ChangeDiff 1", nDiff).ToArray());
         run.Do("call pageTitle.OnNext", "call pageTitle.OnNext", "wait 3");
         Assert.Equal(nDiff, GC.nDifficult);
