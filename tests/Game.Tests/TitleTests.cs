@@ -7,18 +7,12 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>The new-game wizard's choices (jobs 10–23): demon lord, skins, modes, challenges, carry-over, bans, difficulty, the start, and the title's other buttons.</summary>
-public class TitleTests : IDisposable
+public class TitleTests
 {
-    /// <summary>Leaves no run in memory for the next test, as the end of the process would.</summary>
-    public void Dispose() => GC.current = new SaveData();
-
     static T[] Active<T>() where T : Component => Object.FindObjectsOfType<T>();
     static string State => GameRun.Text("pageTitle.obj.StateMgr.nowState");
     const string Mode = "call pageTitle.OnNext|call pageTitle.OnNext|call pageTitle.SelectNormalBattle|call pageTitle.OnNext";
     static GameRun Do(GameRun run, string commands) => run.Do(commands.Split('|'));
-    /// <summary>The title or a new game on a fresh folder, with no run left in memory by an earlier test.</summary>
-    static GameRun Title() { GC.current = new SaveData(); return GameRun.Title(); }
-    static GameRun NewGame() { GC.current = new SaveData(); return GameRun.NewGame(); }
 
     /// <summary>Rebirth levels recorded as a game over records them (10 maseog each), then rebirth-store items bought with that maseog and the store closed.</summary>
     static void Earn(int nLevels, params ValueKey[] arrItems)
@@ -42,7 +36,7 @@ public class TitleTests : IDisposable
     /// <summary>A played run given up from the title: its monsters and rooms stay in the save for the next run.</summary>
     static GameRun AfterARun(int nLevels, params ValueKey[] arrItems)
     {
-        GameRun run = NewGame().Restart();
+        GameRun run = GameRun.NewGame().Restart();
         Earn(nLevels, arrItems);
         return run.Do("call pageTitle.OnRetire", "call PopupMsg.ClickYes", "wait 1", "call PopupGameOver.Rebirth", "wait 4");
     }
@@ -50,7 +44,7 @@ public class TitleTests : IDisposable
     /// <summary>Difficulties cleared up to nClearDiff, as a game over records it; the next start sorts them into cleared types.</summary>
     static GameRun Cleared(int nClearDiff)
     {
-        GameRun run = Title();
+        GameRun run = GameRun.Title();
         GC.nClearDiff = nClearDiff;
         SaveManager.PlayerDataSave();
         return run.Restart();
@@ -59,7 +53,7 @@ public class TitleTests : IDisposable
     [Fact]
     public void CharSelectShowsTheLordsPowersAndSkinsAndLockedSkinsStopTheWizard()
     {
-        GameRun run = Title().Do("call pageTitle.OnNext", "call pageTitle.SelectMW eMWTest2", "call pageTitle.SelectMWPower eBatswarm true");
+        GameRun run = GameRun.Title().Do("call pageTitle.OnNext", "call pageTitle.SelectMW eMWTest2", "call pageTitle.SelectMWPower eBatswarm true");
         Assert.Equal("eMWTest2", GameRun.Text("pageTitle.obj.eSelectedMawang"));
         Assert.Contains("POWER_eBatswarm", GameRun.Text("pageTitle.obj.textMWPowerDesc.text"));
         Assert.Equal(4, Active<PowerElt>().Length);
@@ -77,7 +71,7 @@ public class TitleTests : IDisposable
     [Fact]
     public void SkinIsBoughtWithMaseogOnlyWhenThereIsEnough()
     {
-        GameRun run = Title();
+        GameRun run = GameRun.Title();
         Earn(4);
         run.Do("call pageTitle.OnNext", "call pageTitle.SelectSkin 1", "call pageTitle.OnBuySkin");
         Assert.Equal("50", pageTitle.obj.textSkinSalePrice.text);
@@ -208,7 +202,7 @@ public class TitleTests : IDisposable
     /// <summary>Hard cleared and Ordeal cleared, and the first lord past rebirth level 14 with its wake and beyond skins: a game over makes it beyond.</summary>
     static GameRun Veteran()
     {
-        GameRun run = NewGame().Restart();
+        GameRun run = GameRun.NewGame().Restart();
         Earn(5);
         run.Do("call pageTitle.OnNext", "call pageTitle.SelectSkin 1", "call pageTitle.OnBuySkin", "call PopupMsg.ClickYes", "call pageTitle.OnBack");
         PlayerRebirthData mw = GC.GetMWRebirthData(MawangKey.eMWTest);
@@ -268,7 +262,7 @@ public class TitleTests : IDisposable
     [Fact]
     public void PreviewConfirmsUnusedPicksAndStartsDayZeroWithTheChosenLordAndSkin()
     {
-        GameRun run = Title();
+        GameRun run = GameRun.Title();
         Earn(1, ValueKey.eSuccessionMon);
         Do(run, "call pageTitle.OnNext|call pageTitle.SelectMW eMWTest2|call pageTitle.OnNext|call pageTitle.SelectNormalBattle|call pageTitle.OnNext|call pageTitle.OnNext|call pageTitle.OnNext");
         Assert.Equal("eBattlePreview", State);
@@ -304,7 +298,7 @@ public class TitleTests : IDisposable
     [Fact]
     public void LanguageSwitchReloadsTheTitleInTheChosenLanguage()
     {
-        GameRun run = Title().Do("call pageTitle.OnclickLanuageButton");
+        GameRun run = GameRun.Title().Do("call pageTitle.OnclickLanuageButton");
         Assert.True(pageTitle.obj.goLanguageList.activeSelf);
         run.Do("call pageTitle.OnLanguage 0", "wait 4");
         Assert.Contains("pageTitle/textNewGame: 새 게임", run.Screen);
@@ -317,7 +311,7 @@ public class TitleTests : IDisposable
     [Fact]
     public void RetireOpensTheGameOverScreenAndQuitAsksFirst()
     {
-        GameRun run = NewGame().Restart().Do("call pageTitle.OnRetire");
+        GameRun run = GameRun.NewGame().Restart().Do("call pageTitle.OnRetire");
         Assert.Contains("PopupMsg(Clone)/textMsg: Give up this run?", run.Screen);
         run.Do("call PopupMsg.ClickNo");
         Assert.True(GC.current.bActive);
@@ -337,7 +331,7 @@ public class TitleTests : IDisposable
     [Fact]
     public void AchievementsAndLeaderboardsSignInFirstWhenSignedOut()
     {
-        GameRun run = Title();
+        GameRun run = GameRun.Title();
         GPGSMgr.isLogin = false;
         StringWriter log = new StringWriter();
         TextWriter stderr = Console.Error;
@@ -350,7 +344,7 @@ public class TitleTests : IDisposable
     [Fact]
     public void HelpPagesStepWithNextAndBackAndCloseAtEitherEnd()
     {
-        GameRun run = Title().Do("call pageTitle.ShowTutorialBattleMode");
+        GameRun run = GameRun.Title().Do("call pageTitle.ShowTutorialBattleMode");
         TutorialControl tuto = pageTitle.obj.Tutorial;
         Assert.Contains("pageTitle/Tutorial/textTitle: Battle Modes", run.Screen);
         Assert.Contains("Rush: / Race to day 1,000", tuto.TextTutorial.text.Replace("\n", " / "));
