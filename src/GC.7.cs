@@ -135,8 +135,8 @@ public partial class GC : MonoBehaviour
 
 
     /// <summary>
-    /// Treasure reward: the first boss relic plus the first three normal relics. It indexes [0] and
-    /// [0..2] directly, so both draws must return at least that many entries.
+    /// Treasure reward: the first boss relic plus the first three normal relics, fewer when the
+    /// draws run short.
     /// </summary>
     public static List<RelicKey> listRandomTreasureBunch
     {
@@ -147,20 +147,17 @@ public partial class GC : MonoBehaviour
             List<RelicKey> listTreasueRelicBuffer = new List<RelicKey>();
             // A copy of a fresh draw, so the getter's result is not shared.
             listTreasueRelicBuffer.AddRange(listRandomRelic);
-            listRandom.Add(listRandomBossRelic[0]);//보스 유물
+            listRandom.AddRange(listRandomBossRelic.Take(1));//보스 유물
 
             //랜덤으로 1개 + 일반 3개 총 4개 유물 보상을 준다.
-            for (int i = 0; i < 3; i++)
-            {
-                listRandom.Add(listTreasueRelicBuffer[i]);
-            }
+            listRandom.AddRange(listTreasueRelicBuffer.Take(3));
             return listRandom;
         }
     }
 
     /// <summary>
     /// A coin flip picks the reward: either one boss relic and one normal relic, or three normal
-    /// relics. Each branch indexes the draws directly.
+    /// relics, fewer when the draws run short.
     /// </summary>
     public static List<RelicKey> listRandomRelicBunch
     {
@@ -170,16 +167,13 @@ public partial class GC : MonoBehaviour
             List<RelicKey> listRandomRelicBuffer = listRandomRelic;
             if (GC.GetRandom(0f, 1f) < 0.5f)
             {
-                listRandom.Add(listRandomBossRelic[0]);//보스 유물
-                listRandom.Add(listRandomRelicBuffer[0]);
+                listRandom.AddRange(listRandomBossRelic.Take(1));//보스 유물
+                listRandom.AddRange(listRandomRelicBuffer.Take(1));
             }
             else
             {
                 //랜덤으로 3개 유물 보상을 준다.
-                for (int i = 0; i < 3; i++)
-                {
-                    listRandom.Add(listRandomRelicBuffer[i]);
-                }
+                listRandom.AddRange(listRandomRelicBuffer.Take(3));
             }
 
             return listRandom;

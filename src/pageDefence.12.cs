@@ -671,11 +671,12 @@ public partial class pageDefence : UIMgr
 	public void DarkStoreBuyEnd()
 	{
 		// Outside rush mode the scene simply moves on. In rush mode the dealer action card is
-		// loaded instead.
+		// loaded instead, with no purchase left to resume.
 		if (GC.current.eBattleMode != BattleMode.eRush)
 			NextScene();
 		else
 		{
+			GC.current.eLastActionStoreItem = ActionStoreKey.eNone;
 			LoadActionCard(TaskKey.eTotalDealer, 1f, 1f);
 		}
 	}

@@ -553,6 +553,7 @@ public partial class pageDefence : UIMgr
             }
             if (bTotalStoreIn)
             {
+                GC.current.eLastActionStoreItem = ActionStoreKey.eNone;
                 LoadActionCard(TaskKey.eTotalDealer);
                 return;
             }

@@ -119,11 +119,16 @@ public partial class pageDefence : UIMgr
     }
 
     /// <summary>
-    /// Leaves the room at the head of the build queue unbuilt and moves on.
+    /// Leaves the room, or in the component phase the component, at the head of its queue unset and moves on.
     /// </summary>
     public void RealSkipBuild()
     {
-        if (GC.listDungeonSetData.Count > 0)
+        if (GC.eDungeonUIType == UIActionType.eRoomComponentSet)
+        {
+            if (GC.listRoomComponentSetData.Count > 0)
+                GC.listRoomComponentSetData.RemoveAt(0);
+        }
+        else if (GC.listDungeonSetData.Count > 0)
             GC.listDungeonSetData.RemoveAt(0);
 
         uBuildAreaUID = 0;
