@@ -304,6 +304,15 @@ public class DayTests
     }
 
     [Fact]
+    public void BookSaleRelicOffersFiveRewardBunches()
+    {
+        Battle(TaskKey.eGeneralBattle, 3000);
+        GC.AddRelic(RelicKey.eBookSale);
+        Reward(ItemType.eBattleReward).OnSelect();
+        Assert.Equal(5, Page.listCardSelectItem.Count(x => x.activeSelf));
+    }
+
+    [Fact]
     public void NextDayWithRewardsLeftAsksFirst()
     {
         GameRun run = Battle(TaskKey.eGeneralBattle);

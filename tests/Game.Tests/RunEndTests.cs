@@ -314,6 +314,39 @@ public class RunEndTests
     }
 
     [Fact]
+    public void RushDealersReturnToTheTotalDealerAfterAPurchaseOrWhenLeft()
+    {
+        GameRun run = Rush().Do("call pageDefence.SelectActionCard eTotalDealer 5 1", "wait 3");
+        void Dealer(CardCmd eCmd) { Object.FindObjectsOfType<ActionCard>().First(c => c.eCardCmd == eCmd).OnClick(); run.Do("wait 2"); }
+        void Buy(ActionStoreKey eKey) { Page.listStoreCard.First(x => x.gameObject.activeSelf && x.data.eKey == eKey).OnClick(); run.Do("call pageDefence.BuyStoreItem", "wait 2"); }
+
+        Dealer(CardCmd.eMonsterDealer);
+        Buy(ActionStoreKey.eEgg);
+        Object.FindObjectsOfType<ScrollItemCard>().First(c => c.eCardCmd == CardCmd.eCulture).OnClick();
+        run.Do("call pageDefence.OnSelectCard", "wait 2", "call pageDefence.SaveMonsterBatch", "wait 3");
+        Assert.Equal((UIActionType.eCardSelector, CardCmd.eTotalDealer), (GC.eDungeonUIType, Page.eCardSelectCmd));
+
+        Dealer(CardCmd.eEquipmentDealer);
+        Buy(ActionStoreKey.eEquipRemove);
+        run.Do("call pageDefence.BackActionStore", "call pageDefence.DarkStoreBuyEnd", "wait 3");
+        Assert.Equal((UIActionType.eCardSelector, CardCmd.eTotalDealer), (GC.eDungeonUIType, Page.eCardSelectCmd));
+        Assert.Equal(ActionStoreKey.eNone, GC.current.eLastActionStoreItem);
+    }
+
+    [Fact]
+    public void RushTreasureStillOffersBunchesWhenEveryBossRelicIsOwned()
+    {
+        GameRun run = Rush();
+        for (var list = GC.listRandomBossRelic; list.Count > 0; list = GC.listRandomBossRelic)
+            list.ForEach(e => GC.AddRelic(e));
+        run.Do("call pageDefence.SelectActionCard eTreasure 5 1", "wait 3");
+        Object.FindObjectsOfType<ScrollItemCard>().First(c => c.eCardCmd == CardCmd.eTreasureBunch).OnClick();
+        int nRelic = GC.current.dictRelic.Count;
+        run.Do("call pageDefence.OnSelectCard", "call pageDefence.GetAllBunch", "wait 2");
+        Assert.Equal(nRelic + 3, GC.current.dictRelic.Count);
+    }
+
+    [Fact]
     public void TutorialShowsOncePerKindAndTheQuestionMarkReopensIt()
     {
         GameRun run = GameRun.NewGame();
