@@ -579,6 +579,9 @@ public partial class pageDefence : UIMgr
         SettingUI(UIActionType.eActionCardTree);
         actionTreeCanvas.InitActionTree();
         SaveData();
+        // A start option is chosen before the inherited units are handed over, so they come here.
+        if (GC.current.eBattleMode == BattleMode.eNormal && (GC.listSuccRoom.Count > 0 || GC.listSuccMonster.Count > 0))
+            AddPage("PopupSuccession", true);
     }
     #endregion
 }

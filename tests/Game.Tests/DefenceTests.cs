@@ -90,6 +90,22 @@ public class DefenceTests
     }
 
     [Fact]
+    public void InheritedUnitsAreHandedOverOnceTheStartOptionIsPicked()
+    {
+        GameRun run = GameRun.Title();
+        GC.current.dictSaveMonster[GC.GetNewPlayerMonsterData(101)] = 1;
+        GC.SetBool(ValueKey.eNewGameStartOption, true);
+        run.Do(GameRun.NewGameCommands);
+        GC.SetInt(ValueKey.eRandomKey, 1000);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("2_Defence");
+        run.Do("wait 3");
+        Assert.DoesNotContain("PopupSuccession", run.Screen);
+        Page.listEventItem.First(x => x.goItem.activeSelf && x.txtDesc.text.Contains("Gain 100 gold")).OnSelect();
+        run.Do("wait 3");
+        Assert.Contains("PopupSuccession(Clone)/textMonTitle: Monster Succession", run.Screen);
+    }
+
+    [Fact]
     public void DungeonCardAdvancesTheDayPaysTheWorkhouseAndIsSaved()
     {
         GameRun run = GameRun.NewGame();
@@ -201,6 +217,15 @@ public class DefenceTests
         }
         run.Do("call pageDefence.SetupRoomComponent", "wait 2");
         Assert.Equal(eKey, GC.GetPlayerAreaData(9).dataRoomComponent.eKey);
+        Assert.Empty(GC.listRoomComponentSetData);
+        Assert.Equal(UIActionType.eActionCardTree, GC.eDungeonUIType);
+    }
+
+    [Fact]
+    public void ComponentThatFitsNoRoomIsLeftUnsetWithNext()
+    {
+        GameRun run = Dealer(ActionStoreKey.eRoomComponent, 1);
+        run.Do("call pageDefence.SkipBuild", "call PopupMsg.ClickYes", "wait 2");
         Assert.Empty(GC.listRoomComponentSetData);
         Assert.Equal(UIActionType.eActionCardTree, GC.eDungeonUIType);
     }
