@@ -34,4 +34,12 @@ public class DataTests
         Assert.Equal(10f, BData.GetEquipment(1).fHP);
         Assert.Equal(BookKey.eMWImperial1, BData.GetBook(BookKey.eMWImperial2).ePreRead);
     }
+
+    [Fact]
+    public void ASamuraisCritAndAnElitesExecutionAreChancesNotCertainDeath()
+    {
+        new GameRun();
+        Assert.InRange(BData.GetSkill(SkillKey.eSamurai).fValue02, 0.01f, 0.5f);
+        Assert.InRange(BData.GetSkill(SkillKey.eEliteJudicator).fValue02, 0.01f, 0.5f);
+    }
 }
