@@ -9,7 +9,7 @@ public class DefenceTests
     static pageDefence Page => pageDefence.obj;
 
     /// <summary>Taps the action card eKey on the tree's row nRow, as the player does.</summary>
-    public static void Tap(GameRun run, TaskKey eKey, int nRow)
+    internal static void Tap(GameRun run, TaskKey eKey, int nRow)
     {
         Object.FindObjectsOfType<ActionCard>().First(x => x.eCardCmd == CardCmd.eAction && x.nActionCardIdxY == nRow && x.dataAction.eKey == eKey).OnClick();
         run.Do("wait 2");
