@@ -1,4 +1,4 @@
-// The Unity player's part: loads "0_Start", then runs one command a line (tap, key, wait, call, show, print), one frame after each.
+// The Unity player's part: loads "0_Start", then runs one command a line (tap, key, wait, call, set, show, print), one frame after each.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -16,7 +16,7 @@ public class Player
     {
         ["0_Start"] = new[] { "BData", "SaveManager", "Purchaser", "GPGSMgr", "pageStart" },
         ["1_Title"] = new[] { "pageTitle" },
-        ["2_Defence"] = new[] { "Shutter", "pageDefence" },
+        ["2_Defence"] = new[] { "TouchCamera", "Shutter", "pageDefence" },
     };
 
     /// <summary>Prefab names whose game class is named otherwise.</summary>
@@ -60,17 +60,24 @@ public class Player
     /// <summary>Objects beneath a scene's root, by path, and the Unity or game classes they hold.</summary>
     public static readonly Dictionary<string, string[]> sceneObjects = new Dictionary<string, string[]>
     {
+        ["TouchCamera"] = new[] { "Camera" },
         ["pageDefence/ChangeCard/imgFront"] = new string[0],
         ["pageDefence/ChangeCard/BG/imgBlur"] = new string[0],
         ["pageDefence/ChangeCard/imgImage/Glow"] = new[] { "ParticleSystem", "Image", "Particles", "UISortLayer" },
         ["pageDefence/ChangeCard/imgImage/Glow/Spark"] = new[] { "ParticleSystem" },
     };
 
-    /// <summary>Prefabs' own field values: the map pieces' road directions on screen (Left, Right, Up, Down; a hero leaves an entrance by its first).</summary>
+    /// <summary>Prefabs' and scene roots' own field values: the map pieces' road directions on screen (Left, Right, Up, Down; a hero leaves an entrance by its first);
+    /// the camera's fit to the dungeon, one entry per column count 3..6 (field of view, x) and per row count 3..5 (y).</summary>
     public static readonly Dictionary<string, Dictionary<string, object>> prefabFields = new Dictionary<string, Dictionary<string, object>>
     {
         ["Enter"] = Roads("L"), ["C01"] = Roads("LRD"), ["C02"] = Roads("LRUD"), ["C03"] = Roads("LRU"),
         ["R01"] = Roads("LD"), ["R02"] = Roads("LUD"), ["R03"] = Roads("LU"), ["L01"] = Roads("RD"), ["L02"] = Roads("RUD"), ["L03"] = Roads("RU"),
+        ["TouchCamera"] = new Dictionary<string, object>
+        {
+            ["horizonKey1"] = new List<int> { 52, 68, 60, 64 }, ["horizonKey2"] = new List<int> { 7, 2, 10, 10 },
+            ["horizonX"] = new List<int> { 55, 15, -25, -60 }, ["verticalY"] = new List<int> { -430, -410, -460 },
+        },
     };
 
     static Dictionary<string, object> Roads(string dirs) => new Dictionary<string, object>
@@ -152,6 +159,9 @@ public class Player
             case "call":
                 Call(words[1], words.Skip(2).ToArray());
                 break;
+            case "set":
+                Set(words[1], words[2]);
+                break;
             case "show":
                 Show();
                 return;
@@ -169,24 +179,11 @@ public class Player
     {
         int dot = target.LastIndexOf('.');
         string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
-        int index = 0;
-        int sharp = typeName.IndexOf('#');
-        if (sharp >= 0)
-        {
-            index = int.Parse(typeName.Substring(sharp + 1));
-            typeName = typeName.Substring(0, sharp);
-        }
-        Type type = GameType(typeName);
+        Type type = GameType(typeName.Split('#')[0]);
         MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
-            .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length)
+            .Where(m => m.Name == methodName && Takes(m.GetParameters(), args)).OrderBy(m => m.GetParameters().Length).FirstOrDefault()
             ?? throw new ArgumentException("No public method " + target + " taking " + args.Length + " arguments");
-        object instance = null;
-        if (!method.IsStatic)
-        {
-            Object[] found = Object.FindObjectsOfType<Component>().Where(type.IsInstanceOfType).ToArray();
-            if (index >= found.Length) throw new ArgumentException("No active " + typeName + " #" + index);
-            instance = found[index];
-        }
+        object instance = method.IsStatic ? null : Find(typeName, type);
         ParameterInfo[] parameters = method.GetParameters();
         object[] values = new object[parameters.Length];
         for (int i = 0; i < parameters.Length; i++)
@@ -202,8 +199,42 @@ public class Player
         }
     }
 
+    /// <summary>Whether the arguments fit the parameters: their count, and an object argument (TYPE#N) the parameter's class.</summary>
+    static bool Takes(ParameterInfo[] parameters, string[] args) =>
+        parameters.Count(p => !p.IsOptional) <= args.Length && parameters.Length >= args.Length
+        && args.Select((a, i) => !typeof(Component).IsAssignableFrom(parameters[i].ParameterType) || a.Contains('#') && parameters[i].ParameterType.IsAssignableFrom(AnyType(a.Split('#')[0]))).All(b => b);
+
+    /// <summary>The Nth (from 0) active object of a game or UI class, named TYPE[#N].</summary>
+    static Component Find(string name, Type type = null)
+    {
+        string[] parts = name.Split('#');
+        type = type ?? AnyType(parts[0]);
+        int index = parts.Length > 1 ? int.Parse(parts[1]) : 0;
+        Component[] found = Object.FindObjectsOfType<Component>().Where(type.IsInstanceOfType).ToArray();
+        if (index >= found.Length) throw new ArgumentException("No active " + parts[0] + " #" + index);
+        return found[index];
+    }
+
+    /// <summary>Sets a member of a scene object, TYPE[#N].MEMBER[.MEMBER…], as the player's drag or tap on it would (e.g. a slider's value).</summary>
+    public void Set(string path, string arg)
+    {
+        string[] parts = path.Split('.');
+        object target = Find(parts[0]);
+        for (int i = 1; i < parts.Length; i++)
+        {
+            MemberInfo member = target.GetType().GetMember(parts[i], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).FirstOrDefault()
+                ?? throw new ArgumentException("No member " + parts[i] + " on " + target.GetType().Name);
+            FieldInfo field = member as FieldInfo;
+            PropertyInfo property = member as PropertyInfo;
+            if (i < parts.Length - 1) target = field != null ? field.GetValue(target) : property.GetValue(target);
+            else if (field != null) field.SetValue(target, Convert(arg, field.FieldType));
+            else property.SetValue(target, Convert(arg, property.PropertyType));
+        }
+    }
+
     static object Convert(string arg, Type type)
     {
+        if (typeof(Component).IsAssignableFrom(type)) return Find(arg);
         if (type.IsEnum) return Enum.Parse(type, arg);
         if (type == typeof(string)) return arg;
         return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);

@@ -61,13 +61,13 @@ public class ScrollItemDarkStore : MonoBehaviour{
         if (isClick)
         {
             // When selecting, the second argument is false and a tooltip is shown; deselecting
-            // uses the default argument and shows no tooltip.
+            // passes true, which takes the item out of the selection, and shows no tooltip.
             pageDefence.obj.SelectDarkDealerItem(this,false);
             GC.SetTooltip(itemCard.strTooltip, itemCard.rtTransform, pageDefence.obj.rtTopBoard, false);
         }
         else
         {
-            pageDefence.obj.SelectDarkDealerItem(this);
+            pageDefence.obj.SelectDarkDealerItem(this, true);
         }
     }
     

@@ -345,6 +345,36 @@ public partial class pageDefence : UIMgr
         BackupUI(true);
         SettingUI(UIActionType.eMiniMap);
     }
+
+    /// <summary>
+    /// Steps the battle speed round listAttackSpd (its last entry, 0, pauses) and keeps it for the next battle.
+    /// </summary>
+    public void OnClickGameSpeed()
+    {
+        nAttackSpdIdx = (nAttackSpdIdx + 1) % listAttackSpd.Count;
+        fBattleSpeed = listAttackSpd[nAttackSpdIdx];
+        PlayerPrefs.SetFloat("BattleSpeed", fBattleSpeed);
+    }
+
+    public void OnClickZoomIn()
+    {
+        SetBattleZoom(nBattleZoom - 1);
+    }
+
+    public void OnClickZoomOut()
+    {
+        SetBattleZoom(nBattleZoom + 1);
+    }
+
+    /// <summary>
+    /// A lower zoom level is a narrower field of view; the level stays within the camera's levels and is kept.
+    /// </summary>
+    void SetBattleZoom(int nVal)
+    {
+        nBattleZoom = Mathf.Clamp(nVal, 0, TouchCamera.single.aryZoonValue.Length - 1);
+        TouchCamera.single.ChangeCameraZoom(nBattleZoom);
+        PlayerPrefs.SetInt("BattleZoom", nBattleZoom);
+    }
     #endregion
 
     #region Menu

@@ -23,11 +23,11 @@ namespace UnityEngine
         public static Func<Type, bool> startsInactive = t => false;
         /// <summary>How many elements the scene gives a list or array field ("Class.field"); one (the template) where not named.</summary>
         public static Dictionary<string, int> fieldLengths = new Dictionary<string, int>();
-        /// <summary>Field values that a prefab's own component holds, by prefab name and field name.</summary>
+        /// <summary>Field values that a prefab's or a scene root's own component holds, by its name and field name.</summary>
         public static Dictionary<string, Dictionary<string, object>> prefabFields = new Dictionary<string, Dictionary<string, object>>();
         /// <summary>Children, by component type, that each element of a list or array field ("Class.field") holds in the scene; an empty field of the element's own of that type refers to its child.</summary>
         public static Dictionary<string, Type[]> fieldChildren = new Dictionary<string, Type[]>();
-        /// <summary>Objects that a scene's root holds beneath it ("Root/child/…") and their components.</summary>
+        /// <summary>Objects that a scene's root holds beneath it ("Root/child/…", or "Root" for the root itself) and their components.</summary>
         public static Dictionary<string, Type[]> sceneObjects = new Dictionary<string, Type[]>();
         public const int fieldDepth = 3;
 
@@ -120,11 +120,11 @@ namespace UnityEngine
             foreach (Type t in types)
             {
                 GameObject root = new GameObject(t.Name);
-                AddComponentTree(root, t, 0);
+                SetFields(t.Name, AddComponentTree(root, t, 0));
                 foreach (KeyValuePair<string, Type[]> p in sceneObjects)
                 {
-                    if (!p.Key.StartsWith(root.name + "/")) continue;
-                    GameObject child = SceneChild(root.transform, p.Key.Substring(root.name.Length + 1));
+                    if (p.Key != root.name && !p.Key.StartsWith(root.name + "/")) continue;
+                    GameObject child = p.Key == root.name ? root : SceneChild(root.transform, p.Key.Substring(root.name.Length + 1));
                     foreach (Type c in p.Value) AddComponentTree(child, c, 1);
                 }
             }
@@ -265,6 +265,7 @@ namespace UnityEngine
             bool game = type != typeof(GameObject) && !IsStub(type);
             if (game)
             {
+                if (IsRuntimeLink(owner, type)) return null;
                 foreach (GameObject root in roots)
                     if (root != owner.gameObject && !root.destroyed)
                     {
@@ -282,6 +283,11 @@ namespace UnityEngine
             if (type == typeof(Transform) || type == typeof(RectTransform)) return child.transform;
             return AddComponentTree(child, type, depth + 1);
         }
+
+        /// <summary>On a prefab, a field of a class that the code spawns from the prefabs in the table (Hero, Area…), or of a base of one (Unit),
+        /// links to an object outside the prefab that the code sets at run time: it stays empty.</summary>
+        static bool IsRuntimeLink(Component owner, Type type) =>
+            owner.gameObject.isPrefab && prefabClassNames.Values.Any(n => FindGameType(n) is Type t && type.IsAssignableFrom(t));
 
         internal static ScriptableObject LoadAsset(Type type)
         {
@@ -522,14 +528,15 @@ namespace UnityEngine
             string className = prefabClassNames.TryGetValue(name, out string other) ? other : name;
             prefab = new GameObject(name, true) { generated = true };
             Type type = FindGameType(className);
-            if (type != null)
-            {
-                Component c = AddComponentTree(prefab, type, 0);
-                if (prefabFields.TryGetValue(name, out Dictionary<string, object> values))
-                    foreach (KeyValuePair<string, object> v in values) type.GetField(v.Key).SetValue(c, v.Value);
-            }
+            if (type != null) SetFields(name, AddComponentTree(prefab, type, 0));
             prefabs[path] = prefab;
             return prefab;
+        }
+
+        static void SetFields(string name, Component c)
+        {
+            if (prefabFields.TryGetValue(name, out Dictionary<string, object> values))
+                foreach (KeyValuePair<string, object> v in values) c.GetType().GetField(v.Key).SetValue(c, v.Value);
         }
 
         static Type FindGameType(string name)

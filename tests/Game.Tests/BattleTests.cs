@@ -53,10 +53,38 @@ public class BattleTests
         run.Do("wait 20");
         Assert.Contains(Page.listAllHero, x => x.nowArea == Page.MWRoom.scArea);
         Assert.True(Page.MWUnit.fCurrentHP < Page.MWUnit.fFixMaxHP);
-        Assert.DoesNotContain("pageDefence/textMawangHP: 400/400", run.Screen);
+        Assert.Matches(@"^[1-3]\d\d/400$", Page.textMawangHP.text);
 
         Fight(run, () => true);
         Assert.Equal(UIActionType.eBattleResult, GC.eDungeonUIType);
         Assert.InRange(GC.current.fMWHPRate, 0.01f, 0.99f);
+    }
+
+    [Fact]
+    public void BattleSpeedAndZoomStepWithinTheirLevelsAndAreKeptAfterARestart()
+    {
+        GameRun run = Raid(GameRun.NewGame());
+        float[] speeds = new float[5];
+        for (int i = 0; i < 5; i++)
+        {
+            run.Do("call pageDefence.OnClickGameSpeed");
+            speeds[i] = UnityEngine.Time.timeScale;
+        }
+        Assert.Equal(new[] { 2f, 0f, 0.5f, 1f, 2f }, speeds);
+        float[] views = new[] { "In", "In", "Out", "Out", "Out" }.Select(x =>
+        {
+            run.Do("call pageDefence.OnClickZoom" + x);
+            return UnityEngine.Camera.main.fieldOfView;
+        }).ToArray();
+        Assert.Equal(new[] { 20f, 20f, 30f, 40f, 40f }, views);
+
+        run.Restart();
+        GC.BuyRebirthStore(ValueKey.eOriAutoPack);
+        GC.UnlockRebirthStoreItem(ValueKey.eOriAutoPack, ValueKey.eBattleSpeedx3);
+        run.Do("call pageTitle.OnContinuingGame", "wait 3");
+        Assert.Equal(UIActionType.eBattle, GC.eDungeonUIType);
+        Assert.Equal((2f, 40f), (UnityEngine.Time.timeScale, UnityEngine.Camera.main.fieldOfView));
+        run.Do("call pageDefence.OnClickGameSpeed");
+        Assert.Equal(3f, UnityEngine.Time.timeScale);
     }
 }

@@ -51,7 +51,7 @@ public class CraftTests
         GameRun run = Day().Do("call pageDefence.AddGold 100", "call pageDefence.SelectActionCard eEquipmentDealer 1 0", "wait 3");
         PlayerMonsterData a = Monster(101), b = Monster(104);
         Buy(run, ActionStoreKey.eEquipChange);
-        Assert.Equal("ui_anyone_no_equip", Msg(run));
+        Assert.Equal("No monster has equipment to swap.", Msg(run));
 
         Buy(run, ActionStoreKey.eEquipPack);
         Assert.Equal(120, GC.nGold);
@@ -79,7 +79,7 @@ public class CraftTests
         PlayerMonsterData mon = Monster(101);
         mon.listSkill.AddRange(new[] { SkillKey.eSwift, SkillKey.eChainMailArmor });
         run.Do("call pageDefence.SelectActionCard eAstrologer 1 0", "wait 3", "call pageDefence.NextSceneForPlayerCardList", "wait 1");
-        Assert.Equal("UI0268", Msg(run));
+        Assert.Equal("Leave without changing skills?", Msg(run));
         run.Do("call PopupMsg.ClickNo", "wait 1");
         Card(CardCmd.eSpAstrologerMon, x => x.dataPlayerMonster == mon);
         run.Do("call pageDefence.OnSelectCard", "wait 1");
@@ -115,7 +115,7 @@ public class CraftTests
 
         Buy(run, ActionStoreKey.eMonLvUp);
         run.Do("call pageDefence.NextSceneForPlayerCardList", "wait 1");
-        Assert.Equal("ui_none_monster_levelup", Msg(run));
+        Assert.Equal("Move on without levelling up a monster?", Msg(run));
         run.Do("call PopupMsg.ClickNo", "wait 1");
         PlayerMonsterData mon = Monster(104);
         Card(CardCmd.eMonsterLvUpItem, x => x.dataPlayerMonster == mon);
@@ -159,7 +159,7 @@ public class CraftTests
         run.Do("wait 1");
         Active<ScrollItemMonsterSpecialModi>().First(x => x.itemMain.sUnitID == 40).OnClick();
         run.Do("call pageDefence.InitSpecialModiMonsterMake", "call pageDefence.StartSpecialMonsterModi", "wait 1");
-        Assert.Equal("UI0189", Msg(run));
+        Assert.Equal("Not enough materials.", Msg(run));
 
         foreach (ScrollItemCard card in Active<ScrollItemCard>().Where(x => x.eCardCmd == CardCmd.eMonModiMaterial).ToList())
             card.OnClick();
@@ -232,11 +232,12 @@ public class CraftTests
         AddRoom(10, RoomKey.eAltar);
         run.Do("call pageDefence.SelectActionCard eDarkDealer 1 0", "wait 3");
         Action(run, CardCmd.eSacrifice);
-        foreach (PlayerPrisonerData p in prisoners.Take(3))
+        foreach (PlayerPrisonerData p in prisoners)
             Dark(x => x.dataPrisoner == p);
+        Dark(x => x.dataPrisoner == prisoners[3]);
         Assert.Equal("55S", Page.textDarkDealerSelect.text);
         run.Do("call pageDefence.OnConfirmDarkDealerItem", "wait 1");
-        Assert.Equal("ui_enough_soul_msg", Msg(run));
+        Assert.Equal("Souls are near the limit. You gain <color=yellow>50</color> and lose <color=red>5</color>. Go on?", Msg(run));
         run.Do("call PopupMsg.ClickYes", "wait 5");
         Assert.Equal(50, GC.uSoul);
         Assert.Equal(prisoners[3], Assert.Single(GC.current.dictPrisoner.Values));
@@ -262,7 +263,7 @@ public class CraftTests
         Action(run, CardCmd.eConsciousness);
         Dark(x => x.dataMonster == Monster(104));
         run.Do("call pageDefence.OnConfirmDarkDealerItem", "wait 1");
-        Assert.Equal("ui_cant_make_to_equip", Msg(run));
+        Assert.Equal("This monster can't be made into equipment.", Msg(run));
 
         Dark(x => x.dataMonster == Monster(2));
         run.Do("call pageDefence.OnConfirmDarkDealerItem", "wait 1");
@@ -298,7 +299,7 @@ public class CraftTests
             Action(run, CardCmd.eRest);
             run.Do("call PopupMsg.ClickYes", "wait 3");
         }
-        Assert.Contains("PopupTorture(Clone)/textPopupTitle: ui_torture_end", run.Screen);
+        Assert.Contains("PopupTorture(Clone)/textPopupTitle: Torture Complete", run.Screen);
         Assert.Equal(15, prisoner.nMental);
         Assert.Equal(idle.nMaxMental, idle.nMental);
         Assert.Empty(GC.current.dictTorture);

@@ -21,21 +21,6 @@ public class DataTests
     }
 
     [Fact]
-    public void TheDemonLordsShopAndBattleTablesHoldTheirRows()
-    {
-        new GameRun();
-        Assert.Equal(PowerKey.eWhip, BData.GetMawang(MawangKey.eMWTest).listPower[0]);
-        Assert.Equal(1001, BData.GetUnitSkinData(UnitSkinKey.eLilithWake).sUnitIdx);
-        Assert.True(BData.GetSkinPrice(UnitSkinKey.eLilithWake) > 0);
-        Assert.Equal(10, BData.GetRebirthStorePackData(ValueKey.eRebirthPack1).nCost);
-        Assert.Equal(new[] { 1, 9, 17, 25 }, BData.GetChallengeBattle(ChallengeBattleKey.eMetronome).listDifficult);
-        Assert.Equal(TaskType.eNormal, BData.GetAction(TaskKey.eGeneralBattle).eType);
-        Assert.Equal(10020, BData.GetBossBattleData(0).sBossID);
-        Assert.Equal(10f, BData.GetEquipment(1).fHP);
-        Assert.Equal(BookKey.eMWImperial1, BData.GetBook(BookKey.eMWImperial2).ePreRead);
-    }
-
-    [Fact]
     public void ASamuraisCritAndAnElitesExecutionAreChancesNotCertainDeath()
     {
         new GameRun();

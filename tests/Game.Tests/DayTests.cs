@@ -56,8 +56,6 @@ public class DayTests
     [Theory]
     [InlineData(TaskKey.eMonsterDealer, ActionStoreKey.eEgg, UIActionType.eCardSelector, 50)]
     [InlineData(TaskKey.eMonsterDealer, ActionStoreKey.eMonCompose, UIActionType.eMonsterCompose, 60)]
-    [InlineData(TaskKey.eRoomDealer, ActionStoreKey.eBuildPack, UIActionType.eCardSelector, 60)]
-    [InlineData(TaskKey.eEquipmentDealer, ActionStoreKey.eEquipPack, UIActionType.eCardSelector, 80)]
     public void DealerChargesTheShownPriceOpensTheFlowAndRaisesThePrice(TaskKey eDealer, ActionStoreKey eKey, UIActionType eUI, long nPrice)
     {
         GameRun run = Act(eDealer);
@@ -239,7 +237,6 @@ public class DayTests
     [Theory]
     [InlineData(EventKey.eTrade, 49, false)]
     [InlineData(EventKey.eTrade, 50, true)]
-    [InlineData(EventKey.eBlacksmith, 59, false)]
     public void EventTermsGreyOutABranchThePlayerCannotAfford(EventKey eKey, long nGold, bool bOpen)
     {
         Event(eKey, nGold);

@@ -270,5 +270,7 @@ public class DefenceTests
         Assert.Equal(6, GC.GetPlayerAreaData(GC.current.uDLRoom).nGridX);
         Assert.Equal(20, Page.dictArea.Count);
         Assert.DoesNotContain(RelicKey.eDungeonExpand, GC.listRandomBossRelic);
+        run.Do("call pageDefence.OnClickDungeonView");
+        Assert.Equal(-60f, TouchCamera.single.transform.position.x);
     }
 }

@@ -84,7 +84,7 @@ public class MetaTests
     public void CloudSaveThenLoadOnALaterRunReplacesTheLocalRunAndReloadsTheTitle()
     {
         GameRun run = GameRun.NewGame().Restart().Do("call pageTitle.OnShowCloudData", "wait 1", "call PopupCloudData.Preload", "wait 1");
-        Assert.Contains("PopupCloudData(Clone)/textCloudData: UI0275", run.Screen);
+        Assert.Contains("PopupCloudData(Clone)/textCloudData: Could not load the cloud data.", run.Screen);
         run.Do("call PopupCloudData.CloudSave", "wait 1");
         Assert.Contains("PopupCloudData(Clone)/textCloudData: Rebirth Lv. : 1 (0 %) /  / Lilith ~ D+0", run.Screen);
         run.Do("call PopupCloudData.OnClose", "call pageTitle.OnRetire", "call PopupMsg.ClickYes", "wait 3");
@@ -149,7 +149,7 @@ public class MetaTests
         foreach (string tab in new[] { "Heros", "Relics", "Rooms", "Equipments", "RoomComponent", "HeroUpgrade", "FallenHero" })
         {
             run.Do("call PopupDic.OnclickShow" + tab);
-            Assert.NotEmpty(Active<DicItem>());
+            Assert.Contains(PopupDic.obj.listDicItem, d => d.gameObject.activeSelf);
         }
         run.Do("call PopupDic.OnclickShowWorld");
         Assert.Contains(Active<ScrollItemWorld>(), w => !w.isViewable);

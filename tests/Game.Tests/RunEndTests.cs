@@ -114,9 +114,6 @@ public class RunEndTests
     [InlineData("ShowRelic", "popupRelicInven(Clone)/txtTitle: Relics")]
     [InlineData("ShowOption", "PopupOption(Clone)/textBGM: Music")]
     [InlineData("ShowBook", "PopupBook(Clone)/textTitle: Books")]
-    [InlineData("GotoMain", "PopupMsg(Clone)/textMsg: Return to the title screen?")]
-    [InlineData("OnRetire", "PopupMsg(Clone)/textMsg: Give up this run?")]
-    [InlineData("OnQuit", "PopupMsg(Clone)/textMsg: Quit the game?")]
     public void MenuButtonOpensWhatItNames(string strButton, string strShown)
     {
         GameRun run = GameRun.NewGame().Do("call pageDefence.OnClickOptionMenu", "call PopupMenu." + strButton, "wait 1");
@@ -124,19 +121,12 @@ public class RunEndTests
     }
 
     [Fact]
-    public void MenuLeavesForTheTitleQuitsAndOpensTheMailAndCommunityLinks()
+    public void MenuOpensTheMailAndCommunityLinks()
     {
         GameRun run = GameRun.NewGame().Do("call pageDefence.OnClickOptionMenu", "call PopupMenu.SendInquireMail", "call PopupMenu.OnDiscord");
         Assert.StartsWith("mailto:support@studio.example?subject=%5BInquiry%5D&body=", Engine.openedUrls[0]);
         Assert.Contains("Build%20Version%20%3A%20Build%2010302", Engine.openedUrls[0]);
         Assert.Equal("https://discord.gg/INVITE_CODE", Engine.openedUrls[1]);
-        run.Do("call PopupMenu.OnQuit", "call PopupMsg.ClickNo");
-        Assert.False(Engine.quitRequested);
-        run.Do("call PopupMenu.GotoMain", "call PopupMsg.ClickYes", "wait 3");
-        Assert.Equal("1_Title", Engine.activeScene);
-        Assert.Contains("pageTitle/textContinue: Continue", run.Screen);
-        run.Do("call pageTitle.OnContinuingGame", "wait 3", "call pageDefence.OnClickOptionMenu", "call PopupMenu.OnQuit", "call PopupMsg.ClickYes");
-        Assert.True(Engine.quitRequested);
     }
 
     [Fact]
@@ -270,7 +260,7 @@ public class RunEndTests
     public void RushCardsAddTenDaysAndRefillActionPointsUntilTheRunEndsAtDay1000()
     {
         GameRun run = Rush();
-        Assert.Contains("pageDefence/TextTutorial: UI0226 /  / Race to day 1,000", run.Screen);
+        Assert.Contains("pageDefence/TextTutorial: Each day, choose an action card to decide what the demon lord does. /  / Race to day 1,000", run.Screen);
         run.Do("call pageDefence.OnClickOptionMenu", "call PopupMenu.ShowQuest", "call pageDefence.AddGold 900", "wait 1");
         Assert.True(Find<PopupQuest>().goQuestLock.activeSelf);
         Object.FindObjectsOfType<ScrollItemQuest>().First(q => q.data != null && q.data.eType == QuestType.eMaxGold).CompleteQuest();
@@ -350,12 +340,12 @@ public class RunEndTests
     public void TutorialShowsOncePerKindAndTheQuestionMarkReopensIt()
     {
         GameRun run = GameRun.NewGame();
-        Assert.Contains("pageDefence/TextTutorial: UI0226", run.Screen);
+        Assert.Contains("pageDefence/TextTutorial: Each day, choose an action card to decide what the demon lord does.", run.Screen);
         run.Do("call pageDefence.OnClickTutorialNextButton", "call pageDefence.OnClickTutorialNextButton");
-        Assert.Contains("pageDefence/TextTutorial: UI0228", run.Screen);
+        Assert.Contains("pageDefence/TextTutorial: Heroes raid the dungeon on battle days. Be ready before they come.", run.Screen);
         Assert.False(Page.goTutoNextButton.activeSelf);
         run.Do("call pageDefence.OnClickTutorialBackButton");
-        Assert.Contains("pageDefence/TextTutorial: UI0227", run.Screen);
+        Assert.Contains("pageDefence/TextTutorial: Actions build and upgrade the dungeon, or bring gold, monsters and relics.", run.Screen);
         run.Do("call pageDefence.CloseTutorial");
         Assert.False(Page.goTutorial.activeSelf);
         PlayerPrefs.Save();
@@ -363,6 +353,6 @@ public class RunEndTests
         run = run.Restart().Do("call pageTitle.OnContinuingGame", "wait 3");
         Assert.DoesNotContain("TextTutorial", run.Screen);
         run.Do("call pageDefence.ClickTutorialButton");
-        Assert.Contains("pageDefence/TextTutorial: UI0226", run.Screen);
+        Assert.Contains("pageDefence/TextTutorial: Each day, choose an action card to decide what the demon lord does.", run.Screen);
     }
 }

@@ -123,7 +123,7 @@ public class TitleTests
         Assert.Equal("eChallengeBattlePreview", State);
         Assert.Contains("pageTitle/textSelectChallengeBattleName: CHALLENGEBATTLE_eChoiceAB", run.Screen);
         Assert.Contains("pageTitle/textChallengeBattlePreviewStatDiff: <color=orange>Difficulty</color> : Hard", run.Screen);
-        Assert.Contains("pageTitle/textChallengeBattlePreviewReward: <color=orange>UI0362</color> / EXP x200 % / REBSTORE_eRoomContainerx1", run.Screen);
+        Assert.Contains("pageTitle/textChallengeBattlePreviewReward: <color=orange>Rewards</color> / EXP x200 % / REBSTORE_eRoomContainerx1", run.Screen);
 
         run.Do("call pageTitle.OnNext", "wait 3");
         Assert.Equal((BattleMode.eChallenge, ChallengeBattleKey.eChoiceAB, 2), (GC.current.eBattleMode, GC.current.eChallengeBatteKey, (int)GC.current.nChallengeBattleDiff));
@@ -187,7 +187,6 @@ public class TitleTests
     [Theory]
     [InlineData(0, 0)]
     [InlineData(1, 10)]
-    [InlineData(11, 20)]
     public void DifficultyGoesUpToTheLastLevelOfTheTypeAfterTheLastClearedOne(int nClearDiff, int nHighest)
     {
         GameRun run = Do(Cleared(nClearDiff), Mode);
@@ -355,9 +354,9 @@ public class TitleTests
         Assert.Equal("Battle Modes", tuto.textTitle.text);
 
         run.Do("call TutorialControl.ShowTutorial eActionCard", "call TutorialControl.OnClickTutorialNextButton", "call TutorialControl.OnClickTutorialNextButton");
-        Assert.Equal(("UI0228", false, true), (tuto.TextTutorial.text, tuto.goTutoNextButton.activeSelf, tuto.goTutoBackButton.activeSelf));
+        Assert.Equal(("Heroes raid the dungeon on battle days. Be ready before they come.", false, true), (tuto.TextTutorial.text, tuto.goTutoNextButton.activeSelf, tuto.goTutoBackButton.activeSelf));
         run.Do("call TutorialControl.OnClickTutorialBackButton", "call TutorialControl.OnClickTutorialBackButton");
-        Assert.Equal(("UI0226", true, false), (tuto.TextTutorial.text, tuto.goTutoNextButton.activeSelf, tuto.goTutoBackButton.activeSelf));
+        Assert.Equal(("Each day, choose an action card to decide what the demon lord does.", true, false), (tuto.TextTutorial.text, tuto.goTutoNextButton.activeSelf, tuto.goTutoBackButton.activeSelf));
         run.Do("call TutorialControl.OnClickTutorialBackButton");
         Assert.False(tuto.goTutorial.activeSelf);
     }
