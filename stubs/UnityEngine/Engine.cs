@@ -284,10 +284,11 @@ namespace UnityEngine
             return AddComponentTree(child, type, depth + 1);
         }
 
-        /// <summary>On a prefab, a field of a class that the code spawns from the prefabs in the table (Hero, Area…), or of a base of one (Unit),
-        /// links to an object outside the prefab that the code sets at run time: it stays empty.</summary>
-        static bool IsRuntimeLink(Component owner, Type type) =>
-            owner.gameObject.isPrefab && prefabClassNames.Values.Any(n => FindGameType(n) is Type t && type.IsAssignableFrom(t));
+        /// <summary>On a prefab, or on a scene object of such a class (the monster pool's template), a field of a class that the code spawns from the
+        /// prefabs in the table (Hero, Area…), or of a base of one (Unit), links to an object that the code sets at run time: it stays empty.</summary>
+        static bool IsRuntimeLink(Component owner, Type type) => (owner.gameObject.isPrefab || Spawned(owner.GetType())) && Spawned(type);
+
+        static bool Spawned(Type type) => prefabClassNames.Values.Any(n => FindGameType(n) is Type t && type.IsAssignableFrom(t));
 
         internal static ScriptableObject LoadAsset(Type type)
         {
