@@ -288,7 +288,14 @@ namespace UnityEngine
         /// prefabs in the table (Hero, Area…), or of a base of one (Unit), links to an object that the code sets at run time: it stays empty.</summary>
         static bool IsRuntimeLink(Component owner, Type type) => (owner.gameObject.isPrefab || Spawned(owner.GetType())) && Spawned(type);
 
-        static bool Spawned(Type type) => prefabClassNames.Values.Any(n => FindGameType(n) is Type t && type.IsAssignableFrom(t));
+        static (Dictionary<string, string> names, Type[] types) spawned;
+
+        /// <summary>Whether the class is one spawned from the prefab table, or a base of one; the table's classes are looked up once per table.</summary>
+        static bool Spawned(Type type)
+        {
+            if (spawned.names != prefabClassNames) spawned = (prefabClassNames, prefabClassNames.Values.Select(FindGameType).Where(t => t != null).ToArray());
+            return spawned.types.Any(type.IsAssignableFrom);
+        }
 
         internal static ScriptableObject LoadAsset(Type type)
         {
