@@ -220,17 +220,16 @@ public class Player
     {
         string[] parts = path.Split('.');
         object target = Find(parts[0]);
-        for (int i = 1; i < parts.Length; i++)
-        {
-            MemberInfo member = target.GetType().GetMember(parts[i], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).FirstOrDefault()
-                ?? throw new ArgumentException("No member " + parts[i] + " on " + target.GetType().Name);
-            FieldInfo field = member as FieldInfo;
-            PropertyInfo property = member as PropertyInfo;
-            if (i < parts.Length - 1) target = field != null ? field.GetValue(target) : property.GetValue(target);
-            else if (field != null) field.SetValue(target, Convert(arg, field.FieldType));
-            else property.SetValue(target, Convert(arg, property.PropertyType));
-        }
+        for (int i = 1; i < parts.Length - 1; i++) target = Get(target, Member(target.GetType(), parts[i], BindingFlags.Instance));
+        MemberInfo last = Member(target.GetType(), parts[parts.Length - 1], BindingFlags.Instance);
+        if (last is FieldInfo field) field.SetValue(target, Convert(arg, field.FieldType));
+        else ((PropertyInfo)last).SetValue(target, Convert(arg, ((PropertyInfo)last).PropertyType));
     }
+
+    static MemberInfo Member(Type type, string name, BindingFlags flags) =>
+        type.GetMember(name, BindingFlags.Public | BindingFlags.NonPublic | flags).FirstOrDefault() ?? throw new ArgumentException("No member " + name + " on " + type.Name);
+
+    static object Get(object target, MemberInfo member) => member is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)member).GetValue(target);
 
     static object Convert(string arg, Type type)
     {
@@ -264,9 +263,7 @@ public class Player
         Type type = GameType(parts[0]);
         for (int i = 1; i < parts.Length; i++)
         {
-            BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | (value == null ? BindingFlags.Static : BindingFlags.Instance);
-            MemberInfo member = type.GetMember(parts[i], flags).FirstOrDefault() ?? throw new ArgumentException("No member " + parts[i] + " on " + type.Name);
-            value = member is FieldInfo f ? f.GetValue(value) : ((PropertyInfo)member).GetValue(value);
+            value = Get(value, Member(type, parts[i], value == null ? BindingFlags.Static : BindingFlags.Instance));
             if (value == null) return "null";
             type = value.GetType();
         }
