@@ -1,4 +1,4 @@
-// The Unity player's part: loads "0_Start", then runs one command a line (tap, key, wait, call, set, show, print), one frame after each.
+// The Unity player's part: loads "0_Start", then runs one command a line (tap, drag, key, wait, call, set, show, print), one frame after each.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -150,6 +150,16 @@ public class Player
                 Engine.Frame();
                 Input.SetMouse(false, false, true);
                 break;
+            case "drag":
+                Vector3 from = Point(words[1], words[2]), to = Point(words[3], words[4]);
+                for (int i = 0; i <= 5; i++)
+                {
+                    Input.mousePosition = Vector3.Lerp(from, to, i / 5f);
+                    Input.SetMouse(i == 0, true, false);
+                    Engine.Frame();
+                }
+                Input.SetMouse(false, false, true);
+                break;
             case "key":
                 Input.PressKey(Enum.Parse<KeyCode>(words[1]));
                 break;
@@ -230,6 +240,8 @@ public class Player
         type.GetMember(name, BindingFlags.Public | BindingFlags.NonPublic | flags).FirstOrDefault() ?? throw new ArgumentException("No member " + name + " on " + type.Name);
 
     static object Get(object target, MemberInfo member) => member is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)member).GetValue(target);
+
+    static Vector3 Point(string x, string y) => new Vector3(float.Parse(x, CultureInfo.InvariantCulture), float.Parse(y, CultureInfo.InvariantCulture), 0);
 
     static object Convert(string arg, Type type)
     {
