@@ -23,6 +23,9 @@ public class ActionCard : FontMgr
 	private float fSelectedTime;
 	private bool bSelected;
 	private Coroutine cr;
+	private bool bBgOffsetSaved;
+	private Vector2 vBgOffsetMax;
+	private Vector2 vBgOffsetMin;
 
 	/// <summary>
 	/// Sets the card up for reuse from a pool, so every visual state is reset here: scale,
@@ -129,11 +132,22 @@ public class ActionCard : FontMgr
 
 	void RefreshActionCard( ActionData dataAction, bool bUnknown )
 	{
+		if ( false == bBgOffsetSaved )
+		{
+			vBgOffsetMax = imgActionBg.rectTransform.offsetMax;
+			vBgOffsetMin = imgActionBg.rectTransform.offsetMin;
+			bBgOffsetSaved = true;
+		}
+		imgActionBg.rectTransform.offsetMax = vBgOffsetMax;
+		imgActionBg.rectTransform.offsetMin = vBgOffsetMin;
+		this.txtActionName.gameObject.SetActive( true );
+		this.imgFrame.gameObject.SetActive( true );
+
 		if ( false == bUnknown )
 		{
 			// In rush mode, the boss card on reference day 990 or later gets a larger art sprite,
-			// and its name and frame are hidden. Those objects are never re-enabled here, so a
-			// card reused afterwards keeps them off.
+			// and its name and frame are hidden. They are restored above on every refresh, so a
+			// card reused afterwards shows them again.
 			if ( GC.current.eBattleMode == BattleMode.eRush && dataAction.eKey == TaskKey.eBossBattle && GC.nRefDay >= 990U )
 			{
 				imgActionBg.sprite = ResourceMgr.GetEtcSprite( "Action_eTotalBattle" );
