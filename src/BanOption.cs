@@ -97,7 +97,7 @@ public class BanOption : MonoBehaviour
 		}
 
 		// Equipment has only an unlock slot. Its normal max is passed as 0, and its normal count
-		// is never set.
+		// is set to 0.
 		if (0 < pageTitle.obj.nUnlockBanEquipCnt)
 		{
 			CreateBanItem(CC.DicKinds.eEquipment, 0, pageTitle.obj.nUnlockBanEquipCnt);
@@ -144,6 +144,10 @@ public class BanOption : MonoBehaviour
 		if (type != CC.DicKinds.eEquipment)
 		{
 			SetBanCurrent(content, type, true);
+		}
+		else
+		{
+			content.nNormalNum = 0;
 		}
 		SetBanCurrent(content, type, false);
 
