@@ -492,7 +492,7 @@ public class DicItem : FontMgr
             isUnock = false;
             ImgLock.gameObject.SetActive(true);
         }
-        else if (bBlind && !isUnlock && (GC.current.listLogEquipment == null || GC.current.listLogEquipment.Contains(_equipmentData.sID) == false))
+        else if (bBlind && (GC.current.listLogEquipment == null || GC.current.listLogEquipment.Contains(_equipmentData.sID) == false))
         {
             isShown = false;
             ImgQM.gameObject.SetActive(true);
