@@ -923,11 +923,11 @@ public partial class GC : MonoBehaviour
 			{
 				// This divides by nDungeonMaxSoul, so it has to stay after the final max-soul
 				// value is computed above.
-				GC.fTrapBonusDamageBySoulRate = (float)(long)GC.uRefSoul / (float)GC.nDungeonMaxSoul;
+				GC.fTrapBonusDamageBySoulRate = (GC.nDungeonMaxSoul > 0) ? (float)(long)GC.uRefSoul / (float)GC.nDungeonMaxSoul : 0f;
 			}
 			if (keys.Contains(CC.SkillKey.eSoulReaperUpg))
 			{
-				GC.fMonsterBonusATkBySoulRate = (float)(long)GC.uRefSoul / (float)GC.nDungeonMaxSoul;
+				GC.fMonsterBonusATkBySoulRate = (GC.nDungeonMaxSoul > 0) ? (float)(long)GC.uRefSoul / (float)GC.nDungeonMaxSoul : 0f;
 			}
 			if (keys.Contains(CC.SkillKey.eDeepSeaShamanUpg))
 			{
