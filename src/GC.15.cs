@@ -160,7 +160,7 @@ public partial class GC : MonoBehaviour
                     }
                     for (int i = 0; i < listBossNo.Count; i++)
                     {
-                        int nVal = nCountBossVal.Length > listBossNo.Count ? nCountBossVal[listBossNo[i]] : 0;
+                        int nVal = nCountBossVal.Length > listBossNo[i] ? nCountBossVal[listBossNo[i]] : 0;
                         // Each cleared boss adds its base score plus 1% per card covering its
                         // slot. For example, uScore 1000 with nVal 3 adds 1030, truncated to long.
                         nReturn += (long)(BData.GetBossBattleData(listBossNo[i]).uScore * (1f + 0.01f * nVal));
