@@ -155,6 +155,9 @@ public partial class GC : MonoBehaviour
         {
             // Each excluded key leaves the pool and takes its rate out of the total, so the draw
             // covers only what is left.
+            if( listCardTaskKey.IndexOf(listCardTaskKey[i]) != i )
+                continue;
+
             listActions.Remove(BData.GetAction(listCardTaskKey[i]));
             nTotalACRate -= BData.GetAction(listCardTaskKey[i]).nRate;
         }
