@@ -164,10 +164,9 @@ public partial class GC : MonoBehaviour
 
 		if(!isHero)
 		{
-			// byte subtraction wraps instead of going negative, so when byGrade is below
-			// data.byGrade the factor becomes a large value (e.g. 1 - 3 gives 254) and the
-			// following check never fires because a byte is never below zero.
-			byte byGradeFactor = (byte) (byGrade - data.byGrade);
+			// The grade difference is kept as an int so that a grade below data.byGrade goes
+			// negative and the following check clamps it to zero.
+			int byGradeFactor = byGrade - data.byGrade;
 			if(byGradeFactor < 0)
 				byGradeFactor = 0;
 
