@@ -85,6 +85,8 @@ public partial class pageTitle : UIMgr
 			// 마왕 초월명성 - 전투준비 마왕 정보
 			if(GC.GetMWRebirthData(eSelectedMawang).isBeyond)
 			{
+				goBattlePreviewBeyond.SetActive(true);
+				goBattlePreviewBeyondStat.SetActive(true);
 				float nBeyondRate = (float)GC.uUserBeyondExp / (float)GC.CalcNeedExpBeyond(GC.nUserBeyondLv);
 				textBattlePreviewBeyond.text = BData.GetStrings("ui_beyond") + " Lv." + (GC.nUserBeyondLv + 1)
 					+ " (" + nBeyondRate.ToString("P0") + ")";
