@@ -113,6 +113,8 @@ public partial class pageTitle : UIMgr
 					if (bSkip)
 					{
 						listSelectRoomData.Remove(item.data);
+						if (BData.GetRoom(item.data.eRoomID).bUnique)
+							listSelectRoomUnique.Remove(item.data.eRoomID);
 					}
 					else
 					{
