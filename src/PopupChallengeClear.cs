@@ -163,7 +163,7 @@ public class PopupChallengeClear : UIPage
         bool bRewardCheck = false;
         for (int i = 0; i < btnReward.Count; ++i)
         {
-            if (btnReward[i].interactable)
+            if (btnReward[i].gameObject.activeSelf && btnReward[i].interactable)
             {
                 GetReward(i);
                 bRewardCheck = true;
