@@ -112,6 +112,7 @@ public class PopupTorture : UIPage
                                                             ResourceMgr.GetEtcSprite("tl_" + nEffectID) :
                                                             ResourceMgr.GetEtcSprite("tl_0");
             goCalender.SetActive(true);
+            fDefMentalPer = GC.GetPlayerPrisoner(data.uPrisonerID).fMentalPer;
         }
         else
         {
@@ -128,7 +129,7 @@ public class PopupTorture : UIPage
             imgPrisonerMentalBG.color = Color.red;
 
             // The mental value is read before EndTorture and again after, so the bar can animate
-            // from old to new; in start mode fDefMentalPer keeps whatever value it last held.
+            // from old to new; in start mode fDefMentalPer is set to the current value.
             fDefMentalPer = GC.GetPlayerPrisoner(data.uPrisonerID).fMentalPer;
             GC.EndTorture(data);
         }
