@@ -1721,13 +1721,13 @@ public class Room : MonoBehaviour
         // Immune blocks one debuff and Curse one buff, at the cost of one stack each.
         if (BData.IsDebuff(eID) && CheckBuff(BuffKey.eImmune))
         {
-            ReduceBuff(BuffKey.eImmune);
+            ReduceBuff(BuffKey.eImmune, 1);
             return;
         }
 
         if (BData.IsBuff(eID) && CheckBuff(BuffKey.eCurse))
         {
-            ReduceBuff(BuffKey.eCurse);
+            ReduceBuff(BuffKey.eCurse, 1);
             return; // 축복 감소
         }
         arrRoomBuff[(int)eID] += uValue;
