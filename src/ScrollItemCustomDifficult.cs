@@ -39,6 +39,7 @@ public class ScrollItemCustomDifficult : FontMgr{
     public void Init(CC.CustomDifficultData _data,int _nStat,RectTransform rtToolTipTop, bool bEdit = true)
     {
         data = _data;
+        rtTop = rtToolTipTop;
         textName.text = data.strName;
         textDetail.text = data.strDesc;
         
