@@ -244,7 +244,7 @@ public class Tooltip : MonoBehaviour
         {
             if (strDesc.Contains(listPower[i].strReplace) && !listViewPower.Contains(listPower[i].eID))
             {
-                GetTooltipItem().InitTooltipItem(listPower[i].strName, GC.GetPowerDesc(listPower[i].eID, pageDefence.obj.MWUnit != null ? pageDefence.obj.MWUnit.fFixAtk : GC.statMW.fCalcAtk));
+                GetTooltipItem().InitTooltipItem(listPower[i].strName, GC.GetPowerDesc(listPower[i].eID, pageDefence.obj != null && pageDefence.obj.MWUnit != null ? pageDefence.obj.MWUnit.fFixAtk : GC.statMW.fCalcAtk));
                 listViewPower.Add(listPower[i].eID);
             }
         }
