@@ -725,6 +725,8 @@ public class Unit : MonoBehaviour
 
         listUnitSkill.Clear();
         listActiveSkill.Clear();
+        listUnitEquipment.Clear();
+        listUnitEquipmentSID.Clear();
         if (pmd != null)
         {
             bUpgrade = pmd.bUpgrade;
@@ -751,8 +753,7 @@ public class Unit : MonoBehaviour
             //장비 스킬 넣기
             if (pmd.listNewEquipment.Count > 0)
             {
-                // This appends without clearing first. Equipment from an earlier SetUnit on the
-                // same pooled object stays in the list.
+                // The equipment lists were cleared above, so only this unit's equipment is added.
                 listUnitEquipment.AddRange(pmd.listNewEquipment);
 
                 for (int i = 0; i < listUnitEquipment.Count; i++)
@@ -1169,13 +1170,12 @@ public class Unit : MonoBehaviour
 
         fAtkToRageOnDamaged = GetSkillValue01(SkillKey.eFallenSeraphim);
 
-        // This goddess bonus is lost because fHitDmgToRage is zeroed right after.
+        fHitDmgToRage = 0;
         if (GC.CheckGoddess(GoddessType.eGoddessHeroDmgToRage) && isHero)
         {
             fHitDmgToRage += GC.GetGoddessValue01(GoddessType.eGoddessHeroDmgToRage);
         }
 
-        fHitDmgToRage = 0;
         fBonusDmgPerFocus = 0;
 
         fGainRageOnUndead = 0;
@@ -2273,7 +2273,7 @@ public class Unit : MonoBehaviour
                     else
                     {
                         nBlock = nCurDmg;
-                        ReduceBuff(BuffKey.eRage, nBlock, true);
+                        ReduceBuff(BuffKey.eRage, nBlock, false);
                         _damage -= nBlock;
                     }
                     nTotalBlockDmg += nBlock;
