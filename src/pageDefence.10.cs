@@ -634,8 +634,7 @@ public partial class pageDefence : UIMgr
 
         if (mgrSortMWCompose.objItems == null)
         {
-            mon.AddRange(GC.GetPlayerMonsterList());
-            mgrSortMWCompose.objItems = mon;
+            mgrSortMWCompose.objItems = new List<PlayerMonsterData>(GC.GetPlayerMonsterList());
         }
         mon.AddRange((List<PlayerMonsterData>)mgrSortMWCompose.objItems);
 
