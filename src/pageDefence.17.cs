@@ -190,9 +190,8 @@ public partial class pageDefence : UIMgr {
                 }
                 break;
             case CC.PowerKey.eIgnite:
-                // Unlike the other cases, this adds fValueAtk to the attack instead of multiplying
-                // them.
-                double fIgnite = skillData.fValueAtk + MWUnit.fFixAtk;
+                // Burn is the attack multiplied by fValueAtk, as in the other cases.
+                double fIgnite = skillData.fValueAtk * MWUnit.fFixAtk;
                 if (GC.fIgniteAddDmgPerHaste > 0 && MWUnit.CheckBuff(CC.BuffKey.eHaste))
                     fDmg *= 1d + (MWUnit.GetBuffStack(CC.BuffKey.eHaste) * GC.fIgniteAddDmgPerHaste);
                 unit.AddBuff(CC.BuffKey.eBurn, fIgnite, false, false);
