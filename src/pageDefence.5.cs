@@ -35,6 +35,7 @@ public partial class pageDefence : UIMgr
         dictAreaByInout.Clear();
 		dictAreaByCenter.Clear();
         listStartArea.Clear();
+        listStartAreaPosition.Clear();
 
         bool bMapPersistentChk = true;
         if( bMapPersistentChk )
