@@ -488,7 +488,7 @@ public partial class pageDefence : UIMgr
             narg += Math.Round(GC.GetRelicValue01(CC.RelicKey.ePoisonWithBurnDmg) * unit.GetBuffStack(CC.BuffKey.eBurn));
         }
 
-        if (GC.CheckRelic(CC.RelicKey.eCorpsebombWithBurn) == true && eBuff.Equals(CC.BuffKey.eBurn) == true)
+        if (GC.CheckRelic(CC.RelicKey.eCorpsebombWithBurn) == true && eBuff.Equals(CC.BuffKey.eCorpsebomb) == true)
         {
             narg += Math.Round(GC.GetRelicValue01(CC.RelicKey.eCorpsebombWithBurn) * unit.GetBuffStack(CC.BuffKey.eBurn));
         }
