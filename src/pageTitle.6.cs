@@ -69,6 +69,8 @@ public partial class pageTitle : UIMgr
 
         if (GC.GetMWRebirthData(eSelectedMawang).isBeyond)
         {
+            goChallengeBattlePreviewBeyond.SetActive(true);
+            goChallengeBattlePreviewBeyondStat.SetActive(true);
             float fMWBeyondExpRate = (float)GC.uUserBeyondExp / (float)GC.CalcNeedExpBeyond(GC.nUserBeyondLv);
             textChallengeBattlePreviewBeyond.text = BData.GetStrings("ui_beyond") + " Lv." +
                 (GC.nUserBeyondLv + 1) + " (" + fMWBeyondExpRate.ToString("P0") + ")";
