@@ -48,6 +48,7 @@ public class Player
         ["PopupRebirthStore.listDetailCateImg"] = 4,
         ["PopupBattleInfo.listMWPowerItem"] = 4,
         ["PopupBattleInfo.listMWPowerDesc"] = 4,
+        ["PopupChallengeClear.btnReward"] = 4,
     };
 
     /// <summary>Children, by game class, that each element of a list field holds in the scene.</summary>

@@ -87,4 +87,26 @@ public class BattleTests
         run.Do("call pageDefence.OnClickGameSpeed");
         Assert.Equal(3f, UnityEngine.Time.timeScale);
     }
+
+    [Fact]
+    public void RageAsArmourSpendsOnlyTheBlockedDamage()
+    {
+        GameRun.NewGame();
+        GC.AddRelic(RelicKey.eRageRdcDmg, false);
+        Page.RefreshDungeon();
+        Page.MWUnit.AddBuff(BuffKey.eRage, 100, false, false);
+        Page.MWUnit.SetDamage(50);
+        // the relic's 0.1 of 50 is blocked by 5 rage
+        Assert.Equal(95, Page.MWUnit.GetBuffStack(BuffKey.eRage), 3);
+    }
+
+    [Fact]
+    public void IgniteBurnsForTheLordsAttackTimesItsFactor()
+    {
+        Raid(GameRun.NewGame());
+        Unit hero = Page.listAllHero.First(x => !x.isDead);
+        Page.OnActivePowerToUnit(hero, PowerKey.eIgnite);
+        // 25 attack x 0.1, plus the power's own 3 burn
+        Assert.Equal(5.5, hero.GetBuffStack(BuffKey.eBurn), 3);
+    }
 }

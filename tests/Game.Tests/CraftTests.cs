@@ -288,6 +288,7 @@ public class CraftTests
         Page.SelectTortureMosnter(mon.uID);
         run.Do("call pageDefence.StartTorture", "wait 1");
         Assert.Contains("PopupTorture(Clone)/textDay: D- / 3", run.Screen);
+        Assert.Equal(prisoner.fMentalPer, Active<PopupTorture>().Single().imgPrisonerMental.fillAmount);
         run.Do("call PopupTorture.Confirm", "wait 3", "call pageDefence.OnClickOptionMenu", "call PopupMenu.ShowTortureToolList", "wait 1");
         Assert.Equal(4, Active<ScrollItemTortureTool>().Length);
         Assert.Contains("PopupTortureTool(Clone)/listItem/textDDay: D-3", run.Screen);

@@ -386,4 +386,18 @@ public class DayTests
         run.Do("wait 3");
         Assert.True(GC.fMana < GC.GetPowerCost(PowerKey.eWhip));
     }
+
+    [Fact]
+    public void SoulBonusStaysFiniteWhenTheAltarIsBuiltOver()
+    {
+        GameRun.NewGame();
+        List<PlayerAreaData> listEmpty = GC.GetBluePrintList(true).Where(x => x.eRoomID == RoomKey.eNone).ToList();
+        GC.CreateNewPlayerRoom(listEmpty[0].uID, GC.GetNewPlayerRoom(RoomKey.eAltar));
+        GC.RefreshGlobalBonus();
+        GC.uSoul = 5;
+        GC.GetPlayerMonsterList().First(m => m.uBattleAreaUID != 0).listSkill.Add(SkillKey.eSoulReaperUpg);
+        GC.CreateNewPlayerRoom(listEmpty[0].uID, GC.GetNewPlayerRoom(RoomKey.eBattle));
+        GC.RefreshGlobalBonus();
+        Assert.Equal(0f, GC.fMonsterBonusATkBySoulRate);
+    }
 }

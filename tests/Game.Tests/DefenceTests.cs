@@ -273,4 +273,19 @@ public class DefenceTests
         run.Do("call pageDefence.OnClickDungeonView");
         Assert.Equal(-60f, TouchCamera.single.transform.position.x);
     }
+
+    [Fact]
+    public void PooledUnitTakesOnlyItsNewMonstersEquipment()
+    {
+        GameRun.NewGame();
+        PlayerMonsterData[] mons = GC.GetPlayerMonsterList(true).Where(x => x.uBattleAreaUID == 9).ToArray();
+        GC.AddMonsterEquipment(mons[0], GC.GetNewPlayerEquipmentData(7));
+        GC.AddMonsterEquipment(mons[1], GC.GetNewPlayerEquipmentData(8));
+        Page.RefreshDungeon();
+        mons[0].uBattleAreaUID = 0;
+        Page.RefreshDungeon();
+        Unit unit = Page.dictArea[9].scRoom.listMonster.Single(x => x.uMonsterID == mons[1].uID);
+        Assert.True(unit.CheckSkill(SkillKey.eEqConfuseStaff));
+        Assert.False(unit.CheckSkill(SkillKey.eEqVenom));
+    }
 }

@@ -151,6 +151,9 @@ public class MetaTests
             run.Do("call PopupDic.OnclickShow" + tab);
             Assert.Contains(PopupDic.obj.listDicItem, d => d.gameObject.activeSelf);
         }
+        pageDefence.obj = null; // a fresh start has never built the defence page
+        PopupDic.obj.ShowHeroUpgrade(BData.GetHeroUpgradeData(HeroUpgradeKey.eHUMonCharm1));
+        Assert.Contains("TooltipScroll(Clone)/listItem(Clone)/txtName: <color='orange'>POWER_eCharm</color>", run.Screen);
         run.Do("call PopupDic.OnclickShowWorld");
         Assert.Contains(Active<ScrollItemWorld>(), w => !w.isViewable);
 

@@ -257,6 +257,21 @@ public class RunEndTests
     }
 
     [Fact]
+    public void AReplayedClearHasNoRewardLeftSoTheFirstCloseShowsTheGameOver()
+    {
+        GameRun run = GameRun.Title();
+        GC.current.listClearDifficultType.Add(DifficultType.eHard);
+        run.Do("call pageTitle.OnNext", "call pageTitle.OnNext", "call pageTitle.SelectChallengeBattle", "call pageTitle.OnNext",
+            "call pageTitle.SelectChallenge eMetronome 0", "call pageTitle.OnNext", "call pageTitle.OnNext", "wait 3");
+        GC.ChallengeBattleClear(ChallengeBattleKey.eMetronome, 0, false);
+        GC.nDay = 118;
+        Rest(run, 2);
+        Assert.Contains("PopupChallengeClear(Clone)/textDiff: <color='#828282FF'>Easy</color>", run.Screen);
+        run.Do("call PopupChallengeClear.GameOver", "wait 1");
+        Assert.NotNull(Find<PopupGameOver>());
+    }
+
+    [Fact]
     public void RushCardsAddTenDaysAndRefillActionPointsUntilTheRunEndsAtDay1000()
     {
         GameRun run = Rush();
@@ -354,5 +369,25 @@ public class RunEndTests
         Assert.DoesNotContain("TextTutorial", run.Screen);
         run.Do("call pageDefence.ClickTutorialButton");
         Assert.Contains("pageDefence/TextTutorial: Each day, choose an action card to decide what the demon lord does.", run.Screen);
+    }
+
+    [Fact]
+    public void PrimitiveChallengeTreeStillDrawsSpecialBattles()
+    {
+        GameRun run = GameRun.Title();
+        GC.current.listClearDifficultType.Add(DifficultType.eHard);
+        run.Do("call pageTitle.OnNext", "call pageTitle.OnNext", "call pageTitle.SelectChallengeBattle", "call pageTitle.OnNext",
+            "call pageTitle.SelectChallenge ePrimitiveBattle 0", "call pageTitle.OnNext", "call pageTitle.OnNext", "wait 3");
+        Assert.True(GC.isPlayingChallenge(ChallengeBattleKey.ePrimitiveBattle));
+        Assert.Contains(TaskKey.eSpecialBattle, GC.current.eTaskTree.Cast<TaskKey>());
+    }
+
+    [Fact]
+    public void BossClearPointsGainOnePercentPerHeroUpgradeCardCoveringTheBoss()
+    {
+        GameRun.NewGame();
+        GC.current.listClearBossBattle.Add(0);
+        GC.current.dictHeroUpgrade[1] = new PlayerHeroUpgradeData { uID = 1, nStartDay = 0 };
+        Assert.Equal(1010L, GC.GetPt("ui_boss_clear"));
     }
 }

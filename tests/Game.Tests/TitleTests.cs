@@ -228,6 +228,8 @@ public class TitleTests
         Assert.Equal("Bonus EXP : 15 %", pageTitle.obj.textCustomDifficultTotalPer.text);
         Assert.Equal("2/10", items[0].textStatCount.text);
         Assert.Equal("0/10", items[1].textStatCount.text);
+        items[0].ShowTooltip(items[0].transform as RectTransform);
+        Assert.Same(pageTitle.obj.goCustomDifficult.transform, GC.tooltipScroll.rtTooltip.parent);
 
         run.Do("call pageTitle.OnNext", "call pageTitle.OnNext", "call PopupBattleConfirm.StartGame", "wait 3", "call pageDefence.OnClickDifficultMenu", "call PopupDifficult.OnClickCustomDifficult", "wait 1");
         Assert.Equal(2, GC.current.dictCustomDifficult[CustomDifficultKey.eLegend]);
@@ -256,6 +258,35 @@ public class TitleTests
         Assert.Contains("pageTitle/textBattlePreviewBeyondStat: Beyond Points (1/1)", run.Screen);
         run.Do("call pageTitle.OnNext", "wait 3");
         Assert.Equal(1, GC.GetMWRebirthData(MawangKey.eMWTest).dictBeyondStat[BeyondTSKey.eTSPreventBetrayReduce]);
+    }
+
+    [Fact]
+    public void BeyondRowsComeBackInThePreviewWhenABeyondLordFollowsAnother()
+    {
+        GameRun run = Veteran().Do("call pageTitle.OnBack", "call pageTitle.OnBack", "call pageTitle.SelectMW eMWTest2", "call pageTitle.OnNext", "call pageTitle.OnNext", "call pageTitle.OnNext", "call pageTitle.OnNext");
+        Assert.Equal("eBattlePreview", State);
+        Assert.False(pageTitle.obj.goBattlePreviewBeyond.activeSelf);
+        run.Do("call pageTitle.OnBack", "call pageTitle.OnBack", "call pageTitle.OnBack", "call pageTitle.OnBack", "call pageTitle.SelectMW eMWTest",
+            "call pageTitle.OnNext", "call pageTitle.OnNext", "call pageTitle.OnNext", "call pageTitle.OnNext", "call pageTitle.OnNext");
+        Assert.Equal("eBattlePreview", State);
+        Assert.True(pageTitle.obj.goBattlePreviewBeyond.activeSelf && pageTitle.obj.goBattlePreviewBeyondStat.activeSelf);
+    }
+
+    [Fact]
+    public void AUniqueRoomMovedToStorageCanBeCarriedOverAgain()
+    {
+        GameRun run = GameRun.NewGame().Restart();
+        Earn(5, ValueKey.eSuccessionRoom, ValueKey.eRoomContainer);
+        GC.GetBluePrintList(false).First(a => a.eRoomID == RoomKey.eBattle).eRoomID = RoomKey.ePrison;
+        Do(run.Do("call pageTitle.OnRetire", "call PopupMsg.ClickYes", "wait 1", "call PopupGameOver.Rebirth", "wait 4"), Mode);
+        Assert.Equal("eRoomSucc", State);
+        ScrollItemSuccPlayerRoom Prison() => Active<ScrollItemSuccPlayerRoom>().Single(r => r.data.eRoomID == RoomKey.ePrison);
+        pageTitle.obj.SelectSuccRoom(Prison());
+        run.Do("call pageTitle.OnNext");
+        pageTitle.obj.SelectSuccRoom(Prison());
+        run.Do("call PopupMsg.ClickYes", "call pageTitle.OnBack");
+        pageTitle.obj.SelectSuccRoom(Prison());
+        Assert.Contains("PopupMsg(Clone)/textMsg: Take it out of storage?", run.Screen);
     }
 
     [Fact]
