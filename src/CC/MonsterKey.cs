@@ -7,7 +7,7 @@ namespace CC
     public enum MonsterKey : short
     {
         /// <summary>
-        /// The hero that joins battles while the dragon hunter mark is held (pageDefence.4.cs).
+        /// The hero that joins battles while the dragon hunter mark is held (pageDefence.BattleSetup.cs).
         /// </summary>
         eMidgetDragon = 10023,
     }
