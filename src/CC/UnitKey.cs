@@ -7,7 +7,7 @@ namespace CC
     public struct UnitKey
     {
         /// <summary>
-        /// Banned together with monster 20 (pageTitle.4.cs), so the battle info leaves it out of
+        /// Banned together with monster 20 (PageTitle.Succession.cs), so the battle info leaves it out of
         /// the listed bans.
         /// </summary>
         public static readonly UnitKey eEnt = (UnitKey)21;
