@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>The new-game wizard's choices (jobs 10–23): demon lord, skins, modes, challenges, carry-over, bans, difficulty, the start, and the title's other buttons.</summary>
+/// <summary>The new-game wizard's choices: demon lord, skins, modes, challenges, carry-over, bans, difficulty, the start, and the title's other buttons.</summary>
 public class TitleTests
 {
     static T[] Active<T>() where T : Component => Object.FindObjectsOfType<T>();
