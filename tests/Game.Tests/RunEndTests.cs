@@ -28,6 +28,15 @@ public class RunEndTests
     static GameRun Rush() => GameRun.Title().Do("call pageTitle.OnNext", "call pageTitle.OnNext", "call pageTitle.SelectUnknownBattle1",
         "call pageTitle.OnNext", "call pageTitle.OnNext", "call pageTitle.OnNext", "wait 3");
 
+    /// <summary>A challenge started on its first difficulty, with Hard cleared so that challenges are open.</summary>
+    static GameRun Challenge(string strKey)
+    {
+        GameRun run = GameRun.Title();
+        GC.current.listClearDifficultType.Add(DifficultType.eHard);
+        return run.Do("call pageTitle.OnNext", "call pageTitle.OnNext", "call pageTitle.SelectChallengeBattle", "call pageTitle.OnNext",
+            "call pageTitle.SelectChallenge " + strKey + " 0", "call pageTitle.OnNext", "call pageTitle.OnNext", "wait 3");
+    }
+
     /// <summary>Taps through the game-over panels and their messages until the rebirth loads the title.</summary>
     static void ToTitle(GameRun run)
     {
@@ -236,10 +245,7 @@ public class RunEndTests
     [Fact]
     public void ChallengeClearPaysItsRewardsThenShowsTheBonusOnTheGameOver()
     {
-        GameRun run = GameRun.Title();
-        GC.current.listClearDifficultType.Add(DifficultType.eHard);
-        run.Do("call pageTitle.OnNext", "call pageTitle.OnNext", "call pageTitle.SelectChallengeBattle", "call pageTitle.OnNext",
-            "call pageTitle.SelectChallenge eMetronome 0", "call pageTitle.OnNext", "call pageTitle.OnNext", "wait 3");
+        GameRun run = Challenge("eMetronome");
         Assert.Equal((BattleMode.eChallenge, ChallengeBattleKey.eMetronome), (GC.current.eBattleMode, GC.current.eChallengeBatteKey));
         GC.nDay = 118;
         Rest(run, 1);
@@ -259,10 +265,7 @@ public class RunEndTests
     [Fact]
     public void AReplayedClearHasNoRewardLeftSoTheFirstCloseShowsTheGameOver()
     {
-        GameRun run = GameRun.Title();
-        GC.current.listClearDifficultType.Add(DifficultType.eHard);
-        run.Do("call pageTitle.OnNext", "call pageTitle.OnNext", "call pageTitle.SelectChallengeBattle", "call pageTitle.OnNext",
-            "call pageTitle.SelectChallenge eMetronome 0", "call pageTitle.OnNext", "call pageTitle.OnNext", "wait 3");
+        GameRun run = Challenge("eMetronome");
         GC.ChallengeBattleClear(ChallengeBattleKey.eMetronome, 0, false);
         GC.nDay = 118;
         Rest(run, 2);
@@ -374,10 +377,7 @@ public class RunEndTests
     [Fact]
     public void PrimitiveChallengeTreeStillDrawsSpecialBattles()
     {
-        GameRun run = GameRun.Title();
-        GC.current.listClearDifficultType.Add(DifficultType.eHard);
-        run.Do("call pageTitle.OnNext", "call pageTitle.OnNext", "call pageTitle.SelectChallengeBattle", "call pageTitle.OnNext",
-            "call pageTitle.SelectChallenge ePrimitiveBattle 0", "call pageTitle.OnNext", "call pageTitle.OnNext", "wait 3");
+        Challenge("ePrimitiveBattle");
         Assert.True(GC.isPlayingChallenge(ChallengeBattleKey.ePrimitiveBattle));
         Assert.Contains(TaskKey.eSpecialBattle, GC.current.eTaskTree.Cast<TaskKey>());
     }
