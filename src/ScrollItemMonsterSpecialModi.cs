@@ -34,7 +34,7 @@ public class ScrollItemMonsterSpecialModi : MonoBehaviour
     /// </summary>
     public void InitItem(RectTransform rtToolTip, RectTransform rtPopup = null, bool bSetting = false, bool bSort = true)
     {
-        itemMain.InitItem(this, rtToolTip, bSetting, rtPopup != null);
+        itemMain.InitItem(this, rtToolTip, _bSetting: bSetting, _rtPopup: rtPopup);
         itemMain.InitHave(true, true);
         sModiUnitID = itemMain.sUnitID;
         gameObject.SetActive(true);
@@ -47,7 +47,7 @@ public class ScrollItemMonsterSpecialModi : MonoBehaviour
             
             if (listMaterialItem[i] != null)
             {
-                listMaterialItem[i].InitItem(this, rtToolTip, bSetting, rtPopup != null);
+                listMaterialItem[i].InitItem(this, rtToolTip, _bSetting: bSetting, _rtPopup: rtPopup);
                 // dContents counts earlier slots of the same unit, starting at 0. With 2 owned and
                 // three slots, the slots check 2-0, 2-1 and 2-2, so the third slot fails.
                 if (dContents.ContainsKey(listMaterialItem[i].sUnitID))

@@ -156,22 +156,21 @@ public class ScrollPickMgr : MonoBehaviour
             this.rtRightPick.gameObject.SetActive(false);
             return;
         }
-        // The left arrow follows position 1 and the right arrow follows position 0, the reverse of
-        // the vertical mapping.
+        // Horizontal normalized position is 0 at the left and 1 at the right.
         if (rect.horizontalNormalizedPosition >= 1f)
         {
-            this.rtLeftPick.gameObject.SetActive(false);
+            this.rtRightPick.gameObject.SetActive(false);
         }
         else
         {
-            this.rtLeftPick.gameObject.SetActive(true);
+            this.rtRightPick.gameObject.SetActive(true);
         }
         if (rect.horizontalNormalizedPosition <= 0f)
         {
-            this.rtRightPick.gameObject.SetActive(false);
+            this.rtLeftPick.gameObject.SetActive(false);
             return;
         }
-        this.rtRightPick.gameObject.SetActive(true);
+        this.rtLeftPick.gameObject.SetActive(true);
     }
 
     private IEnumerator MoveScroll(float fDiff, float fDef, float fFinish)

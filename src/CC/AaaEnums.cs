@@ -80,9 +80,9 @@ namespace CC
 		
 		
 		#region 음악
-		, ePlay_BGM				= 001				// 현재 재생되는 BGM 끄고 새로 BGM 재생
+		, ePlay_BGM				= 007				// 현재 재생되는 BGM 끄고 새로 BGM 재생
 		, eStop_BGM
-		, ePlay_Effect			= 003				// EX) __PlayEffect(65, false, false); // nSound[64]의 배경음은 반복 재생인데, false는 한번만 재생하라는것
+		, ePlay_Effect			= 009				// EX) __PlayEffect(65, false, false); // nSound[64]의 배경음은 반복 재생인데, false는 한번만 재생하라는것
 		#endregion
 		
 		
@@ -142,8 +142,8 @@ namespace CC
 
 
 		#region 뷰포트 제어
-		, eLockView	= 060				// EX) __LockView(true); // 사방을 막아버려 카메라가 시프트하지 못하게
-		, eCutView	= 061				//EX)  __CutView(1); 위쪽으로 못움직이게함.측면 8방향으로 가능 감싸는식으로 MapManager에서 처리
+		, eLockView	= 061				// EX) __LockView(true); // 사방을 막아버려 카메라가 시프트하지 못하게
+		, eCutView	= 062				//EX)  __CutView(1); 위쪽으로 못움직이게함.측면 8방향으로 가능 감싸는식으로 MapManager에서 처리
 		, eMoveMapTap
 		#endregion
 		
